@@ -1,0 +1,17 @@
+using DevExpress.DashboardCommon.ViewerData;
+using DevExpress.XtraMap;
+
+namespace DevExpress.DashboardXpf {
+    /// <summary>
+    /// Reasons a view's state changes: filter set or cleared, range set, drill down or up, element
+    /// selected.
+    /// </summary>
+    public enum ViewModelChangeReason {
+        MasterFilterSet,
+        MasterFilterCleared,
+        RangeSet,
+        DrillDownPerformed,
+        DrillUpPerformed,
+        SelectedElement
+    }
+}
