@@ -23,6 +23,7 @@ using DevExpress.DashboardXpf;
 using DevExpress.DashboardXpf.Internal;
 
 namespace DevExpress.DashboardWpf {
+	using Dashboard = DevExpress.DashboardCommon.Dashboard;
 	using DataLoadingEventArgs = DevExpress.DashboardCommon.DataLoadingEventArgs;
 	using DataLoadingEventHandler = DevExpress.DashboardCommon.DataLoadingEventHandler;
 	using DashboardCustomFilterExpressionEventArgs = DevExpress.DashboardCommon.DashboardCustomFilterExpressionEventArgs;

@@ -3,7 +3,6 @@ using System.Windows.Resources;
 using DevExpress.DashboardCommon;
 using DevExpress.DashboardCommon.Native;
 using DevExpress.DashboardCommon.ViewModel;
-using DevExpress.DashboardXpf.Chart;
 using DevExpress.Xpf.Charts;
 namespace DevExpress.DashboardXpf {
 	/// <summary>

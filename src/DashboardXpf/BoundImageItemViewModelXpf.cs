@@ -10,7 +10,6 @@ using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.DashboardCommon.ViewModel;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
-using DevExpress.Utils.Text;
 namespace DevExpress.DashboardXpf {
 	public class BoundImageItemViewModelXpf : BaseDashboardItemViewModelXpf {
 		/// <summary>

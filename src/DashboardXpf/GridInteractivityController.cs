@@ -9,11 +9,6 @@ using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.Xpf.Utils;
 
 namespace DevExpress.DashboardXpf {
-	public interface IGridInteractivityController {
-		object[] GetValues(int rowHandle);
-		int GetValueIndex(object[] value);
-		void RaiseMasterFilterSet();
-	}
 	/// <summary>
 	/// Grid controller; Single mode selects one row and every other mode, including None, uses the
 	/// multiple-row behavior.

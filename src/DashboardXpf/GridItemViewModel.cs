@@ -16,7 +16,6 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.DashboardXpf.Internal;
 
 namespace DevExpress.DashboardXpf {

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Input;
+using DevExpress.DashboardCommon;
 using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.DashboardCommon.Printing;
 
@@ -67,5 +68,36 @@ namespace DevExpress.DashboardXpf {
 		public virtual Dictionary<string, IList> GetDrillDownState() {
 			return new Dictionary<string, IList>();
 		}
+	}
+
+	/// <summary>
+	/// Receives interactivity results from a controller: drill actions, selection and master filter
+	/// changes.
+	/// </summary>
+	public interface IInteractivityClient {
+		void RaiseDrillDown();
+		void RaiseDrillUp();
+		void RaiseElementSelect();
+		void RaiseMasterClear();
+		void RaiseMasterFilterSet();
+		void SetSelection(List<AxisPointTuple> values);
+	}
+
+	/// <summary>
+	/// Grid client that also reads row values by handle and dimension.
+	/// </summary>
+	public interface IGridInteractivityClient : IInteractivityClient {
+		object GetDataRowValue(int rowHandle, string dimensionId);
+		int GetValueIndex(object[] value);
+	}
+
+	/// <summary>
+	/// Grid controller that maps row handles to value arrays and back.
+	/// </summary>
+	public interface IGridInteractivityController {
+		DashboardItemState ItemState { get; }
+		object[] GetValues(int rowHandle);
+		int GetValueIndex(object[] value);
+		void RaiseMasterFilterSet();
 	}
 }

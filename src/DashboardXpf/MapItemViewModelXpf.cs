@@ -555,6 +555,23 @@ namespace DevExpress.DashboardXpf {
 			}
 		}
 		/// <summary>
+		/// The counterpart of SetSelection: the tuples of what the layers hold as selected, keyed
+		/// as GetAxisPointTuple keys a click. Items with no matching axis point are skipped, and
+		/// the segments of one pie give one tuple.
+		/// </summary>
+		System.Collections.Generic.IList<AxisPointTuple> GetSelection() {
+			var values = new List<object[]>();
+			if(ViewModel is ChoroplethMapDashboardItemViewModel)
+				values.AddRange(DashboardsLayerViewModel.SelectedItems.OfType<MapItem>().Where(item => item.Attributes[SelectionAttributeName] != null).Select(item => new object[] { item.Attributes[SelectionAttributeName].Value }));
+			if(ViewModel is GeoPointMapDashboardItemViewModelBase) {
+				values.AddRange(GeoPointLayerViewModel.GeoPointSelection.Concat(ClusteredGeoPointLayerViewModel.GeoPointClusteredSelection).OfType<GeoPointDataXpf>().Select(point => new object[] { point.LatitudeSelection, point.LongitudeSelection }));
+				values.AddRange(BubbleLayerViewModel.BubblesSelection.OfType<DashboardMapBubble>().Select(bubble => new object[] { bubble.LatitudeSelection, bubble.LongitudeSelection }));
+				values.AddRange(PieLayerViewModel.PieSelection.OfType<DashboardMapPieSegment>().Select(segment => new object[] { segment.LatitudeSelection, segment.LongitudeSelection }));
+				values.AddRange(PieLayerViewModel.PieSelection.OfType<MapPie>().Select(pie => new object[] { ((IList)pie.Attributes["LatitudeSelection"].Value)[0], ((IList)pie.Attributes["LongitudeSelection"].Value)[0] }));
+			}
+			return values.Select(value => multiData.GetAxisPointByUniqueValues("Default", value)).Where(axisPoint => axisPoint != null).Distinct().Select(axisPoint => new AxisPointTuple(axisPoint)).ToList();
+		}
+		/// <summary>
 		/// The pattern is built from the attribute name, for example "{LabelAttribute}" when
 		/// summary values are included. With no name, titles are hidden.
 		/// </summary>

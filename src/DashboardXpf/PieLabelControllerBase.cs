@@ -1,4 +1,3 @@
-using DevExpress.Data.Utils;
 using DevExpress.DashboardCommon;
 using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.Mvvm.Native;

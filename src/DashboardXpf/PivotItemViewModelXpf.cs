@@ -20,7 +20,6 @@ using DevExpress.PivotGrid.CollapseState;
 using DevExpress.Mvvm.POCO;
 using DevExpress.PivotGrid.Internal.ThinClientDataSource;
 using DevExpress.PivotGrid.PivotTable;
-using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.XtraPivotGrid.Data;
 using DevExpress.DashboardCommon.ServerModeCore;
 using DevExpress.DashboardCommon.ServerModeUtils.AxisData;

@@ -1,5 +1,4 @@
 using DevExpress.DashboardCommon.ViewerData;
-using DevExpress.XtraMap;
 
 namespace DevExpress.DashboardXpf {
     /// <summary>

@@ -10,6 +10,7 @@ using DevExpress.DashboardCommon.Viewer;
 using System.Windows.Markup;
 using System.Windows.Media.TextFormatting;
 using DevExpress.DashboardXpf.Internal;
+using IndicatorType = DevExpress.DashboardCommon.IndicatorType;
 
 namespace DevExpress.DashboardWpf.Internal {
 	/// <summary>
@@ -164,9 +165,9 @@ namespace DevExpress.DashboardWpf.Internal {
 		/// </summary>
 		protected virtual DataTemplate GetActualIndicatorTemplate(IndicatorType type) {
 			switch (type) {
-				case IndicatorType.ArrowUp:
+				case IndicatorType.UpArrow:
 					return Behavior.UpArrowIndicatorTemplate;
-				case IndicatorType.ArrowDown:
+				case IndicatorType.DownArrow:
 					return Behavior.DownArrowIndicatorTemplate;
 				case IndicatorType.Warning:
 					return Behavior.WarningIndicatorTemplate;
@@ -274,8 +275,8 @@ namespace DevExpress.DashboardWpf.Internal {
 			switch (indicatorType) {
 				case IndicatorType.Warning:
 					return Behavior.WarningForeground;
-				case IndicatorType.ArrowUp:
-				case IndicatorType.ArrowDown:
+				case IndicatorType.UpArrow:
+				case IndicatorType.DownArrow:
 					return isGood ? Behavior.GoodForeground : Behavior.BadForeground;
 				default:
 					return Behavior.NeutralForeground;

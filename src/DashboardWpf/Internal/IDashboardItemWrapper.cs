@@ -1,0 +1,10 @@
+using DevExpress.Xpf.Docking;
+
+namespace DevExpress.DashboardWpf.Internal {
+	/// <summary>
+	/// Root of the dashboard's layout tree; it builds its docking groups and items into a group.
+	/// </summary>
+	public interface IDashboardItemWrapper {
+		void CreateLayout(LayoutGroup group, DockLayoutManagerDashboardBehavior control);
+	}
+}

@@ -1,0 +1,21 @@
+using System.Windows.Media;
+
+namespace DevExpress.DashboardXpf {
+	/// <summary>
+	/// Converts the core's System.Drawing colours and packed ARGB values to WPF colours. A lightened
+	/// colour (area-like series) keeps its hue and is drawn at a fixed partial opacity.
+	/// </summary>
+	public static class ColorHelper {
+		const byte LightenedAlpha = 0x87;
+		public static Color FromARGB(int argb) {
+			return FromColor(System.Drawing.Color.FromArgb(argb));
+		}
+		public static Color FromColor(System.Drawing.Color color) {
+			return FromColor(color, false);
+		}
+		public static Color FromColor(System.Drawing.Color color, bool lighten) {
+			byte alpha = lighten && color.A > LightenedAlpha ? LightenedAlpha : color.A;
+			return Color.FromArgb(alpha, color.R, color.G, color.B);
+		}
+	}
+}

@@ -1,0 +1,95 @@
+// Stand-in for the vendor pivot core (PivotGrid.CollapseState, PivotGrid.PivotTable,
+// PivotGrid.Internal.ThinClientDataSource): only the members src/ calls.
+using System;
+using System.Collections.Generic;
+using DevExpress.PivotGrid.CollapseState;
+using DevExpress.PivotGrid.PivotTable;
+using DevExpress.XtraPivotGrid.Data;
+
+namespace DevExpress.PivotGrid.CollapseState {
+	/// <summary>
+	/// Collapsed values of both pivot axes.
+	/// </summary>
+	public class PivotGridCollapsedState {
+		public PivotGridCollapsedState(AreaCollapsedState columnCollapsedState, AreaCollapsedState rowCollapsedState) {
+			ColumnCollapsedState = columnCollapsedState;
+			RowCollapsedState = rowCollapsedState;
+		}
+		public AreaCollapsedState ColumnCollapsedState { get; private set; }
+		public AreaCollapsedState RowCollapsedState { get; private set; }
+	}
+	public class AreaCollapsedState {
+		readonly CollapsedStateLevelList rows = new CollapsedStateLevelList();
+		public CollapsedStateLevelList Rows { get { return rows; } }
+	}
+	/// <summary>
+	/// Collapsed rows grouped by level; AllRowsCount is the number of levels held.
+	/// </summary>
+	public class CollapsedStateLevelList : List<List<CollapsedStateRow>> {
+		public int AllRowsCount { get { return Count; } }
+	}
+	public class CollapsedStateRow {
+		public CollapsedStateRow(object[] values) {
+			Values = values;
+		}
+		public object[] Values { get; private set; }
+	}
+	public class PivotAreaExpandCollapseState {
+		public List<object[]> Values { get; set; }
+	}
+}
+
+namespace DevExpress.PivotGrid.PivotTable {
+	/// <summary>
+	/// Cells and axis values of a pivot table as sent to a thin client.
+	/// </summary>
+	public class PivotTableData {
+	}
+	public class PivotTableValue {
+	}
+}
+
+namespace DevExpress.PivotGrid.Internal.ThinClientDataSource {
+	public class PivotGridThinClientDataSource : IPivotGridDataSource {
+		readonly PivotTableData data;
+		public PivotGridThinClientDataSource(PivotTableData data) {
+			this.data = data;
+		}
+		public bool AutoExpandColumnGroups { get; set; }
+		public bool AutoExpandRowGroups { get; set; }
+		public event EventHandler<ChangeValueExpandStateRequestedEventArgs> ChangeValueExpandStateRequested;
+		/// <summary>
+		/// Merging the delivered rows into the table is the pivot engine's work, which this
+		/// stand-in does not have.
+		/// </summary>
+		public void ProcessExpandValue(ChangeValueExpandStateRequestedEventArgs e) {
+			throw new NotImplementedException();
+		}
+		IPivotGridTable IPivotGridDataSource.Table {
+			get { throw new NotImplementedException(); }
+		}
+	}
+	/// <summary>
+	/// Raised when a value is expanded or collapsed; the handler adds the data the new state needs.
+	/// </summary>
+	public class ChangeValueExpandStateRequestedEventArgs : EventArgs {
+		readonly List<object> expandHierarchy = new List<object>();
+		readonly List<Tuple<object, object[], int, PivotTableValue>> dataItems = new List<Tuple<object, object[], int, PivotTableValue>>();
+		public ChangeValueExpandStateRequestedEventArgs(bool isColumn, object[] values, bool expand, bool isDataRequired) {
+			IsColumn = isColumn;
+			Values = values;
+			Expand = expand;
+			IsDataRequired = isDataRequired;
+		}
+		public bool IsColumn { get; private set; }
+		public object[] Values { get; private set; }
+		public bool Expand { get; private set; }
+		public bool IsDataRequired { get; private set; }
+		public void AddExpandHierarchyItem(object item) {
+			expandHierarchy.Add(item);
+		}
+		public void AddDataItem(object item, object[] crossItemValues, int index, PivotTableValue value) {
+			dataItems.Add(Tuple.Create(item, crossItemValues, index, value));
+		}
+	}
+}

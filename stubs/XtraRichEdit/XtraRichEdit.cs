@@ -1,0 +1,16 @@
+// Stand-in for the vendor rich edit event arguments (XtraRichEdit): only the members src/ calls.
+using System;
+
+namespace DevExpress.XtraRichEdit {
+	/// <summary>
+	/// Asks for the value of a document variable field; a handler sets Value and Handled.
+	/// </summary>
+	public class CalculateDocumentVariableEventArgs : EventArgs {
+		public CalculateDocumentVariableEventArgs(string variableName) {
+			VariableName = variableName;
+		}
+		public string VariableName { get; private set; }
+		public object Value { get; set; }
+		public bool Handled { get; set; }
+	}
+}
