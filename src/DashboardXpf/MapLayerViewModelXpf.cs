@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
-using DevExpress.DashboardCommon;
 using DevExpress.DashboardCommon.Viewer;
-using DevExpress.DashboardCommon.ViewerData;
-using DevExpress.DashboardCommon.ViewModel;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Map;
-using DevExpress.Xpf.Map.Native;
 
 namespace DevExpress.DashboardXpf {
 	/// <summary>

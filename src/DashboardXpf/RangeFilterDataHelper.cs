@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.DashboardCommon.ViewModel;
-using DevExpress.DashboardCommon.Viewer;
 using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.DashboardXpf.DataProxies;
 

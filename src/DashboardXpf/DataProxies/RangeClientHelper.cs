@@ -146,7 +146,7 @@ namespace DevExpress.DashboardXpf.DataProxies {
 		}
 		/// <summary>
 		/// Left is the last argument at or before the position and Right the first at or after it
-		/// (the first or last argument past the ends). Example: on arguments A at 0 and B at 1,
+		/// (the first or last argument past the ends); the text is the formatted value there. Example: on arguments A at 0 and B at 1,
 		/// 0.4 gives Left A and Right B, and 1 gives B for both.
 		/// </summary>
 		IntervalValue CreateInterval(double normalizedValue) {
@@ -156,7 +156,7 @@ namespace DevExpress.DashboardXpf.DataProxies {
 			int rightIndex = Array.FindIndex(positions, p => p >= normalizedValue);
 			object left = data.Arguments[leftIndex < 0 ? 0 : leftIndex];
 			object right = data.Arguments[rightIndex < 0 ? positions.Length - 1 : rightIndex];
-			return new IntervalValue(left, right, normalizedValue, null);
+			return new IntervalValue(left, right, normalizedValue, ValueToString(normalizedValue));
 		}
 	}
 	/// <summary>
