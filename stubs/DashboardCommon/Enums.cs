@@ -154,7 +154,10 @@ namespace DevExpress.DashboardCommon {
 
 	public enum NumericFormatType {
 		General,
-		Number
+		Number,
+		Currency,
+		Percent,
+		Scientific
 	}
 
 	public enum DashboardTitleAlignment {
@@ -168,7 +171,8 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	public enum ListBoxDashboardItemType {
-		Checked
+		Checked,
+		Radio
 	}
 
 	public enum TreeViewDashboardItemType {
@@ -249,7 +253,8 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	public enum ImageDataBindingMode {
-		Binary
+		Binary,
+		Uri
 	}
 
 	public enum FormatConditionAppearanceType {
@@ -290,7 +295,8 @@ namespace DevExpress.DashboardCommon {
 		/// The background color of a predefined appearance in the given color scheme.
 		/// </summary>
 		public static System.Drawing.Color ToBackColor(this FormatConditionAppearanceType appearanceType, FormatConditionColorScheme scheme) {
-			throw new System.NotImplementedException();
+			DevExpress.DashboardCommon.ViewModel.StyleSettingsModel style = DevExpress.DashboardCommon.ViewModel.FormatConditionStyleSettingsExtensions.ToBarStyleSettingsModel(appearanceType, scheme);
+			return style.Color.HasValue ? System.Drawing.Color.FromArgb(style.Color.Value) : System.Drawing.Color.Empty;
 		}
 	}
 }

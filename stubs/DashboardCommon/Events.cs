@@ -1,6 +1,8 @@
 // Stand-in for the vendor core's event args and handlers that DashboardControl raises or passes
 // on (DashboardCommon). Only the members src/ reads or writes.
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using DevExpress.Data.Filtering;
 
 namespace DevExpress.DashboardCommon {
@@ -17,16 +19,55 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	public delegate void CustomPaletteEventHandler(object sender, CustomPaletteEventArgs e);
+	/// <summary>
+	/// Asks for the colors of a chart, pie or map item: Palette, when a handler sets it to a
+	/// non-empty list, replaces the default colors of the item (by position).
+	/// </summary>
 	public class CustomPaletteEventArgs : EventArgs {
+		public CustomPaletteEventArgs(string dashboardItemName) {
+			DashboardItemName = dashboardItemName;
+		}
+		public string DashboardItemName { get; private set; }
+		public IList<Color> Palette { get; set; }
 	}
 
+	/// <summary>
+	/// Raised on each data request for the data source of the requested item; a handler may put
+	/// another data source in its place.
+	/// </summary>
 	public class CustomizeDataSourceEventArgs : EventArgs {
+		public CustomizeDataSourceEventArgs(string dashboardId, IDashboardDataSource dataSource) {
+			DashboardId = dashboardId;
+			DataSource = dataSource;
+		}
+		public string DashboardId { get; private set; }
+		public IDashboardDataSource DataSource { get; set; }
 	}
 
+	/// <summary>
+	/// Raised on each data request with the fields the data source's rows have; a field a
+	/// handler removes reads as empty for the request.
+	/// </summary>
 	public class CustomizeFieldListEventArgs : EventArgs {
+		public CustomizeFieldListEventArgs(IDashboardDataSource dataSource, IList<string> fields) {
+			DataSource = dataSource;
+			Fields = fields;
+		}
+		public IDashboardDataSource DataSource { get; private set; }
+		public IList<string> Fields { get; private set; }
 	}
 
+	/// <summary>
+	/// Raised on each data request for the requested item; a handler may put another item (of
+	/// the same kind) in its place for the request.
+	/// </summary>
 	public class CustomizeDashboardItemEventArgs : EventArgs {
+		public CustomizeDashboardItemEventArgs(string dashboardId, DashboardItem dashboardItem) {
+			DashboardId = dashboardId;
+			DashboardItem = dashboardItem;
+		}
+		public string DashboardId { get; private set; }
+		public DashboardItem DashboardItem { get; set; }
 	}
 
 	public delegate void DashboardCustomAssemblyLoadingEventHandler(object sender, DashboardCustomAssemblyLoadingEventArgs e);
@@ -71,7 +112,19 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	public delegate void DataLoadingErrorEventHandler(object sender, DataLoadingErrorEventArgs e);
+	/// <summary>
+	/// A data source's data could not be loaded: the DataLoading handler threw or gave data
+	/// that is not a list of rows. The items on the data source get no rows.
+	/// </summary>
 	public class DataLoadingErrorEventArgs : EventArgs {
+		public DataLoadingErrorEventArgs(string dataSourceComponentName, string dataSourceName, Exception error) {
+			DataSourceComponentName = dataSourceComponentName;
+			DataSourceName = dataSourceName;
+			Error = error;
+		}
+		public string DataSourceComponentName { get; private set; }
+		public string DataSourceName { get; private set; }
+		public Exception Error { get; private set; }
 	}
 
 	public delegate void ValidateDashboardCustomSqlQueryEventHandler(object sender, ValidateDashboardCustomSqlQueryEventArgs e);

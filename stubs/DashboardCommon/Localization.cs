@@ -12,10 +12,21 @@ namespace DevExpress.DashboardCommon.Localization {
 
 	public static class DashboardLocalizer {
 		/// <summary>
-		/// The text of a string id in the current UI culture.
+		/// The text of a string id (the stand-in has the English texts only).
 		/// </summary>
 		public static string GetString(DashboardStringId id) {
-			throw new NotImplementedException();
+			switch(id) {
+				case DashboardStringId.TotalCaption:
+					return "Total";
+				case DashboardStringId.PivotGridOthers:
+					return "Others";
+				case DashboardStringId.PivotGridNullValueCaption:
+					return "(Blank)";
+				case DashboardStringId.PivotGridTotalTextFormat:
+					return "{0} Total";
+				default:
+					throw new ArgumentOutOfRangeException("id");
+			}
 		}
 	}
 }

@@ -2,6 +2,7 @@
 // drill-down controller an item's session provides. Only the members src/ calls.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using DevExpress.DashboardCommon.Native;
 
 namespace DevExpress.DashboardCommon.Server {
@@ -19,10 +20,33 @@ namespace DevExpress.DashboardCommon.Server {
 
 	public static class InteractivityManager {
 		/// <summary>
-		/// The interactivity session of a data item; null when the item has none.
+		/// The interactivity session of a data item: a new session whose drill-down controller
+		/// starts at the top level. Null for a null item.
 		/// </summary>
 		public static IInteractivitySession CreateSession(DataDashboardItem item) {
-			throw new NotImplementedException();
+			return item == null ? null : new InteractivitySession(item.ComponentName);
+		}
+
+		class InteractivitySession : IInteractivitySession {
+			readonly DrillDownController drillDownController = new DrillDownController();
+			public InteractivitySession(string itemName) {
+				ItemName = itemName;
+			}
+			public string ItemName { get; private set; }
+			public IDrillDownController DrillDownController { get { return drillDownController; } }
+		}
+
+		/// <summary>
+		/// Holds the values of the last drill-down state it was set to.
+		/// </summary>
+		class DrillDownController : IDrillDownController {
+			readonly List<object> values = new List<object>();
+			public IList<object> DrillDownUniqueValues { get { return new ReadOnlyCollection<object>(values); } }
+			public void SetDrillDownState(DashboardItemStateInternal state) {
+				values.Clear();
+				if(state != null && state.DrillDownState != null)
+					values.AddRange(state.DrillDownState);
+			}
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor core's service-side value model (DashboardCommon.Service): a filter
 // value with the format it is shown in. Only the members src/ calls.
 using System;
+using DevExpress.DashboardCommon.Native;
 using DevExpress.DashboardCommon.ViewModel;
 
 namespace DevExpress.DashboardCommon.Service {
@@ -22,7 +23,10 @@ namespace DevExpress.DashboardCommon.Service {
 		/// The value, or both ends of the range, as text in Format.
 		/// </summary>
 		public string FormatValue() {
-			throw new NotImplementedException();
+			FormatterBase formatter = FormatterBase.CreateFormatter(Format);
+			if(Type == MasterFilterValueType.Range)
+				return string.Format("{0} - {1}", formatter.Format(RangeLeft), formatter.Format(RangeRight));
+			return formatter.Format(Value);
 		}
 	}
 }

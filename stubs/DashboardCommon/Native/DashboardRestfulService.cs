@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using DevExpress.DashboardCommon.Viewer;
 using DevExpress.Data;
 using DevExpress.Data.Filtering;
 using DevExpress.DashboardCommon.ViewerData;
@@ -25,35 +27,58 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 	/// <summary>
 	/// The viewer's data service for one dashboard. It keeps the events provider, the service
 	/// configurator and the dashboard it is created with; everything it computes comes from
-	/// that dashboard.
+	/// that dashboard and the rows its data sources give. It may be called from several threads
+	/// at once.
 	/// </summary>
 	public class XPFService : IXPFService {
+		/// <summary>
+		/// How long loaded rows are reused when the life cycle configurator does not say.
+		/// </summary>
+		static readonly TimeSpan DefaultRefreshTimeout = TimeSpan.FromMinutes(5);
 		readonly IDataEventsProvider dataEventsProvider;
 		readonly IDataServiceConfigurator serviceConfigurator;
 		readonly Dashboard dashboard;
+		readonly DataSourceRecordCache recordCache;
 		public XPFService(IDataEventsProvider dataEventsProvider, IDataServiceConfigurator serviceConfigurator, Dashboard dashboard) {
 			this.dataEventsProvider = dataEventsProvider;
 			this.serviceConfigurator = serviceConfigurator;
 			this.dashboard = dashboard;
+			recordCache = new DataSourceRecordCache(dataEventsProvider, DefaultRefreshTimeout);
 		}
 		public Dashboard Dashboard { get { return dashboard; } }
+		string DashboardId { get { return dashboard.Id; } }
+		IDashboardCustomizationService CustomizationService { get { return serviceConfigurator != null ? serviceConfigurator.DashboardCustomizationService : null; } }
 		/// <summary>
-		/// The root node of the dashboard layout tree.
+		/// The root node of the dashboard layout tree: the dashboard's layout, or the default
+		/// layout of its items and groups when it has none.
 		/// </summary>
 		public IDashboardLayoutNode GetLayout() {
-			throw new NotImplementedException();
+			return dashboard.LayoutRoot ?? DashboardLayoutNode.CreateDefault(dashboard);
 		}
+		/// <summary>
+		/// The item or group with the name and its type code; an unknown name throws.
+		/// </summary>
 		public XpfItemModel GetItemModel(string itemName) {
-			throw new NotImplementedException();
+			DashboardItem item = FindItem(itemName);
+			return new XpfItemModel(Helper.GetDashboardItemType(item), item);
 		}
+		/// <summary>
+		/// The item's view model and data for the item's state and its masters' states.
+		/// </summary>
 		public DashboardItemDataInfo GetDashboardItemData(XpfItemState state) {
-			throw new NotImplementedException();
+			return GetItemData(state);
 		}
+		/// <summary>
+		/// A grid's data: as GetDashboardItemData, whose Data is the grid's rows.
+		/// </summary>
 		public DashboardItemDataInfo GetGridData(XpfItemState state) {
-			throw new NotImplementedException();
+			return GetItemData(state);
 		}
+		/// <summary>
+		/// A filter element's data: its values on the "Default" axis.
+		/// </summary>
 		public DashboardItemDataInfo GetFilterInfo(XpfItemState state) {
-			throw new NotImplementedException();
+			return GetItemData(state);
 		}
 		public IPrintable GetPrintableComponent(string itemName, DashboardState state) {
 			throw new NotImplementedException();
@@ -63,6 +88,173 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		/// </summary>
 		public void PerformExport(Stream stream, string itemName, ExportFormat format, DashboardExportMode exportMode, DashboardState state, IDashboardExportOptions options, int width, int height) {
 			throw new NotImplementedException();
+		}
+		DashboardItem FindItem(string itemName) {
+			DashboardItem item = dashboard.Items[itemName] ?? dashboard.Groups[itemName];
+			if(item == null)
+				throw new ArgumentException(string.Format("The dashboard has no item named '{0}'.", itemName), "itemName");
+			return item;
+		}
+		/// <summary>
+		/// Asks the customization service for the item, builds its view model at the state's
+		/// drill-down level, filters the rows of its data source by the dashboard parameters, the
+		/// masters' states and its own drill-down, and computes the data from them.
+		/// </summary>
+		DashboardItemDataInfo GetItemData(XpfItemState state) {
+			if(state == null)
+				throw new ArgumentNullException("state");
+			DashboardItem item = FindItem(state.ItemName);
+			IDashboardCustomizationService customization = CustomizationService;
+			if(customization != null) {
+				CustomizeDashboardItemEventArgs itemArgs = new CustomizeDashboardItemEventArgs(DashboardId, item);
+				customization.CustomizeDashboardItemOnDataRequest(itemArgs);
+				if(itemArgs.DashboardItem != null)
+					item = itemArgs.DashboardItem;
+			}
+			DashboardItemState itemState = state.ItemState;
+			DataDashboardItem dataItem = item as DataDashboardItem;
+			int drillDownLevel = 0;
+			if(dataItem != null && dataItem.IsDrillDownEnabled && itemState != null)
+				drillDownLevel = Math.Max(0, Math.Min(itemState.DrillDownValues.Count, dataItem.SelectionDimensionList.Count - 1));
+			ItemViewModelContext context = new ItemViewModelContext {
+				DrillDownLevel = drillDownLevel,
+				SelectedElementIndex = itemState != null ? Math.Max(0, itemState.SelectedLayerIndex) : 0
+			};
+			DashboardItemDataInfo info = new DashboardItemDataInfo { ViewModel = item.CreateViewModel(context) };
+			if(dataItem == null) {
+				info.MDData = new MultiDimensionalData();
+				return info;
+			}
+			DataRecordSet records = GetRecords(dataItem.DataSource);
+			RowFilter filter = new RowFilter();
+			filter.AddParameterFilters(dataItem.ParameterFilters, GetParameters());
+			if(itemState != null && dataItem.IsDrillDownEnabled)
+				filter.AddDrillDown(dataItem.SelectionDimensionList, itemState.DrillDownValues.Take(drillDownLevel).ToList());
+			foreach(DashboardItemState masterState in state.MasterItemStates ?? new List<DashboardItemState>()) {
+				if(masterState == null || masterState.ItemName == item.ComponentName)
+					continue;
+				DataDashboardItem master = dashboard.Items[masterState.ItemName] as DataDashboardItem;
+				if(master != null && master.DataSource != null && ReferenceEquals(master.DataSource, dataItem.DataSource))
+					filter.AddMasterFilter(master, masterState);
+			}
+			List<IDictionary<string, object>> rows = records.Rows.Where(filter.Passes).ToList();
+			ICustomizeItemDataCalculationService calculation = serviceConfigurator != null ? serviceConfigurator.CustomizeItemDataCalculationService : null;
+			bool calculateAllTotals = calculation != null && calculation.GetCalculateAllTotals(DashboardId, item.ComponentName);
+			MultiDimensionalData data = new MultiDimensionalDataBuilder(dataItem, drillDownLevel, calculateAllTotals).Build(rows);
+			info.MDData = data;
+			if(dataItem is ChartDashboardItemBase || dataItem is MapDashboardItem)
+				RequestPalette(item.ComponentName, data);
+			if(dataItem is GridDashboardItem || dataItem is PivotDashboardItem)
+				info.ConditionalModel = new ConditionalFormattingModel();
+			GridDashboardItemViewModel gridViewModel = info.ViewModel as GridDashboardItemViewModel;
+			if(gridViewModel != null)
+				info.Data = new GridMultiDimensionalDataSource(data, gridViewModel, info.ConditionalModel);
+			return info;
+		}
+		/// <summary>
+		/// The rows of the data source for one request: the customization service may replace
+		/// the data source, then narrow its field list.
+		/// </summary>
+		DataRecordSet GetRecords(IDashboardDataSource dataSource) {
+			if(dataSource == null)
+				return DataRecordSet.Empty;
+			IDashboardCustomizationService customization = CustomizationService;
+			if(customization != null) {
+				CustomizeDataSourceEventArgs dataSourceArgs = new CustomizeDataSourceEventArgs(DashboardId, dataSource);
+				customization.CustomizeDataSourceOnDataRequest(dataSourceArgs);
+				if(dataSourceArgs.DataSource != null)
+					dataSource = dataSourceArgs.DataSource;
+			}
+			DataRecordSet records = recordCache.GetRecords(DashboardId, dataSource);
+			if(customization != null) {
+				CustomizeFieldListEventArgs fieldListArgs = new CustomizeFieldListEventArgs(dataSource, new List<string>(records.Fields));
+				customization.CustomizeFieldList(fieldListArgs);
+				if(fieldListArgs.Fields != null)
+					records = records.WithFields(fieldListArgs.Fields);
+			}
+			return records;
+		}
+		/// <summary>
+		/// The dashboard parameters as the viewer's CustomizeParameters hook returns them.
+		/// </summary>
+		IList<DevExpress.Data.IParameter> GetParameters() {
+			List<DevExpress.Data.IParameter> parameters = dashboard.Parameters.Cast<DevExpress.Data.IParameter>().ToList();
+			IServiceCustomParametersProvider provider = dataEventsProvider != null ? dataEventsProvider.CustomParametersProvider : null;
+			if(provider == null)
+				return parameters;
+			return provider.CustomizeParameters(DashboardId, parameters) ?? parameters;
+		}
+		void RequestPalette(string itemName, MultiDimensionalData data) {
+			ICustomPaletteProvider provider = serviceConfigurator != null ? serviceConfigurator.CustomPaletteProvider : null;
+			if(provider == null)
+				return;
+			CustomPaletteEventArgs args = new CustomPaletteEventArgs(itemName);
+			provider.RequestCustomPalette(DashboardId, args);
+			if(args.Palette != null && args.Palette.Count > 0)
+				ItemPalettes.Set(data, args.Palette);
+		}
+	}
+
+	/// <summary>
+	/// Loads the rows of data sources and keeps them per data session (the viewer's session id)
+	/// until the refresh timeout the viewer's life cycle configurator gives has passed. A load
+	/// that fails is reported through RaiseDataLoadingError, gives no rows and is not kept.
+	/// </summary>
+	class DataSourceRecordCache {
+		class Entry {
+			public IDashboardDataSource DataSource;
+			public DateTime LoadedAt;
+			public DataRecordSet Records;
+		}
+		readonly object syncRoot = new object();
+		readonly Dictionary<string, Entry> entries = new Dictionary<string, Entry>();
+		readonly IDataEventsProvider dataEventsProvider;
+		readonly TimeSpan defaultRefreshTimeout;
+		public DataSourceRecordCache(IDataEventsProvider dataEventsProvider, TimeSpan defaultRefreshTimeout) {
+			this.dataEventsProvider = dataEventsProvider;
+			this.defaultRefreshTimeout = defaultRefreshTimeout;
+		}
+		public DataRecordSet GetRecords(string dashboardId, IDashboardDataSource dataSource) {
+			IDataSessionConsumer session = dataEventsProvider != null ? dataEventsProvider.DataSessionConsumer : null;
+			string sessionId = session != null ? session.GetDataSessionId() : null;
+			string key = (sessionId ?? string.Empty) + "\n" + dataSource.ComponentName;
+			IDataSourceLifeCycleConfigurator lifeCycle = dataEventsProvider != null ? dataEventsProvider.LifeCycleConfigurator : null;
+			TimeSpan refreshTimeout = lifeCycle != null ? lifeCycle.GetRefreshTimeout(dashboardId, dataSource.ComponentName, null, defaultRefreshTimeout) : defaultRefreshTimeout;
+			IServiceDataConnectionParametersProvider provider = dataEventsProvider != null ? dataEventsProvider.DataConnectionParametersProvider : null;
+			lock(syncRoot) {
+				Entry entry;
+				DateTime now = DateTime.UtcNow;
+				if(entries.TryGetValue(key, out entry) && ReferenceEquals(entry.DataSource, dataSource) && now - entry.LoadedAt < refreshTimeout)
+					return entry.Records;
+				DataRecordSet records;
+				try {
+					records = DataSourceRows.Load(dashboardId, dataSource, provider);
+				}
+				catch(Exception e) {
+					entries.Remove(key);
+					if(provider != null)
+						provider.RaiseDataLoadingError(dashboardId, new DataLoadingErrorEventArgs(dataSource.ComponentName, dataSource.Name, e));
+					return DataRecordSet.Empty;
+				}
+				entries[key] = new Entry { DataSource = dataSource, LoadedAt = now, Records = records };
+				return records;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The one place where a data source yields its rows: each kind of data source gives its
+	/// data here, which DataRecordReader turns into records with named fields. Another kind of
+	/// data source is added as another case.
+	/// </summary>
+	static class DataSourceRows {
+		public static DataRecordSet Load(string dashboardId, IDashboardDataSource dataSource, IServiceDataConnectionParametersProvider provider) {
+			DashboardObjectDataSource objectDataSource = dataSource as DashboardObjectDataSource;
+			if(objectDataSource != null) {
+				object data = provider != null ? provider.RaiseDataLoading(dashboardId, objectDataSource.ComponentName, objectDataSource.Name) : null;
+				return DataRecordReader.Read(data);
+			}
+			throw new NotSupportedException(string.Format("Data sources of type {0} are not supported.", dataSource.GetType().Name));
 		}
 	}
 

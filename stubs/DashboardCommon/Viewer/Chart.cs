@@ -326,9 +326,9 @@ namespace DevExpress.DashboardCommon.Viewer {
 			if(viewModel.ArgumentColorDimension != null && argumentPoint != null) {
 				AxisPoint colorPoint = AxisPoint.GetParent(argumentPoint, viewModel.ArgumentColorDimension);
 				if(colorPoint != null)
-					return ViewerPalette.GetColor(data.GetAxisPointsByDimensionId(viewModel.ArgumentColorDimension).IndexOf(colorPoint));
+					return ViewerPalette.GetColor(data, data.GetAxisPointsByDimensionId(viewModel.ArgumentColorDimension).IndexOf(colorPoint));
 			}
-			return ViewerPalette.GetColor(GetSeriesColorIndex(series));
+			return ViewerPalette.GetColor(data, GetSeriesColorIndex(series));
 		}
 		/// <summary>
 		/// Position of the series among all series the item shows: templates in order, each crossed
@@ -382,14 +382,14 @@ namespace DevExpress.DashboardCommon.Viewer {
 			if(viewModel.ArgumentColorDimension != null) {
 				IList<AxisPoint> colorPoints = Data.GetAxisPointsByDimensionId(viewModel.ArgumentColorDimension);
 				for(int i = 0; i < colorPoints.Count; i++)
-					result.Add(Tuple.Create(colorPoints[i].DisplayText, ViewerPalette.GetColor(i)));
+					result.Add(Tuple.Create(colorPoints[i].DisplayText, ViewerPalette.GetColor(Data, i)));
 				return result;
 			}
 			List<AxisPoint> seriesPoints = GetSeriesAxisPoints(viewModel.SummarySeriesMember).ToList();
 			IList<ChartSeriesTemplateViewModel> templates = GetSeriesTemplates();
 			for(int t = 0; t < templates.Count; t++)
 				for(int p = 0; p < seriesPoints.Count; p++)
-					result.Add(Tuple.Create(GetSeriesName(templates[t], seriesPoints[p]), ViewerPalette.GetColor(t * seriesPoints.Count + p)));
+					result.Add(Tuple.Create(GetSeriesName(templates[t], seriesPoints[p]), ViewerPalette.GetColor(Data, t * seriesPoints.Count + p)));
 			return result;
 		}
 	}

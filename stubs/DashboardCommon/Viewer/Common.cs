@@ -23,6 +23,16 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public static Color GetColor(int index) {
 			return index < 0 ? Color.Empty : Colors[index % Colors.Length];
 		}
+		/// <summary>
+		/// The color at the position in the custom palette the data service kept for the data
+		/// (the viewer's CustomPalette), or in the default colors without one.
+		/// </summary>
+		public static Color GetColor(MultiDimensionalData data, int index) {
+			IList<Color> palette = DevExpress.DashboardCommon.Native.ItemPalettes.Get(data);
+			if(palette == null)
+				return GetColor(index);
+			return index < 0 ? Color.Empty : palette[index % palette.Count];
+		}
 	}
 
 	/// <summary>

@@ -43,8 +43,8 @@ namespace DevExpress.DashboardCommon.Viewer {
 		/// </summary>
 		public override Color GetColor(ISeries series, AxisPoint argumentPoint, object tag) {
 			if(argumentPoint == null || argumentPoint.Parent == null)
-				return ViewerPalette.GetColor(0);
-			return ViewerPalette.GetColor(GetArgumentAxisPoints().IndexOf(argumentPoint));
+				return ViewerPalette.GetColor(Data, 0);
+			return ViewerPalette.GetColor(Data, GetArgumentAxisPoints().IndexOf(argumentPoint));
 		}
 	}
 
@@ -104,7 +104,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public override ChartMultiDimensionalDataSourceBase GetDataSourceXPF(ISeries series, ChartSeriesTemplateViewModel seriesTemplate) {
 			MultiDimensionalData seriesData = Data.GetSlice(series.Point);
 			string[] members = ValueDataMembers;
-			ChartMultiDimensionalDataSourceBase source = new ChartMultiDimensionalDataSourceBase(Enumerable.Range(0, members.Length).Cast<object>(), row => ViewerPalette.GetColor((int)row));
+			ChartMultiDimensionalDataSourceBase source = new ChartMultiDimensionalDataSourceBase(Enumerable.Range(0, members.Length).Cast<object>(), row => ViewerPalette.GetColor(Data, (int)row));
 			source.AddColumn(ArgumentMember, typeof(string), row => GetMeasureName(members[(int)row]));
 			source.AddColumn(ValueMember, typeof(object), row => {
 				MeasureDescriptor measure = Data.GetMeasureDescriptorByID(members[(int)row]);
