@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace SalesDashboard {
+	public partial class App : Application {
+	}
+}
