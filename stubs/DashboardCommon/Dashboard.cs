@@ -140,9 +140,9 @@ namespace DevExpress.DashboardCommon {
 	/// <summary>
 	/// A data source whose rows the application supplies when the data is loaded: the data
 	/// service asks for them through the viewer's DataLoading event (a list of objects, of
-	/// dictionaries, a DataTable or any ITypedList).
+	/// dictionaries, a DataTable or any ITypedList), else takes them from its type (DataSources.cs).
 	/// </summary>
-	public class DashboardObjectDataSource : IDashboardDataSource {
+	public partial class DashboardObjectDataSource : IDashboardDataSource {
 		public DashboardObjectDataSource() {
 		}
 		public DashboardObjectDataSource(string componentName, string name) {

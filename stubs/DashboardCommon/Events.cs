@@ -7,20 +7,45 @@ using DevExpress.Data.Filtering;
 
 namespace DevExpress.DashboardCommon {
 	public delegate void BeforeExportDocumentEventHandler(object sender, BeforeExportDocumentEventArgs e);
+	/// <summary>
+	/// Raised first on each export, before the document is made: the file name and title a
+	/// handler leaves here are the ones the document is made with.
+	/// </summary>
 	public class BeforeExportDocumentEventArgs : EventArgs {
+		public BeforeExportDocumentEventArgs(string fileName, string title) {
+			FileName = fileName;
+			Title = title;
+		}
+		public string FileName { get; set; }
+		public string Title { get; set; }
 	}
 
 	public delegate void CustomExportEventHandler(object sender, CustomExportEventArgs e);
+	/// <summary>
+	/// Raised last, before the document is written: a handler may put another document in its
+	/// place, or null when it has written the export itself.
+	/// </summary>
 	public class CustomExportEventArgs : EventArgs {
+		public CustomExportEventArgs(ExportDocument document) {
+			Document = document;
+		}
+		public ExportDocument Document { get; set; }
 	}
 
 	public delegate void CustomizeExportDocumentEventHandler(object sender, CustomizeExportDocumentEventArgs e);
+	/// <summary>
+	/// Raised once the document is made; a handler may change its lines.
+	/// </summary>
 	public class CustomizeExportDocumentEventArgs : EventArgs {
+		public CustomizeExportDocumentEventArgs(ExportDocument document) {
+			Document = document;
+		}
+		public ExportDocument Document { get; private set; }
 	}
 
 	public delegate void CustomPaletteEventHandler(object sender, CustomPaletteEventArgs e);
 	/// <summary>
-	/// Asks for the colors of a chart, pie or map item: Palette, when a handler sets it to a
+	/// Asks for the colors of a chart, pie, map or treemap item: Palette, when a handler sets it to a
 	/// non-empty list, replaces the default colors of the item (by position).
 	/// </summary>
 	public class CustomPaletteEventArgs : EventArgs {
@@ -128,6 +153,21 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	public delegate void ValidateDashboardCustomSqlQueryEventHandler(object sender, ValidateDashboardCustomSqlQueryEventArgs e);
+	/// <summary>
+	/// Raised before an SQL data source runs its custom SQL; a handler that sets Valid to false
+	/// refuses the query, with ExceptionMessage as the reason.
+	/// </summary>
 	public class ValidateDashboardCustomSqlQueryEventArgs : EventArgs {
+		public ValidateDashboardCustomSqlQueryEventArgs(string dataSourceComponentName, string dataSourceName, string sql) {
+			DataSourceComponentName = dataSourceComponentName;
+			DataSourceName = dataSourceName;
+			Sql = sql;
+			Valid = true;
+		}
+		public string DataSourceComponentName { get; private set; }
+		public string DataSourceName { get; private set; }
+		public string Sql { get; private set; }
+		public bool Valid { get; set; }
+		public string ExceptionMessage { get; set; }
 	}
 }

@@ -288,10 +288,10 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	/// <summary>
-	/// A grid: one row per combination of its dimensions' values, one column per dimension and
-	/// measure (dimensions first).
+	/// A grid: one row per combination of its dimensions' values, one column per dimension,
+	/// measure, delta column and sparkline column, in that order (GridColumns.cs).
 	/// </summary>
-	public class GridDashboardItem : InteractiveDataDashboardItem {
+	public partial class GridDashboardItem : InteractiveDataDashboardItem {
 		readonly DimensionCollection dimensions = new DimensionCollection();
 		readonly MeasureCollection measures = new MeasureCollection();
 		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
@@ -303,13 +303,14 @@ namespace DevExpress.DashboardCommon {
 			return dimensions;
 		}
 		internal override IEnumerable<Dimension> GetDimensions() {
-			return dimensions;
+			return SparklineArgument == null ? dimensions : dimensions.Concat(new[] { SparklineArgument });
 		}
 		internal override IEnumerable<Measure> GetMeasures() {
-			return measures;
+			return measures.Concat(GetColumnMeasures());
 		}
 		internal override IList<KeyValuePair<string, IList<Dimension>>> GetAxes(int drillDownLevel) {
-			return Axes("Default", ApplyDrillDown(dimensions, drillDownLevel));
+			IList<Dimension> shown = ApplyDrillDown(dimensions, drillDownLevel);
+			return SparklineArgument == null ? Axes("Default", shown) : Axes("Default", shown, "Sparkline", (IList<Dimension>)new List<Dimension> { SparklineArgument });
 		}
 	}
 
@@ -702,8 +703,12 @@ namespace DevExpress.DashboardCommon {
 		internal override IEnumerable<Measure> GetMeasures() {
 			return values;
 		}
+		/// <summary>
+		/// The argument's values lie under each location, whose own values the pies' sizes read.
+		/// </summary>
+		internal override bool RequiresAllTotals { get { return Argument != null; } }
 		internal override IList<KeyValuePair<string, IList<Dimension>>> GetAxes(int drillDownLevel) {
-			return Axes("Default", (IList<Dimension>)GetSelectionDimensions().ToList(), "Argument", (IList<Dimension>)(Argument != null ? new List<Dimension> { Argument } : new List<Dimension>()));
+			return Axes("Default", (IList<Dimension>)GetSelectionDimensions().Concat(Argument != null ? new[] { Argument } : new Dimension[0]).ToList());
 		}
 	}
 

@@ -83,9 +83,16 @@ namespace DevExpress.DataAccess.Sql {
 
 namespace DevExpress.DataAccess.Excel {
 	/// <summary>
-	/// Raised before an Excel data source reads its file.
+	/// Raised before an Excel data source reads its file: a handler may change the file and the
+	/// options it is read with, for this load.
 	/// </summary>
 	public class BeforeFillEventArgs : EventArgs {
+		public BeforeFillEventArgs(string fileName, CsvSourceOptions sourceOptions) {
+			FileName = fileName;
+			SourceOptions = sourceOptions;
+		}
+		public string FileName { get; set; }
+		public CsvSourceOptions SourceOptions { get; set; }
 	}
 }
 

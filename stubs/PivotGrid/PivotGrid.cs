@@ -1,5 +1,6 @@
 // Stand-in for the vendor pivot core (PivotGrid.CollapseState, PivotGrid.PivotTable,
-// PivotGrid.Internal.ThinClientDataSource): only the members src/ calls.
+// PivotGrid.Internal.ThinClientDataSource): only the members src/ calls, plus the values the
+// pivot table data carries.
 using System;
 using System.Collections.Generic;
 using DevExpress.PivotGrid.CollapseState;
@@ -40,12 +41,41 @@ namespace DevExpress.PivotGrid.CollapseState {
 }
 
 namespace DevExpress.PivotGrid.PivotTable {
+	using DevExpress.DashboardCommon.ServerModeCore;
+	using DevExpress.DashboardCommon.ServerModeUtils.AxisData;
+
 	/// <summary>
 	/// Cells and axis values of a pivot table as sent to a thin client.
 	/// </summary>
 	public class PivotTableData {
+		readonly Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cells;
+		internal PivotTableData(IList<AxisItem> columnItems, IList<AxisItem> rowItems, Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cells) {
+			ColumnItems = columnItems;
+			RowItems = rowItems;
+			this.cells = cells;
+		}
+		/// <summary>
+		/// The outermost column values; deeper ones are their Children.
+		/// </summary>
+		public IList<AxisItem> ColumnItems { get; private set; }
+		public IList<AxisItem> RowItems { get; private set; }
+		/// <summary>
+		/// The value of the data field at dataIndex in the cell of the two items (null for the
+		/// grand total); null for an empty cell.
+		/// </summary>
+		public PivotTableValue GetValue(AxisItem columnItem, AxisItem rowItem, int dataIndex) {
+			PivotGridThinClientDataCollection cell;
+			PivotTableValue value;
+			return cells.TryGetValue(new PairRefKey<AxisItem>(columnItem, rowItem), out cell) && cell.Data.TryGetValue(dataIndex, out value) ? value : null;
+		}
 	}
 	public class PivotTableValue {
+		internal PivotTableValue(object value, string displayText) {
+			Value = value;
+			DisplayText = displayText;
+		}
+		public object Value { get; private set; }
+		public string DisplayText { get; private set; }
 	}
 }
 

@@ -30,7 +30,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 	/// that dashboard and the rows its data sources give. It may be called from several threads
 	/// at once.
 	/// </summary>
-	public class XPFService : IXPFService {
+	public partial class XPFService : IXPFService {
 		/// <summary>
 		/// How long loaded rows are reused when the life cycle configurator does not say.
 		/// </summary>
@@ -80,15 +80,6 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		public DashboardItemDataInfo GetFilterInfo(XpfItemState state) {
 			return GetItemData(state);
 		}
-		public IPrintable GetPrintableComponent(string itemName, DashboardState state) {
-			throw new NotImplementedException();
-		}
-		/// <summary>
-		/// Writes the dashboard, or the item named by itemName, to the stream.
-		/// </summary>
-		public void PerformExport(Stream stream, string itemName, ExportFormat format, DashboardExportMode exportMode, DashboardState state, IDashboardExportOptions options, int width, int height) {
-			throw new NotImplementedException();
-		}
 		DashboardItem FindItem(string itemName) {
 			DashboardItem item = dashboard.Items[itemName] ?? dashboard.Groups[itemName];
 			if(item == null)
@@ -98,9 +89,10 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		/// <summary>
 		/// Asks the customization service for the item, builds its view model at the state's
 		/// drill-down level, filters the rows of its data source by the dashboard parameters, the
-		/// masters' states and its own drill-down, and computes the data from them.
+		/// masters' states and its own drill-down, and computes the data from them. Parameter
+		/// values, when given, replace those of the dashboard's parameters of the same name.
 		/// </summary>
-		DashboardItemDataInfo GetItemData(XpfItemState state) {
+		DashboardItemDataInfo GetItemData(XpfItemState state, IList<DashboardParameterState> parameterValues = null) {
 			if(state == null)
 				throw new ArgumentNullException("state");
 			DashboardItem item = FindItem(state.ItemName);
@@ -127,7 +119,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			}
 			DataRecordSet records = GetRecords(dataItem.DataSource);
 			RowFilter filter = new RowFilter();
-			filter.AddParameterFilters(dataItem.ParameterFilters, GetParameters());
+			filter.AddParameterFilters(dataItem.ParameterFilters, GetParameters(parameterValues));
 			if(itemState != null && dataItem.IsDrillDownEnabled)
 				filter.AddDrillDown(dataItem.SelectionDimensionList, itemState.DrillDownValues.Take(drillDownLevel).ToList());
 			foreach(DashboardItemState masterState in state.MasterItemStates ?? new List<DashboardItemState>()) {
@@ -142,13 +134,16 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			bool calculateAllTotals = calculation != null && calculation.GetCalculateAllTotals(DashboardId, item.ComponentName);
 			MultiDimensionalData data = new MultiDimensionalDataBuilder(dataItem, drillDownLevel, calculateAllTotals).Build(rows);
 			info.MDData = data;
-			if(dataItem is ChartDashboardItemBase || dataItem is MapDashboardItem)
+			if(dataItem is ChartDashboardItemBase || dataItem is MapDashboardItem || dataItem is TreemapDashboardItem)
 				RequestPalette(item.ComponentName, data);
 			if(dataItem is GridDashboardItem || dataItem is PivotDashboardItem)
 				info.ConditionalModel = new ConditionalFormattingModel();
 			GridDashboardItemViewModel gridViewModel = info.ViewModel as GridDashboardItemViewModel;
-			if(gridViewModel != null)
-				info.Data = new GridMultiDimensionalDataSource(data, gridViewModel, info.ConditionalModel);
+			if(gridViewModel != null) {
+				GridMultiDimensionalDataSource source = new GridMultiDimensionalDataSource(data, gridViewModel, info.ConditionalModel);
+				GridColumnsHelper.AddTotals((GridDashboardItem)dataItem, gridViewModel, source, data);
+				info.Data = source;
+			}
 			return info;
 		}
 		/// <summary>
@@ -177,8 +172,11 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		/// <summary>
 		/// The dashboard parameters as the viewer's CustomizeParameters hook returns them.
 		/// </summary>
-		IList<DevExpress.Data.IParameter> GetParameters() {
-			List<DevExpress.Data.IParameter> parameters = dashboard.Parameters.Cast<DevExpress.Data.IParameter>().ToList();
+		IList<DevExpress.Data.IParameter> GetParameters(IList<DashboardParameterState> values = null) {
+			List<DevExpress.Data.IParameter> parameters = dashboard.Parameters.Select(p => {
+				DashboardParameterState value = values != null ? values.FirstOrDefault(v => v.Name == p.Name) : null;
+				return value != null ? new DashboardParameter(p.Name, p.Type, value.Value) : p;
+			}).Cast<DevExpress.Data.IParameter>().ToList();
 			IServiceCustomParametersProvider provider = dataEventsProvider != null ? dataEventsProvider.CustomParametersProvider : null;
 			if(provider == null)
 				return parameters;
@@ -252,8 +250,14 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			DashboardObjectDataSource objectDataSource = dataSource as DashboardObjectDataSource;
 			if(objectDataSource != null) {
 				object data = provider != null ? provider.RaiseDataLoading(dashboardId, objectDataSource.ComponentName, objectDataSource.Name) : null;
-				return DataRecordReader.Read(data);
+				return DataRecordReader.Read(data ?? objectDataSource.CreateData(dashboardId, provider));
 			}
+			DashboardSqlDataSource sqlDataSource = dataSource as DashboardSqlDataSource;
+			if(sqlDataSource != null)
+				return sqlDataSource.LoadRows(dashboardId, provider);
+			DashboardExcelDataSource excelDataSource = dataSource as DashboardExcelDataSource;
+			if(excelDataSource != null)
+				return excelDataSource.LoadRows(dashboardId, provider);
 			throw new NotSupportedException(string.Format("Data sources of type {0} are not supported.", dataSource.GetType().Name));
 		}
 	}

@@ -5,6 +5,14 @@
 //   <Title Text="Sales" Alignment="Left|Center" ImageUrl="..." ImageBase64="..."/>
 //   <DataSources>
 //     <ObjectDataSource ComponentName="ds1" Name="Sales"/>        rows come from DataLoading
+//     <ObjectDataSource ComponentName="ds2" TypeName="Ns.Sales" AssemblyFile="Sales.dll"
+//                       DataMember="GetRows"/>   else from the type (AssemblyFile, DataMember optional)
+//     <SqlDataSource ComponentName="ds3" ConnectionName="db" FileName="sales.db" Table="Sales"/>
+//     <SqlDataSource ComponentName="ds4" FileName="sales.db"><CustomSql>SELECT ...</CustomSql>
+//     </SqlDataSource>                    FileName: a SQLite file; either Table or <CustomSql>
+//     <ExcelDataSource ComponentName="ds5" FileName="sales.csv" ValueSeparator=","
+//                      UseFirstRowAsHeader="true" Culture="en-US"/>   a CSV file
+//     (file paths are taken relative to the current directory)
 //   </DataSources>
 //   <Parameters>
 //     <Parameter Name="Region" Type="System.String" Value="East"/>    Type defaults to String;
@@ -41,7 +49,11 @@
 // any other text is a custom .NET format string ("yyyy-MM", "0.0#").
 // Item kinds and their children (every slot element holds <Dimension>/<Measure> elements; a
 // single-valued slot such as <Latitude> or <Actual> carries the data item's attributes itself):
-//   Grid (WordWrap, ColumnWidthMode): Dimensions, Measures
+//   Grid (WordWrap, ColumnWidthMode): Dimensions, Measures,
+//     DeltaColumns/<DeltaColumn UniqueId Name DisplayMode=Delta|Value><Actual/><Target/></DeltaColumn>,
+//     SparklineArgument (a dimension), SparklineColumns (measures; ViewType=Line|Area|Bar|WinLoss,
+//     ShowStartEndValues), Totals/<Total Column="a dimension's, measure's or delta column's
+//     UniqueId" Type="Count|Sum|Min|Max|Average"/>
 //   Chart (SeriesType=Bar|Line|..., Rotated, ShowLegend): Arguments, SeriesDimensions, Measures
 //   ScatterChart: Arguments, AxisX, AxisY, Weight (measures)
 //   Pie (PieType=Pie|Donut, LabelContentType, TooltipContentType): Arguments, SeriesDimensions,
@@ -82,7 +94,7 @@ namespace DevExpress.DashboardCommon.Native {
 	/// <summary>
 	/// Reads a dashboard in the stand-in's XML format (see the top of this file).
 	/// </summary>
-	static class DashboardXmlLoader {
+	static partial class DashboardXmlLoader {
 		public static Dashboard Load(Stream stream) {
 			XDocument document;
 			try {
@@ -104,11 +116,8 @@ namespace DevExpress.DashboardCommon.Native {
 				dashboard.Title.ImageUrl = (string)title.Attribute("ImageUrl");
 				dashboard.Title.ImageBase64 = (string)title.Attribute("ImageBase64");
 			}
-			foreach(XElement element in Children(root, "DataSources")) {
-				if(element.Name.LocalName != "ObjectDataSource")
-					throw new DashboardLoadException(string.Format("Unknown data source kind <{0}>.", element.Name.LocalName));
-				dashboard.DataSources.Add(new DashboardObjectDataSource(Required(element, "ComponentName"), (string)element.Attribute("Name")));
-			}
+			foreach(XElement element in Children(root, "DataSources"))
+				dashboard.DataSources.Add(ReadDataSource(element));
 			foreach(XElement element in Children(root, "Parameters"))
 				dashboard.Parameters.Add(ReadParameter(element));
 			foreach(XElement element in Children(root, "Groups")) {
@@ -164,6 +173,44 @@ namespace DevExpress.DashboardCommon.Native {
 			if(!Enum.TryParse(value, false, out result) || !Enum.IsDefined(typeof(T), result))
 				throw new DashboardLoadException(string.Format("{0} of <{1}> is not one of {2}: '{3}'.", attribute, element.Name.LocalName, string.Join(", ", Enum.GetNames(typeof(T))), value));
 			return result;
+		}
+		static IDashboardDataSource ReadDataSource(XElement element) {
+			string componentName = Required(element, "ComponentName"), name = (string)element.Attribute("Name");
+			string fileName = (string)element.Attribute("FileName");
+			switch(element.Name.LocalName) {
+				case "ObjectDataSource":
+					DashboardObjectDataSource objectDataSource = new DashboardObjectDataSource(componentName, name) { TypeName = (string)element.Attribute("TypeName"), AssemblyFile = (string)element.Attribute("AssemblyFile"), DataMember = (string)element.Attribute("DataMember") };
+					if(objectDataSource.TypeName == null && (objectDataSource.AssemblyFile != null || objectDataSource.DataMember != null))
+						throw new DashboardLoadException("<ObjectDataSource> has AssemblyFile or DataMember but no TypeName.");
+					return objectDataSource;
+				case "SqlDataSource":
+					DashboardSqlDataSource sqlDataSource = new DashboardSqlDataSource(componentName, name) { ConnectionName = (string)element.Attribute("ConnectionName"), TableName = (string)element.Attribute("Table"), CustomSql = (string)element.Element("CustomSql") };
+					if((sqlDataSource.TableName == null) == (sqlDataSource.CustomSql == null))
+						throw new DashboardLoadException("<SqlDataSource> needs either Table or <CustomSql>.");
+					if(fileName != null)
+						sqlDataSource.ConnectionParameters = new DataAccess.ConnectionParameters.SQLiteConnectionParameters(fileName);
+					return sqlDataSource;
+				case "ExcelDataSource":
+					DashboardExcelDataSource excelDataSource = new DashboardExcelDataSource(componentName, name) { FileName = Required(element, "FileName") };
+					string separator = (string)element.Attribute("ValueSeparator");
+					if(separator != null && separator.Length != 1)
+						throw new DashboardLoadException(string.Format("ValueSeparator of <ExcelDataSource> is not one character: '{0}'.", separator));
+					if(separator != null)
+						excelDataSource.SourceOptions.ValueSeparator = separator[0];
+					excelDataSource.SourceOptions.UseFirstRowAsHeader = GetBool(element, "UseFirstRowAsHeader", true);
+					string culture = (string)element.Attribute("Culture");
+					if(culture != null) {
+						try {
+							excelDataSource.SourceOptions.Culture = CultureInfo.GetCultureInfo(culture);
+						}
+						catch(CultureNotFoundException e) {
+							throw new DashboardLoadException(string.Format("Unknown culture '{0}'.", culture), e);
+						}
+					}
+					return excelDataSource;
+				default:
+					throw new DashboardLoadException(string.Format("Unknown data source kind <{0}>.", element.Name.LocalName));
+			}
 		}
 		static DashboardParameter ReadParameter(XElement element) {
 			string typeName = (string)element.Attribute("Type") ?? "System.String";
@@ -281,6 +328,7 @@ namespace DevExpress.DashboardCommon.Native {
 				grid.ColumnWidthMode = GetEnum(element, "ColumnWidthMode", GridColumnWidthMode.Manual);
 				ReadDimensions(element, "Dimensions", grid.Dimensions);
 				ReadMeasures(element, "Measures", grid.Measures);
+				ReadGridColumns(grid, element);
 				return;
 			}
 			ScatterChartDashboardItem scatter = item as ScatterChartDashboardItem;

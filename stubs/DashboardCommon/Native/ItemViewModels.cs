@@ -99,6 +99,7 @@ namespace DevExpress.DashboardCommon.Native {
 				viewModel.Columns.Add(new GridColumnViewModel { DataId = dimension.UniqueId, DataAttributeId = dimension.UniqueId, ColumnType = GridColumnType.Dimension, DisplayMode = GridColumnDisplayMode.Value });
 			foreach(Measure measure in item.Measures)
 				viewModel.Columns.Add(new GridColumnViewModel { DataId = measure.UniqueId, ColumnType = GridColumnType.Measure, DisplayMode = GridColumnDisplayMode.Value });
+			GridColumnsHelper.AddColumns(item, viewModel);
 			return viewModel;
 		}
 

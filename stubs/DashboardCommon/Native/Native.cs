@@ -539,11 +539,20 @@ namespace DevExpress.DashboardCommon.Native {
 namespace DevExpress.DashboardCommon.Native {
 	public static class FileFiltersBase {
 		/// <summary>
-		/// The save-dialog filter ("description|*.ext") for an export format; the options say
-		/// which image or Excel file type is written.
+		/// The save-dialog filter ("description|*.ext") for an export format. The options hold no
+		/// file type here, so an image is a PNG file and a workbook an XLSX file.
 		/// </summary>
 		public static string GetFileFilters(DashboardExportFormat format, DashboardImageExportOptions imageOptions, DashboardPdfExportOptions pdfOptions, DashboardExcelExportOptions excelOptions) {
-			throw new NotImplementedException();
+			switch(format) {
+				case DashboardExportFormat.PDF:
+					return "PDF Document (*.pdf)|*.pdf";
+				case DashboardExportFormat.Image:
+					return "PNG Image (*.png)|*.png";
+				case DashboardExportFormat.Excel:
+					return "Excel Workbook (*.xlsx)|*.xlsx";
+				default:
+					throw new ArgumentOutOfRangeException("format");
+			}
 		}
 	}
 }

@@ -28,7 +28,12 @@ namespace DevExpress.DashboardCommon.Viewer {
 		/// (the viewer's CustomPalette), or in the default colors without one.
 		/// </summary>
 		public static Color GetColor(MultiDimensionalData data, int index) {
-			IList<Color> palette = DevExpress.DashboardCommon.Native.ItemPalettes.Get(data);
+			return GetColor(DevExpress.DashboardCommon.Native.ItemPalettes.Get(data), index);
+		}
+		/// <summary>
+		/// The color at the position in the palette, or in the default colors without one.
+		/// </summary>
+		public static Color GetColor(IList<Color> palette, int index) {
 			if(palette == null)
 				return GetColor(index);
 			return index < 0 ? Color.Empty : palette[index % palette.Count];

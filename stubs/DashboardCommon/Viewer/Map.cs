@@ -266,6 +266,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public ValueFormatViewModel GetValueFormat() {
 			return viewModel.Values.Count == 0 ? null : GetMeasureFormat(viewModel.Values[0].DataId);
 		}
+		internal IList<Color> Palette { get { return DevExpress.DashboardCommon.Native.ItemPalettes.Get(Data); } }
 	}
 
 	/// <summary>
@@ -341,7 +342,11 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public object Value { get; private set; }
 		public string DisplayText { get; private set; }
 		public int Index { get; internal set; }
-		public Color Color { get { return ViewerPalette.GetColor(Index); } }
+		/// <summary>
+		/// The custom palette of the map's data; null for the default colors.
+		/// </summary>
+		internal IList<Color> Palette { get; set; }
+		public Color Color { get { return ViewerPalette.GetColor(Palette, Index); } }
 		public override string ToString() {
 			return DisplayText;
 		}
@@ -382,7 +387,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 		/// </summary>
 		public void Fill(PieMapDashboardItemViewModel viewModel, PieMapMultiDimensionalDataSource data, int index) {
 			AxisPoint argumentPoint = data.GetRowPoint(index);
-			Argument = new DashboardMapPieArgument(argumentPoint.UniqueValue, argumentPoint.DisplayText, 0);
+			Argument = new DashboardMapPieArgument(argumentPoint.UniqueValue, argumentPoint.DisplayText, 0) { Palette = data.Palette };
 			MeasureValue value = viewModel.Values.Count == 0 ? null : data.GetMeasureValue(index, viewModel.Values[0].DataId);
 			SetValue(value);
 		}
@@ -391,7 +396,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 		/// row's location.
 		/// </summary>
 		public void Fill(TooltipDataItemViewModel valueViewModel, PieMapMultiDimensionalDataSource data, int index, int valueIndex) {
-			Argument = new DashboardMapPieArgument(valueViewModel.DataId, valueViewModel.Caption, valueIndex);
+			Argument = new DashboardMapPieArgument(valueViewModel.DataId, valueViewModel.Caption, valueIndex) { Palette = data.Palette };
 			SetValue(data.GetLocationMeasureValue(index, valueViewModel.DataId));
 		}
 		void SetValue(MeasureValue value) {

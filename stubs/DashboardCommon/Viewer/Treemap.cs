@@ -73,7 +73,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 					continue;
 				if(root == null || root.ChildItems.Count == 0) {
 					MeasureValue value = data.GetValue(ValueDescriptor);
-					result.Add(CreateNode(ValueDescriptor, ValueDescriptor.Name, value, ViewerPalette.GetColor(colorIndex++).ToArgb(), GetToolTip(ValueDescriptor.Name, value)));
+					result.Add(CreateNode(ValueDescriptor, ValueDescriptor.Name, value, ViewerPalette.GetColor(data, colorIndex++).ToArgb(), GetToolTip(ValueDescriptor.Name, value)));
 				}
 				else
 					foreach(AxisPoint point in root.ChildItems)

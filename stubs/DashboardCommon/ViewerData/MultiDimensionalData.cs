@@ -352,6 +352,10 @@ namespace DevExpress.DashboardCommon.ViewerData {
 			get { return storage.Axes.All(a => a.RootPoint.ChildItems.Count == 0) && storage.Values.Count == 0 && storage.DeltaValues.Count == 0; }
 		}
 		/// <summary>
+		/// The axes in the order they were added.
+		/// </summary>
+		internal IList<DataAxis> Axes { get { return storage.Axes.AsReadOnly(); } }
+		/// <summary>
 		/// The axis with the given name; null if the data has no such axis.
 		/// </summary>
 		public DataAxis GetAxis(string axisName) {

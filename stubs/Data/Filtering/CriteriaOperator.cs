@@ -1,6 +1,6 @@
 // Stand-in for the vendor data library's filter criteria (Data.Filtering.CriteriaOperator): src/ only stores
-// and passes criteria along, so this is the bare base type, with no parsing or evaluation yet.
+// and passes criteria along; parsing and the SQL form are in CriteriaParser.cs.
 namespace DevExpress.Data.Filtering {
-	public abstract class CriteriaOperator {
+	public abstract partial class CriteriaOperator {
 	}
 }
