@@ -134,6 +134,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			bool calculateAllTotals = calculation != null && calculation.GetCalculateAllTotals(DashboardId, item.ComponentName);
 			MultiDimensionalData data = new MultiDimensionalDataBuilder(dataItem, drillDownLevel, calculateAllTotals).Build(rows);
 			info.MDData = data;
+			ItemViewModelFactory.SetArgumentType(info.ViewModel as ChartDashboardItemBaseViewModel, dataItem, records.Rows);
 			if(dataItem is ChartDashboardItemBase || dataItem is MapDashboardItem || dataItem is TreemapDashboardItem)
 				RequestPalette(item.ComponentName, data);
 			if(dataItem is GridDashboardItem || dataItem is PivotDashboardItem)

@@ -109,6 +109,21 @@ namespace DevExpress.DashboardCommon.Native {
 			argument.AxisXLabelFormat = arguments.Count > 0 ? arguments[arguments.Count - 1].CreateValueFormatViewModel() : new ValueFormatViewModel();
 			return argument;
 		}
+		/// <summary>
+		/// The argument's type follows the values of its column in the source: dates give DateTime,
+		/// numbers Numerical, anything else (or no values) Categorical.
+		/// </summary>
+		internal static void SetArgumentType(ChartDashboardItemBaseViewModel viewModel, DataDashboardItem item, IEnumerable<IDictionary<string, object>> rows) {
+			ChartArgumentViewModel argument = viewModel != null ? viewModel.Argument : null;
+			Dimension dimension = argument != null ? item.GetDimensions().FirstOrDefault(d => d.UniqueId == argument.SummaryArgumentMember) : null;
+			if(dimension == null)
+				return;
+			List<object> values = rows.Select(row => { object value; return row.TryGetValue(dimension.DataMember, out value) ? value : null; }).Where(value => value != null && !(value is DBNull)).ToList();
+			if(values.Count > 0 && values.All(value => value is DateTime))
+				argument.Type = ChartArgumentType.DateTime;
+			else if(values.Count > 0 && values.All(value => Type.GetTypeCode(value.GetType()) >= TypeCode.SByte && Type.GetTypeCode(value.GetType()) <= TypeCode.Decimal))
+				argument.Type = ChartArgumentType.Numerical;
+		}
 		static ChartSeriesTemplateViewModel CreateSeriesTemplate(string name, ChartSeriesViewModelType seriesType, params string[] dataMembers) {
 			return new ChartSeriesTemplateViewModel {
 				Name = name,
