@@ -29,6 +29,13 @@ namespace DevExpress.DashboardCommon.Native {
 		public IList<string> Fields { get; private set; }
 		public IList<IDictionary<string, object>> Rows { get; private set; }
 		/// <summary>
+		/// A row's value of a field; null for a missing field or no field name.
+		/// </summary>
+		public static object GetField(IDictionary<string, object> row, string dataMember) {
+			object value;
+			return dataMember != null && row.TryGetValue(dataMember, out value) ? value : null;
+		}
+		/// <summary>
 		/// The same rows with only the given fields; a field left out reads as null.
 		/// </summary>
 		public DataRecordSet WithFields(IList<string> fields) {
@@ -154,10 +161,6 @@ namespace DevExpress.DashboardCommon.Native {
 					return false;
 			return true;
 		}
-		static object GetField(IDictionary<string, object> row, string dataMember) {
-			object value;
-			return dataMember != null && row.TryGetValue(dataMember, out value) ? value : null;
-		}
 		/// <summary>
 		/// Rows whose DataMember equals the parameter's value, or is one of its values when it
 		/// holds a list. A filter naming no known parameter keeps every row.
@@ -172,10 +175,10 @@ namespace DevExpress.DashboardCommon.Native {
 				IEnumerable values = value as IEnumerable;
 				if(values != null && !(value is string)) {
 					List<object> list = values.Cast<object>().ToList();
-					conditions.Add(row => list.Any(v => ValueComparer.AreEqual(GetField(row, dataMember), v)));
+					conditions.Add(row => list.Any(v => ValueComparer.AreEqual(DataRecordSet.GetField(row, dataMember), v)));
 				}
 				else
-					conditions.Add(row => ValueComparer.AreEqual(GetField(row, dataMember), value));
+					conditions.Add(row => ValueComparer.AreEqual(DataRecordSet.GetField(row, dataMember), value));
 			}
 		}
 		/// <summary>
@@ -186,7 +189,7 @@ namespace DevExpress.DashboardCommon.Native {
 			for(int i = 0; i < drillDownValues.Count && i < dimensions.Count; i++) {
 				string dataMember = dimensions[i].DataMember;
 				object value = drillDownValues[i];
-				conditions.Add(row => ValueComparer.AreEqual(GetField(row, dataMember), value));
+				conditions.Add(row => ValueComparer.AreEqual(DataRecordSet.GetField(row, dataMember), value));
 			}
 		}
 		/// <summary>
@@ -202,7 +205,7 @@ namespace DevExpress.DashboardCommon.Native {
 					string dataMember = rangeFilter.Argument.DataMember;
 					object minimum = state.RangeFilterState.Selection.Minimum, maximum = state.RangeFilterState.Selection.Maximum;
 					conditions.Add(row => {
-						object value = GetField(row, dataMember);
+						object value = DataRecordSet.GetField(row, dataMember);
 						if(DashboardSpecialValues.IsNullValue(value))
 							return false;
 						return (minimum == null || ValueComparer.Compare(value, minimum) >= 0) && (maximum == null || ValueComparer.Compare(value, maximum) <= 0);
@@ -226,12 +229,12 @@ namespace DevExpress.DashboardCommon.Native {
 					return;
 				string dataMember = dimensions[level].DataMember;
 				List<object> selected = values.Where(v => v.Length > 0).Select(v => v[0]).ToList();
-				conditions.Add(row => selected.Any(v => ValueComparer.AreEqual(GetField(row, dataMember), v)));
+				conditions.Add(row => selected.Any(v => ValueComparer.AreEqual(DataRecordSet.GetField(row, dataMember), v)));
 				return;
 			}
 			conditions.Add(row => values.Any(v => {
 				for(int i = 0; i < v.Length && i < dimensions.Count; i++)
-					if(!ValueComparer.AreEqual(GetField(row, dimensions[i].DataMember), v[i]))
+					if(!ValueComparer.AreEqual(DataRecordSet.GetField(row, dimensions[i].DataMember), v[i]))
 						return false;
 				return true;
 			}));
@@ -306,7 +309,7 @@ namespace DevExpress.DashboardCommon.Native {
 					Node[] path = new Node[dimensions.Count + 1];
 					path[0] = roots[a];
 					for(int d = 0; d < dimensions.Count; d++)
-						path[d + 1] = path[d].GetChild(ValueComparer.Normalize(GetField(row, dimensions[d].DataMember)));
+						path[d + 1] = path[d].GetChild(ValueComparer.Normalize(DataRecordSet.GetField(row, dimensions[d].DataMember)));
 					rowPaths[a] = path;
 				}
 				paths.Add(rowPaths);
@@ -321,7 +324,7 @@ namespace DevExpress.DashboardCommon.Native {
 			deltas.ForEach(data.AddDelta);
 			Dictionary<string, Cell> cells = new Dictionary<string, Cell>();
 			for(int r = 0; r < rows.Count; r++) {
-				object[] measureValues = measures.Select(m => GetField(rows[r], m.DataMember)).ToArray();
+				object[] measureValues = measures.Select(m => DataRecordSet.GetField(rows[r], m.DataMember)).ToArray();
 				foreach(AxisPoint[] points in GetCellPoints(paths[r]))
 					AddToCell(cells, points, measureValues);
 			}
@@ -336,10 +339,6 @@ namespace DevExpress.DashboardCommon.Native {
 					data.SetDeltaValue(deltas[e], CreateDeltaValue(kpiElements[e], measures, summaries, formatters), cell.Points);
 			}
 			return data;
-		}
-		static object GetField(IDictionary<string, object> row, string dataMember) {
-			object value;
-			return dataMember != null && row.TryGetValue(dataMember, out value) ? value : null;
 		}
 		static void CreatePoints(Node node, IList<Dimension> dimensions, int level) {
 			if(level >= dimensions.Count)

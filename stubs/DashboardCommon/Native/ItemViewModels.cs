@@ -118,10 +118,10 @@ namespace DevExpress.DashboardCommon.Native {
 			Dimension dimension = argument != null ? item.GetDimensions().FirstOrDefault(d => d.UniqueId == argument.SummaryArgumentMember) : null;
 			if(dimension == null)
 				return;
-			List<object> values = rows.Select(row => { object value; return row.TryGetValue(dimension.DataMember, out value) ? value : null; }).Where(value => value != null && !(value is DBNull)).ToList();
+			List<object> values = rows.Select(row => DataRecordSet.GetField(row, dimension.DataMember)).Where(value => value != null && !(value is DBNull)).ToList();
 			if(values.Count > 0 && values.All(value => value is DateTime))
 				argument.Type = ChartArgumentType.DateTime;
-			else if(values.Count > 0 && values.All(value => Type.GetTypeCode(value.GetType()) >= TypeCode.SByte && Type.GetTypeCode(value.GetType()) <= TypeCode.Decimal))
+			else if(values.Count > 0 && values.All(FormatterBase.IsNumeric))
 				argument.Type = ChartArgumentType.Numerical;
 		}
 		static ChartSeriesTemplateViewModel CreateSeriesTemplate(string name, ChartSeriesViewModelType seriesType, params string[] dataMembers) {
