@@ -1,4 +1,5 @@
 using System.Windows.Media;
+using DevExpress.Xpf.Editors.Internal;
 
 namespace DevExpress.DashboardXpf {
 	/// <summary>
@@ -11,11 +12,13 @@ namespace DevExpress.DashboardXpf {
 			return FromColor(System.Drawing.Color.FromArgb(argb));
 		}
 		public static Color FromColor(System.Drawing.Color color) {
-			return FromColor(color, false);
+			return WindowsFormsHelper.ConvertColor(color);
 		}
 		public static Color FromColor(System.Drawing.Color color, bool lighten) {
-			byte alpha = lighten && color.A > LightenedAlpha ? LightenedAlpha : color.A;
-			return Color.FromArgb(alpha, color.R, color.G, color.B);
+			Color result = FromColor(color);
+			if(lighten && result.A > LightenedAlpha)
+				result.A = LightenedAlpha;
+			return result;
 		}
 	}
 }

@@ -10,13 +10,6 @@ namespace DevExpress.DashboardXpf {
 	[MarkupExtensionReturnType(typeof(string))]
 	public class DashboardLocalizationStringExtension : MarkupExtension {
 		public static IDashboardLocalizer Instance { get; set; }
-
-		public DashboardLocalizationStringExtension() {
-		}
-		public DashboardLocalizationStringExtension(string id) {
-			Id = id;
-		}
-		[ConstructorArgument("id")]
 		public string Id { get; set; }
 
 		/// <summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using DevExpress.DashboardCommon;
-using DevExpress.DashboardCommon.Viewer;
 using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.DataAccess.Native.Data;
 
@@ -11,7 +9,7 @@ namespace DevExpress.DashboardXpf {
 	/// so with Country and City dimensions a city reads "USA, Seattle".
 	/// </summary>
 	public class FilterElementDisplayTextPropertyDescriptor : ReadOnlyPropertyDescriptor {
-		public const string Separator = ", ";
+		const string Separator = ", ";
 		public FilterElementDisplayTextPropertyDescriptor(string name) : base(name) {
 		}
 		/// <summary>

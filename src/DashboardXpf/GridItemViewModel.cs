@@ -277,6 +277,12 @@ namespace DevExpress.DashboardXpf {
 			ConditionalModel = result.ConditionalModel;
 			this.mdData = result.MDData;
 			this.dataSource = (GridMultiDimensionalDataSource)result.Data;
+			foreach(GridColumnViewModel column in ViewModel.Columns) {
+				if(column.ColumnType == GridColumnType.Hyperlink)
+					dataSource.Properties.Add(new XpfGridHyperlinkPD(dataSource.Properties[column.DataId]));
+				else if(column.ColumnType == GridColumnType.Sparkline)
+					dataSource.Properties.Add(new XpfGridSparklineToolTipPD(column.DataId, dataSource.Properties[column.DataId + GridMultiDimensionalDataSource.SparklineStartDisplayText], dataSource.Properties[column.DataId + GridMultiDimensionalDataSource.SparklineEndDisplayText]));
+			}
 			Data = new GridDataTypedList(result);
 			// Batched so that setting the focused row or selection during loading raises a single
 			// change from the controller.

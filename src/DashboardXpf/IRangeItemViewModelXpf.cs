@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DevExpress.DashboardCommon.ViewModel;
 using DevExpress.Xpf.Charts;
 using DevExpress.XtraEditors;
 

@@ -39,9 +39,9 @@ namespace DevExpress.DashboardXpf {
 		/// </summary>
 		static IList<object> GetArguments(MultiDimensionalData data) {
 			List<object> arguments = data.GetAxisPoints(ArgumentAxisName).Select(point => point.UniqueValue).Where(value => value != null && !(value is DBNull)).Distinct().ToList();
-			if(arguments.Count > 0 && arguments.All(IsNumeric))
+			if(arguments.All(IsNumeric))
 				return arguments.OrderBy(value => Convert.ToDouble(value)).ToList();
-			if(arguments.Count > 0 && arguments.All(value => value is DateTime))
+			if(arguments.All(value => value is DateTime))
 				return arguments.OrderBy(value => (DateTime)value).ToList();
 			return arguments;
 		}

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using DevExpress.DashboardCommon;
-using DevExpress.DashboardCommon.Viewer;
 using DevExpress.DataAccess.Native.Data;
 
 namespace DevExpress.DashboardXpf {

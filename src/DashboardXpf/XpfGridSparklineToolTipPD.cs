@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using DevExpress.DashboardCommon;
-using DevExpress.DashboardCommon.Viewer;
 using DevExpress.DataAccess.Native.Data;
 
 namespace DevExpress.DashboardXpf {
@@ -12,7 +10,7 @@ namespace DevExpress.DashboardXpf {
 	/// </summary>
 	public class XpfGridSparklineToolTipPD : ReadOnlyPropertyDescriptor {
 		public const string PostFix = "_XpfSparklineToolTip";
-		public const string Separator = " - ";
+		const string Separator = " - ";
 		readonly PropertyDescriptor startTextDescriptor;
 		readonly PropertyDescriptor endTextDescriptor;
 		public XpfGridSparklineToolTipPD(string dataId, PropertyDescriptor startTextDescriptor, PropertyDescriptor endTextDescriptor) : base(dataId + PostFix) {

@@ -9,8 +9,7 @@ namespace DevExpress.DashboardWpf.Internal {
 	/// Attached to the docking control in the dashboard control's template. Whenever the docking
 	/// control's DataContext changes it rebuilds the docking area from the dashboard view model's
 	/// layout tree (IBaseDashboardViewModel.Layout); a DataContext that is not a dashboard view
-	/// model leaves an empty area. Attach it with
-	/// <c>&lt;internal:DockLayoutManagerDashboardBehavior.Behavior&gt;&lt;internal:DockLayoutManagerDashboardBehavior/&gt;...</c>.
+	/// model leaves an empty area.
 	/// </summary>
 	public class DockLayoutManagerDashboardBehavior {
 		public static readonly DependencyProperty BehaviorProperty = DependencyProperty.RegisterAttached("Behavior", typeof(DockLayoutManagerDashboardBehavior), typeof(DockLayoutManagerDashboardBehavior), new PropertyMetadata(null, OnBehaviorChanged));
@@ -31,8 +30,6 @@ namespace DevExpress.DashboardWpf.Internal {
 		}
 
 		DockLayoutManager associatedObject;
-
-		public DockLayoutManager AssociatedObject { get { return associatedObject; } }
 
 		/// <summary>
 		/// An item's style is the resource keyed by its DashboardItemType (for example

@@ -27,7 +27,7 @@ namespace DevExpress.DashboardXpf.DataProxies {
 		/// <summary>
 		/// Ruler ticks closer than this many pixels to the previous tick are dropped.
 		/// </summary>
-		public const double MinRulerTickSpacing = 10;
+		const double MinRulerTickSpacing = 10;
 		readonly RangeControlClientData data;
 		readonly bool snapToRuler;
 		readonly double first, last;
@@ -146,8 +146,9 @@ namespace DevExpress.DashboardXpf.DataProxies {
 		}
 		/// <summary>
 		/// Left is the last argument at or before the position and Right the first at or after it
-		/// (the first or last argument past the ends); the text is the formatted value there. Example: on arguments A at 0 and B at 1,
-		/// 0.4 gives Left A and Right B, and 1 gives B for both.
+		/// (the first or last argument past the ends); the text is the formatted value there.
+		/// Example: on arguments A at 0 and B at 1, 0.4 gives Left A and Right B, and 1 gives B
+		/// for both.
 		/// </summary>
 		IntervalValue CreateInterval(double normalizedValue) {
 			if(!data.IsValid)
