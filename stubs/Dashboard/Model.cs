@@ -10,12 +10,8 @@ namespace DevExpress.Dashboard.Model {
 	}
 
 	public class MapShapeItemAttribute : IMapItemAttribute {
-		public MapShapeItemAttribute(string name, object value) {
-			Name = name;
-			Value = value;
-		}
-		public string Name { get; private set; }
-		public object Value { get; private set; }
+		public string Name { get; }
+		public object Value { get; }
 	}
 
 	public class MapShapeDot : MapShapeItem {
@@ -46,11 +42,7 @@ namespace DevExpress.Dashboard.Model {
 	}
 
 	public class MapShapePoint {
-		public MapShapePoint(double latitude, double longitude) {
-			Latitude = latitude;
-			Longitude = longitude;
-		}
-		public double Latitude { get; private set; }
-		public double Longitude { get; private set; }
+		public double Latitude { get; }
+		public double Longitude { get; }
 	}
 }

@@ -29,7 +29,6 @@ namespace DevExpress.DashboardCommon {
 		/// DashboardLayoutNode.CreateDefault).
 		/// </summary>
 		public DashboardLayoutNode LayoutRoot { get; set; }
-		public bool IsDisposed { get { return disposed; } }
 		/// <summary>
 		/// The id the data service passes to the viewer's hooks for this dashboard.
 		/// </summary>
@@ -143,8 +142,6 @@ namespace DevExpress.DashboardCommon {
 	/// dictionaries, a DataTable or any ITypedList), else takes them from its type (DataSources.cs).
 	/// </summary>
 	public partial class DashboardObjectDataSource : IDashboardDataSource {
-		public DashboardObjectDataSource() {
-		}
 		public DashboardObjectDataSource(string componentName, string name) {
 			ComponentName = componentName;
 			Name = name;
@@ -169,8 +166,6 @@ namespace DevExpress.DashboardCommon {
 	/// CustomizeParameters hook.
 	/// </summary>
 	public class DashboardParameter : DevExpress.Data.IParameter {
-		public DashboardParameter() {
-		}
 		public DashboardParameter(string name, Type type, object value) {
 			Name = name;
 			Type = type;
@@ -182,14 +177,6 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	public class DashboardParameterCollection : Collection<DashboardParameter> {
-		public DashboardParameter this[string name] {
-			get {
-				foreach(DashboardParameter parameter in this)
-					if(parameter.Name == name)
-						return parameter;
-				return null;
-			}
-		}
 	}
 
 	/// <summary>

@@ -68,8 +68,6 @@ namespace DevExpress.DashboardCommon {
 		/// How many times a connection is tried before its error stands.
 		/// </summary>
 		const int MaxConnectionAttempts = 3;
-		public DashboardSqlDataSource() {
-		}
 		public DashboardSqlDataSource(string componentName, string name) {
 			ComponentName = componentName;
 			Name = name;
@@ -145,8 +143,6 @@ namespace DevExpress.DashboardCommon {
 	/// </summary>
 	public class DashboardExcelDataSource : IDashboardDataSource {
 		readonly CsvSourceOptions sourceOptions = new CsvSourceOptions();
-		public DashboardExcelDataSource() {
-		}
 		public DashboardExcelDataSource(string componentName, string name) {
 			ComponentName = componentName;
 			Name = name;

@@ -29,7 +29,6 @@ namespace DevExpress.DashboardCommon {
 		Week,
 		Day,
 		Hour,
-		Minute,
-		Second
+		Minute
 	}
 }

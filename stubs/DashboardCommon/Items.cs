@@ -45,8 +45,6 @@ namespace DevExpress.DashboardCommon {
 	/// unit suffix K, M, B or A (auto), or any custom format string ("yyyy-MM", "0.0#").
 	/// </summary>
 	public abstract class DataItem {
-		protected DataItem() {
-		}
 		protected DataItem(string uniqueId, string dataMember) {
 			UniqueId = uniqueId;
 			DataMember = dataMember;
@@ -68,8 +66,6 @@ namespace DevExpress.DashboardCommon {
 	/// A dimension: rows are grouped by its values.
 	/// </summary>
 	public class Dimension : DataItem {
-		public Dimension() {
-		}
 		public Dimension(string uniqueId, string dataMember) : base(uniqueId, dataMember) {
 		}
 	}
@@ -78,9 +74,6 @@ namespace DevExpress.DashboardCommon {
 	/// A measure: its values are summarized by SummaryType over the rows of each group.
 	/// </summary>
 	public class Measure : DataItem {
-		public Measure() {
-			SummaryType = SummaryType.Sum;
-		}
 		public Measure(string uniqueId, string dataMember, SummaryType summaryType) : base(uniqueId, dataMember) {
 			SummaryType = summaryType;
 		}
@@ -294,7 +287,6 @@ namespace DevExpress.DashboardCommon {
 	public partial class GridDashboardItem : InteractiveDataDashboardItem {
 		readonly DimensionCollection dimensions = new DimensionCollection();
 		readonly MeasureCollection measures = new MeasureCollection();
-		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
 		public DimensionCollection Dimensions { get { return dimensions; } }
 		public MeasureCollection Measures { get { return measures; } }
 		public bool WordWrap { get; set; }
@@ -395,7 +387,6 @@ namespace DevExpress.DashboardCommon {
 	public abstract class KpiDashboardItem<TElement> : InteractiveDataDashboardItem where TElement : KpiElement {
 		readonly DimensionCollection seriesDimensions = new DimensionCollection();
 		readonly Collection<TElement> elements = new Collection<TElement>();
-		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
 		public DimensionCollection SeriesDimensions { get { return seriesDimensions; } }
 		protected Collection<TElement> Elements { get { return elements; } }
 		public ContentArrangementMode ContentArrangementMode { get; set; }
@@ -435,7 +426,6 @@ namespace DevExpress.DashboardCommon {
 		readonly FilterableDashboardItemInteractivityOptions interactivityOptions = new FilterableDashboardItemInteractivityOptions();
 		readonly DimensionCollection filterDimensions = new DimensionCollection();
 		public override FilterableDashboardItemInteractivityOptions InteractivityOptionsBase { get { return interactivityOptions; } }
-		public FilterableDashboardItemInteractivityOptions InteractivityOptions { get { return interactivityOptions; } }
 		public DimensionCollection FilterDimensions { get { return filterDimensions; } }
 		/// <summary>
 		/// True when one value at a time is selected.
@@ -485,7 +475,6 @@ namespace DevExpress.DashboardCommon {
 		readonly DimensionCollection seriesDimensions = new DimensionCollection();
 		readonly MeasureCollection values = new MeasureCollection();
 		public override FilterableDashboardItemInteractivityOptions InteractivityOptionsBase { get { return interactivityOptions; } }
-		public FilterableDashboardItemInteractivityOptions InteractivityOptions { get { return interactivityOptions; } }
 		public Dimension Argument { get; set; }
 		public DimensionCollection SeriesDimensions { get { return seriesDimensions; } }
 		public MeasureCollection Values { get { return values; } }
@@ -510,7 +499,6 @@ namespace DevExpress.DashboardCommon {
 	public class TreemapDashboardItem : InteractiveDataDashboardItem {
 		readonly DimensionCollection arguments = new DimensionCollection();
 		readonly MeasureCollection values = new MeasureCollection();
-		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
 		public DimensionCollection Arguments { get { return arguments; } }
 		public MeasureCollection Values { get { return values; } }
 		public DashboardTreemapLayoutAlgorithm LayoutAlgorithm { get; set; }
@@ -538,7 +526,6 @@ namespace DevExpress.DashboardCommon {
 		readonly DimensionCollection rows = new DimensionCollection();
 		readonly MeasureCollection values = new MeasureCollection();
 		public override FilterableDashboardItemInteractivityOptions InteractivityOptionsBase { get { return interactivityOptions; } }
-		public FilterableDashboardItemInteractivityOptions InteractivityOptions { get { return interactivityOptions; } }
 		public DimensionCollection Columns { get { return columns; } }
 		public DimensionCollection Rows { get { return rows; } }
 		public MeasureCollection Values { get { return values; } }
@@ -562,7 +549,6 @@ namespace DevExpress.DashboardCommon {
 	/// UriPattern).
 	/// </summary>
 	public class BoundImageDashboardItem : InteractiveDataDashboardItem {
-		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
 		public Dimension ImageDimension { get; set; }
 		public ImageDataBindingMode DataBindingMode { get; set; }
 		public string UriPattern { get; set; }
@@ -627,7 +613,6 @@ namespace DevExpress.DashboardCommon {
 	/// </summary>
 	public abstract class MapDashboardItem : InteractiveDataDashboardItem {
 		readonly List<DevExpress.Dashboard.Model.MapShapeItem> mapItems = new List<DevExpress.Dashboard.Model.MapShapeItem>();
-		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
 		public IList<DevExpress.Dashboard.Model.MapShapeItem> MapItems { get { return mapItems; } }
 		public bool LockNavigation { get; set; }
 		public string ShapeTitleAttributeName { get; set; }
@@ -719,7 +704,6 @@ namespace DevExpress.DashboardCommon {
 	public class CustomDashboardItem : InteractiveDataDashboardItem {
 		readonly DimensionCollection dimensions = new DimensionCollection();
 		readonly MeasureCollection measures = new MeasureCollection();
-		public DashboardItemInteractivityOptions InteractivityOptions { get { return InteractivityOptionsInternal; } }
 		public string CustomItemType { get; set; } = "CUSTOM";
 		public DimensionCollection Dimensions { get { return dimensions; } }
 		public MeasureCollection Measures { get { return measures; } }

@@ -1,6 +1,5 @@
 // Stand-in for the vendor core's interactivity session layer (DashboardCommon.Server): the
 // drill-down controller an item's session provides. Only the members src/ calls.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using DevExpress.DashboardCommon.Native;

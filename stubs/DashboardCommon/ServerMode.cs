@@ -1,7 +1,6 @@
 // Stand-in for the vendor core's pivot thin-client data builder (DashboardCommon.ServerModeCore)
 // and its axis items (DashboardCommon.ServerModeUtils.AxisData): only the members src/ calls,
 // plus the values an axis item carries.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.DashboardCommon.ServerModeUtils.AxisData;
@@ -23,7 +22,6 @@ namespace DevExpress.DashboardCommon.ServerModeUtils.AxisData {
 				parent.children.Add(this);
 		}
 		internal AxisPoint Point { get; private set; }
-		public object Value { get { return Point.Value; } }
 		public object UniqueValue { get { return Point.UniqueValue; } }
 		public string DisplayText { get { return Point.DisplayText; } }
 		public AxisItem Parent { get; private set; }
@@ -62,8 +60,6 @@ namespace DevExpress.DashboardCommon.ServerModeCore {
 		readonly AxisPoint columnItem;
 		readonly AxisPoint rowItem;
 		readonly string[] measures;
-		readonly ConditionalFormattingModel conditionalModel;
-		readonly bool valuesInRows;
 		public PivotGridThinClientDataBuilder(MultiDimensionalData data, string[] measures, ConditionalFormattingModel conditionalModel, bool valuesInRows)
 			: this(data, null, null, measures, conditionalModel, valuesInRows) {
 		}
@@ -75,8 +71,6 @@ namespace DevExpress.DashboardCommon.ServerModeCore {
 			this.columnItem = columnItem;
 			this.rowItem = rowItem;
 			this.measures = measures;
-			this.conditionalModel = conditionalModel;
-			this.valuesInRows = valuesInRows;
 		}
 		List<AxisItem> columnItems;
 		List<AxisItem> rowItems;

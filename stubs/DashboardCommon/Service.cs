@@ -1,6 +1,5 @@
 // Stand-in for the vendor core's service-side value model (DashboardCommon.Service): a filter
 // value with the format it is shown in. Only the members src/ calls.
-using System;
 using DevExpress.DashboardCommon.Native;
 using DevExpress.DashboardCommon.ViewModel;
 

@@ -8,8 +8,6 @@ namespace DevExpress.DataAccess.ConnectionParameters {
 	/// Opens a SQLite database file, read-only; a missing file fails to open.
 	/// </summary>
 	public class SQLiteConnectionParameters : DataConnectionParametersBase {
-		public SQLiteConnectionParameters() {
-		}
 		public SQLiteConnectionParameters(string fileName) {
 			FileName = fileName;
 		}

@@ -1,6 +1,6 @@
-// Stand-in for the vendor MVVM library's delegate commands (Mvvm.DelegateCommand, DelegateCommand<T>):
+// Stand-in for the vendor MVVM library's delegate command (Mvvm.DelegateCommand<T>):
 // only the members src/ calls, plus the ICommand members every command has.
-// ICommand lives in System.dll, so these load under Mono.
+// ICommand lives in System.dll, so it loads under Mono.
 using System;
 using System.Windows.Input;
 
@@ -29,11 +29,6 @@ namespace DevExpress.Mvvm {
 			if(CanExecute(parameter))
 				execute(parameter);
 		}
-		public void RaiseCanExecuteChanged() {
-			EventHandler handler = CanExecuteChanged;
-			if(handler != null)
-				handler(this, EventArgs.Empty);
-		}
 		bool ICommand.CanExecute(object parameter) {
 			return CanExecute(ConvertParameter(parameter));
 		}
@@ -47,18 +42,6 @@ namespace DevExpress.Mvvm {
 			if(parameter == null)
 				return default(T);
 			return (T)parameter;
-		}
-	}
-	public class DelegateCommand : DelegateCommand<object> {
-		public DelegateCommand(Action execute) : this(execute, null) {
-		}
-		public DelegateCommand(Action execute, Func<bool> canExecute)
-			: base(CheckExecute(execute), canExecute != null ? (Func<object, bool>)(x => canExecute()) : null) {
-		}
-		static Action<object> CheckExecute(Action execute) {
-			if(execute == null)
-				throw new ArgumentNullException("execute");
-			return x => execute();
 		}
 	}
 }

@@ -92,18 +92,12 @@ namespace DevExpress.Mvvm {
 		}
 	}
 	public interface IDispatcherService {
-		void BeginInvoke(Action action);
-		void Invoke(Action action);
 	}
 	/// <summary>
 	/// Event data that keeps the control that raised an event together with the event's own data.
 	/// </summary>
 	public class ItemEventArgsBase<TEventArgs> : EventArgs {
-		public ItemEventArgsBase(object sender, TEventArgs originalEvent) {
-			Sender = sender;
-			OriginalEvent = originalEvent;
-		}
-		public object Sender { get; private set; }
-		public TEventArgs OriginalEvent { get; private set; }
+		public object Sender { get; }
+		public TEventArgs OriginalEvent { get; }
 	}
 }

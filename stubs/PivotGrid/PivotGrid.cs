@@ -3,7 +3,6 @@
 // pivot table data carries.
 using System;
 using System.Collections.Generic;
-using DevExpress.PivotGrid.CollapseState;
 using DevExpress.PivotGrid.PivotTable;
 using DevExpress.XtraPivotGrid.Data;
 
@@ -12,12 +11,8 @@ namespace DevExpress.PivotGrid.CollapseState {
 	/// Collapsed values of both pivot axes.
 	/// </summary>
 	public class PivotGridCollapsedState {
-		public PivotGridCollapsedState(AreaCollapsedState columnCollapsedState, AreaCollapsedState rowCollapsedState) {
-			ColumnCollapsedState = columnCollapsedState;
-			RowCollapsedState = rowCollapsedState;
-		}
-		public AreaCollapsedState ColumnCollapsedState { get; private set; }
-		public AreaCollapsedState RowCollapsedState { get; private set; }
+		public AreaCollapsedState ColumnCollapsedState { get; }
+		public AreaCollapsedState RowCollapsedState { get; }
 	}
 	public class AreaCollapsedState {
 		readonly CollapsedStateLevelList rows = new CollapsedStateLevelList();
@@ -30,10 +25,7 @@ namespace DevExpress.PivotGrid.CollapseState {
 		public int AllRowsCount { get { return Count; } }
 	}
 	public class CollapsedStateRow {
-		public CollapsedStateRow(object[] values) {
-			Values = values;
-		}
-		public object[] Values { get; private set; }
+		public object[] Values { get; }
 	}
 	public class PivotAreaExpandCollapseState {
 		public List<object[]> Values { get; set; }
@@ -81,9 +73,7 @@ namespace DevExpress.PivotGrid.PivotTable {
 
 namespace DevExpress.PivotGrid.Internal.ThinClientDataSource {
 	public class PivotGridThinClientDataSource : IPivotGridDataSource {
-		readonly PivotTableData data;
 		public PivotGridThinClientDataSource(PivotTableData data) {
-			this.data = data;
 		}
 		public bool AutoExpandColumnGroups { get; set; }
 		public bool AutoExpandRowGroups { get; set; }
@@ -105,16 +95,10 @@ namespace DevExpress.PivotGrid.Internal.ThinClientDataSource {
 	public class ChangeValueExpandStateRequestedEventArgs : EventArgs {
 		readonly List<object> expandHierarchy = new List<object>();
 		readonly List<Tuple<object, object[], int, PivotTableValue>> dataItems = new List<Tuple<object, object[], int, PivotTableValue>>();
-		public ChangeValueExpandStateRequestedEventArgs(bool isColumn, object[] values, bool expand, bool isDataRequired) {
-			IsColumn = isColumn;
-			Values = values;
-			Expand = expand;
-			IsDataRequired = isDataRequired;
-		}
-		public bool IsColumn { get; private set; }
-		public object[] Values { get; private set; }
-		public bool Expand { get; private set; }
-		public bool IsDataRequired { get; private set; }
+		public bool IsColumn { get; }
+		public object[] Values { get; }
+		public bool Expand { get; }
+		public bool IsDataRequired { get; }
 		public void AddExpandHierarchyItem(object item) {
 			expandHierarchy.Add(item);
 		}

@@ -19,10 +19,6 @@ namespace DevExpress.XtraPivotGrid.Data {
 	public class PivotDrillDownDataSource : ITypedList {
 		readonly List<object> rows;
 		readonly PropertyDescriptorCollection properties;
-		public PivotDrillDownDataSource(IEnumerable<object> rows, PropertyDescriptorCollection properties) {
-			this.rows = new List<object>(rows);
-			this.properties = properties;
-		}
 		public object this[int index] { get { return rows[index]; } }
 		public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) {
 			return properties;

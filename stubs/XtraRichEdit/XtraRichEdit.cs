@@ -6,10 +6,7 @@ namespace DevExpress.XtraRichEdit {
 	/// Asks for the value of a document variable field; a handler sets Value and Handled.
 	/// </summary>
 	public class CalculateDocumentVariableEventArgs : EventArgs {
-		public CalculateDocumentVariableEventArgs(string variableName) {
-			VariableName = variableName;
-		}
-		public string VariableName { get; private set; }
+		public string VariableName { get; }
 		public object Value { get; set; }
 		public bool Handled { get; set; }
 	}

@@ -4,20 +4,17 @@
 // src/ calls or implements.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DevExpress.DashboardCommon.Viewer;
 using DevExpress.Data;
 using DevExpress.Data.Filtering;
 using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.DashboardCommon.ViewModel;
-using DevExpress.DashboardExport;
 using DevExpress.DataAccess;
 using DevExpress.DataAccess.ConnectionParameters;
 using DevExpress.DataAccess.Excel;
 using DevExpress.DataAccess.Sql;
 using DevExpress.Xpf.Map;
-using DevExpress.XtraPrinting;
 
 namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 	public interface IXPFService {

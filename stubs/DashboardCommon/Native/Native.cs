@@ -2,7 +2,6 @@
 // the layout tree node, the master-filter graph, item type codes and date-time periods. Only the
 // members src/ calls, plus what the stand-in's data service shares with them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

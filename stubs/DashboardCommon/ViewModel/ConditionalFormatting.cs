@@ -52,10 +52,7 @@ namespace DevExpress.DashboardCommon.ViewModel {
 	}
 
 	public class BarConditionModel : ConditionModel {
-		public BarConditionModel() {
-			BarOptions = new BarOptionsModel();
-		}
-		public BarOptionsModel BarOptions { get; set; }
+		public BarOptionsModel BarOptions { get; }
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for the vendor core's viewer view models of dashboard items (DashboardCommon.ViewModel):
 // the item view model base, the simple items, the filter elements and the dashboard title. Plain
 // property bags with only the members src/ reads.
-using System.Collections.Generic;
 
 namespace DevExpress.DashboardCommon.ViewModel {
 	/// <summary>

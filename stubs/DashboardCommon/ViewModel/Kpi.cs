@@ -138,10 +138,7 @@ namespace DevExpress.DashboardCommon.ViewModel {
 	/// The corner a treemap starts placing tiles from and where it ends.
 	/// </summary>
 	public enum DashboardTreemapLayoutDirection {
-		TopLeftToBottomRight,
-		TopRightToBottomLeft,
-		BottomLeftToTopRight,
-		BottomRightToTopLeft
+		TopLeftToBottomRight
 	}
 
 	public class TreemapDashboardItemViewModel : DashboardItemViewModel {

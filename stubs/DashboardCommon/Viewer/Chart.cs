@@ -193,22 +193,12 @@ namespace DevExpress.DashboardCommon.Viewer {
 		readonly ChartDashboardItemBaseViewModel viewModel;
 		readonly MultiDimensionalData data;
 		readonly ChartSeriesConfiguratorCache configuratorCache;
-		readonly IDictionary<string, IList> drillDownState;
 		protected ChartViewerDataControllerBase(ChartDashboardItemBaseViewModel viewModel, MultiDimensionalData data, ChartSeriesConfiguratorCache configuratorCache, IDictionary<string, IList> drillDownState, bool isDesignMode) {
 			this.viewModel = viewModel;
 			this.data = data;
 			this.configuratorCache = configuratorCache;
-			this.drillDownState = drillDownState ?? new Dictionary<string, IList>();
-			IsDesignMode = isDesignMode;
 		}
-		protected ChartDashboardItemBaseViewModel ViewModelBase { get { return viewModel; } }
 		protected MultiDimensionalData Data { get { return data; } }
-		protected ChartSeriesConfiguratorCache ConfiguratorCache { get { return configuratorCache; } }
-		/// <summary>
-		/// Dimension ID to the values drilled into; the data already holds only the drilled part.
-		/// </summary>
-		protected IDictionary<string, IList> DrillDownState { get { return drillDownState; } }
-		protected bool IsDesignMode { get; private set; }
 		public bool IsEmpty { get { return data == null || data.IsEmpty; } }
 		public ChartArgumentType ArgumentType {
 			get { return viewModel.Argument != null ? viewModel.Argument.Type : ChartArgumentType.Categorical; }
@@ -369,7 +359,6 @@ namespace DevExpress.DashboardCommon.Viewer {
 			: base(viewModel, data, configuratorCache, drillDownState, isDesignMode) {
 			this.viewModel = viewModel;
 		}
-		protected ChartDashboardItemViewModel ViewModel { get { return viewModel; } }
 		protected override IList<ChartSeriesTemplateViewModel> GetSeriesTemplates() {
 			return viewModel.Panes.SelectMany(p => p.SeriesTemplates).ToList();
 		}

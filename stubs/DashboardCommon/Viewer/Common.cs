@@ -3,7 +3,6 @@
 // members src/ calls plus what the other viewer stand-ins share.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using DevExpress.DashboardCommon.ViewerData;

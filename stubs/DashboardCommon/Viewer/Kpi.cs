@@ -108,12 +108,8 @@ namespace DevExpress.DashboardCommon.Viewer {
 		readonly MultiDimensionalData data;
 		protected KpiViewerDataControllerBase(MultiDimensionalData data, bool isDrillUpButtonVisible, bool isDesignMode) {
 			this.data = data;
-			IsDrillUpButtonVisible = isDrillUpButtonVisible;
-			IsDesignMode = isDesignMode;
 		}
 		protected MultiDimensionalData Data { get { return data; } }
-		protected bool IsDrillUpButtonVisible { get; private set; }
-		protected bool IsDesignMode { get; private set; }
 		protected IList<AxisPoint> GetElementPoints() {
 			AxisPoint root = data == null ? null : data.GetAxisRoot(AxisName);
 			if(root == null)
@@ -128,10 +124,8 @@ namespace DevExpress.DashboardCommon.Viewer {
 	}
 
 	public class GaugeViewerDataController : KpiViewerDataControllerBase {
-		readonly GaugeDashboardItemViewModel viewModel;
 		public GaugeViewerDataController(MultiDimensionalData data, GaugeDashboardItemViewModel viewModel, bool isDrillUpButtonVisible, bool isDesignMode)
 			: base(data, isDrillUpButtonVisible, isDesignMode) {
-			this.viewModel = viewModel;
 		}
 		/// <summary>
 		/// One entry per element point, in axis order.

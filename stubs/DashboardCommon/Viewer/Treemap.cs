@@ -52,11 +52,8 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public DashboardTreemapNodeGenerator(TreemapDashboardItemViewModel viewModel, MultiDimensionalData data, IDictionary<string, IList> drillDownState) {
 			this.viewModel = viewModel;
 			this.data = data;
-			DrillDownState = drillDownState;
 		}
-		protected TreemapDashboardItemViewModel ViewModel { get { return viewModel; } }
 		protected MultiDimensionalData Data { get { return data; } }
-		protected IDictionary<string, IList> DrillDownState { get; private set; }
 		/// <summary>
 		/// The measure whose nodes are being built.
 		/// </summary>

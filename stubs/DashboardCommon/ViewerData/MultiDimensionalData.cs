@@ -310,18 +310,6 @@ namespace DevExpress.DashboardCommon.ViewerData {
 		public void AddMeasure(MeasureDescriptor measure) {
 			storage.Measures.Add(measure);
 		}
-		/// <summary>
-		/// Adds a measure that holds, per cell, the style indexes of the format rules that apply.
-		/// </summary>
-		public void AddFormatConditionMeasure(MeasureDescriptor measure) {
-			storage.FormatConditionMeasures.Add(measure);
-		}
-		/// <summary>
-		/// Adds a measure that holds the zero position of a bar format rule.
-		/// </summary>
-		public void AddZeroPositionMeasure(MeasureDescriptor measure) {
-			storage.ZeroPositionMeasures.Add(measure);
-		}
 		public void AddDelta(DeltaDescriptor delta) {
 			storage.Deltas.Add(delta);
 		}

@@ -32,12 +32,8 @@ namespace DevExpress.DashboardCommon.ViewerData {
 	/// The sender and the original event arguments of an event turned into a command call.
 	/// </summary>
 	public class EventToCommandEventArgs : EventArgs {
-		public EventToCommandEventArgs(object sender, object eventArgs) {
-			Sender = sender;
-			EventArgs = eventArgs;
-		}
-		public object Sender { get; private set; }
-		public object EventArgs { get; private set; }
+		public object Sender { get; }
+		public object EventArgs { get; }
 		/// <summary>
 		/// The original event arguments as T; null when they are of another type.
 		/// </summary>

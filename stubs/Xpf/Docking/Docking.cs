@@ -9,14 +9,6 @@ namespace DevExpress.Xpf.Docking.Base {
 	public abstract class BaseLayoutItem : ContentControl {
 		public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
 		public static readonly DependencyProperty ItemHeightProperty = DependencyProperty.Register("ItemHeight", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
-		public GridLength ItemWidth {
-			get { return (GridLength)GetValue(ItemWidthProperty); }
-			set { SetValue(ItemWidthProperty, value); }
-		}
-		public GridLength ItemHeight {
-			get { return (GridLength)GetValue(ItemHeightProperty); }
-			set { SetValue(ItemHeightProperty, value); }
-		}
 		public bool AllowSizing { get; set; }
 	}
 }
@@ -34,7 +26,6 @@ namespace DevExpress.Xpf.Docking {
 		readonly ObservableCollection<BaseLayoutItem> items = new ObservableCollection<BaseLayoutItem>();
 		public Orientation Orientation { get; set; }
 		public bool AllowExpand { get; set; }
-		public ObservableCollection<BaseLayoutItem> Items { get { return items; } }
 		public void Add(BaseLayoutItem item) {
 			items.Add(item);
 		}

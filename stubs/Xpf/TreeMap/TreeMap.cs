@@ -37,9 +37,6 @@ namespace DevExpress.Xpf.TreeMap {
 	/// by member name, so the names match that enum's.
 	/// </summary>
 	public enum LayoutDirection {
-		TopLeftToBottomRight,
-		TopRightToBottomLeft,
-		BottomLeftToTopRight,
-		BottomRightToTopLeft
+		TopLeftToBottomRight
 	}
 }
