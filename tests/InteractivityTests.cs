@@ -168,5 +168,28 @@ namespace DashboardViewer.Tests {
 			Assert.Equal(new object[] { "East" }, single.ItemState.MasterFilterValues.Single());
 			Assert.Equal(new[] { "Boston", "NewYork" }, GridCities(service, single.ItemState));
 		}
+
+		class GridController : IGridInteractivityController {
+			public readonly List<object[]> Rows = new List<object[]> { new object[] { "East" }, new object[] { "West" }, new object[] { "North" } };
+			public DashboardItemState ItemState { get; } = new DashboardItemState("grid");
+			public object[] GetValues(int rowHandle) => Rows[rowHandle];
+			public int GetValueIndex(object[] value) => Rows.FindIndex(r => r.SequenceEqual(value));
+			public void RaiseMasterFilterSet() { }
+		}
+
+		[Fact]
+		public void GridMultipleSelectionSurvivesAReload() {
+			GridController controller = new GridController();
+			var behavior = new GridMultipleFilterInteractivityBehavior(controller);
+			behavior.BeginUpdate();
+			behavior.EndUpdate();
+			behavior.SelectedItems.Add(0);
+			behavior.SelectedItems.Add(2);
+
+			behavior.BeginUpdate();
+			behavior.EndUpdate();
+			behavior.SelectedItems.Remove(0);
+			Assert.Equal(new object[] { "North" }, controller.ItemState.MasterFilterValues.Single());
+		}
 	}
 }

@@ -32,8 +32,9 @@ namespace DevExpress.DashboardXpf {
 				selection.Add(Controller.GetValueIndex(item));
 		}
 		public override void EndUpdate() {
-			// Appends the rebuilt selection to the stored values and only then re-attaches the
+			// Replaces the stored values with the rebuilt selection and only then re-attaches the
 			// handler; later edits are mirrored one by one.
+			ItemState.MasterFilterValues.Clear();
 			ItemState.MasterFilterValues.AddRange(GetValues(selection));
 			selection.CollectionChanged += OnSelectionChanged;
 		}

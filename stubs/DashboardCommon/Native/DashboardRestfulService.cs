@@ -89,7 +89,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		/// masters' states and its own drill-down, and computes the data from them. Parameter
 		/// values, when given, replace those of the dashboard's parameters of the same name.
 		/// </summary>
-		DashboardItemDataInfo GetItemData(XpfItemState state, IList<DashboardParameterState> parameterValues = null) {
+		DashboardItemDataInfo GetItemData(XpfItemState state, IList<DashboardParameterState> parameterValues = null, ISet<string> defaultingMasters = null) {
 			if(state == null)
 				throw new ArgumentNullException("state");
 			DashboardItem item = FindItem(state.ItemName);
@@ -119,12 +119,13 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			filter.AddParameterFilters(dataItem.ParameterFilters, GetParameters(parameterValues));
 			if(itemState != null && dataItem.IsDrillDownEnabled)
 				filter.AddDrillDown(dataItem.SelectionDimensionList, itemState.DrillDownValues.Take(drillDownLevel).ToList());
-			foreach(DashboardItemState masterState in state.MasterItemStates ?? new List<DashboardItemState>()) {
+			List<DashboardItemState> masterStates = state.MasterItemStates ?? new List<DashboardItemState>();
+			foreach(DashboardItemState masterState in masterStates) {
 				if(masterState == null || masterState.ItemName == item.ComponentName)
 					continue;
 				DataDashboardItem master = dashboard.Items[masterState.ItemName] as DataDashboardItem;
 				if(master != null && master.DataSource != null && ReferenceEquals(master.DataSource, dataItem.DataSource))
-					filter.AddMasterFilter(master, masterState);
+					filter.AddMasterFilter(master, GetActualMasterState(master, masterState, masterStates, parameterValues, defaultingMasters ?? new HashSet<string> { item.ComponentName }));
 			}
 			List<IDictionary<string, object>> rows = records.Rows.Where(filter.Passes).ToList();
 			ICustomizeItemDataCalculationService calculation = serviceConfigurator != null ? serviceConfigurator.CustomizeItemDataCalculationService : null;
@@ -143,6 +144,32 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 				info.Data = source;
 			}
 			return info;
+		}
+		/// <summary>
+		/// A master that always has one value selected (Single mode, or a single-selection filter
+		/// element without an "All" value) and whose state holds none yet filters by its first value:
+		/// the first point of its current level in its own data, filtered by the other masters of
+		/// the request that affect it, the value its view selects first. Masters already being
+		/// defaulted are not asked again, so masters that filter each other end.
+		/// </summary>
+		DashboardItemState GetActualMasterState(DataDashboardItem master, DashboardItemState state, List<DashboardItemState> masterStates, IList<DashboardParameterState> parameterValues, ISet<string> defaultingMasters) {
+			FilterElementDashboardItem filterElement = master as FilterElementDashboardItem;
+			bool alwaysSelects = filterElement != null ? filterElement.IsSingleSelection && !filterElement.ShowAllValue : master.MasterFilterMode == DashboardItemMasterFilterMode.Single;
+			IList<Dimension> dimensions = master.SelectionDimensionList;
+			if(!alwaysSelects || master is RangeFilterDashboardItem || dimensions.Count == 0 || state.MasterFilterValues.Any(v => v != null) || defaultingMasters.Contains(master.ComponentName))
+				return state;
+			IList<string> mastersOfMaster = DashboardExportModelConfigurator.GetMasterFilterItems(dashboard, master.ComponentName);
+			List<DashboardItemState> states = masterStates.Where(s => s != null && mastersOfMaster.Contains(s.ItemName)).ToList();
+			MultiDimensionalData data = GetItemData(new XpfItemState(master.ComponentName, state, states), parameterValues, new HashSet<string>(defaultingMasters) { master.ComponentName }).MDData;
+			int level = Math.Min(state.DrillDownValues.Count, dimensions.Count - 1);
+			string dimensionId = master.IsDrillDownEnabled ? dimensions[level].UniqueId : dimensions.Last().UniqueId;
+			AxisPoint first = data.GetAxisPointsByDimensionId(dimensionId).FirstOrDefault();
+			if(first == null)
+				return state;
+			DashboardItemState actual = new DashboardItemState(state.ItemName) { SelectedLayerIndex = state.SelectedLayerIndex };
+			actual.DrillDownValues.AddRange(state.DrillDownValues);
+			actual.MasterFilterValues.Add(master.IsDrillDownEnabled ? new[] { first.UniqueValue } : first.RootPath.Select(p => p.UniqueValue).ToArray());
+			return actual;
 		}
 		/// <summary>
 		/// The rows of the data source for one request: the customization service may replace
