@@ -36,6 +36,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		readonly IDataServiceConfigurator serviceConfigurator;
 		readonly Dashboard dashboard;
 		readonly DataSourceRecordCache recordCache;
+		readonly Dictionary<string, Dictionary<string, DashboardItemState>> latestStates = new Dictionary<string, Dictionary<string, DashboardItemState>>();
 		public XPFService(IDataEventsProvider dataEventsProvider, IDataServiceConfigurator serviceConfigurator, Dashboard dashboard) {
 			this.dataEventsProvider = dataEventsProvider;
 			this.serviceConfigurator = serviceConfigurator;
@@ -63,19 +64,49 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		/// The item's view model and data for the item's state and its masters' states.
 		/// </summary>
 		public DashboardItemDataInfo GetDashboardItemData(XpfItemState state) {
-			return GetItemData(state);
+			return GetRequestedItemData(state);
 		}
 		/// <summary>
 		/// A grid's data: as GetDashboardItemData, whose Data is the grid's rows.
 		/// </summary>
 		public DashboardItemDataInfo GetGridData(XpfItemState state) {
-			return GetItemData(state);
+			return GetRequestedItemData(state);
 		}
 		/// <summary>
 		/// A filter element's data: its values on the "Default" axis.
 		/// </summary>
 		public DashboardItemDataInfo GetFilterInfo(XpfItemState state) {
+			return GetRequestedItemData(state);
+		}
+		DashboardItemDataInfo GetRequestedItemData(XpfItemState state) {
+			if(state != null)
+				KeepStates(new[] { state.ItemState }.Concat(state.MasterItemStates ?? new List<DashboardItemState>()));
 			return GetItemData(state);
+		}
+		/// <summary>
+		/// Keeps, per data session, the latest state of each item that a data request names, its
+		/// own or a master's, so that printing follows the master filters in force.
+		/// </summary>
+		void KeepStates(IEnumerable<DashboardItemState> states) {
+			lock(latestStates) {
+				Dictionary<string, DashboardItemState> sessionStates;
+				if(!latestStates.TryGetValue(SessionId, out sessionStates))
+					latestStates[SessionId] = sessionStates = new Dictionary<string, DashboardItemState>();
+				foreach(DashboardItemState itemState in states.Where(s => s != null))
+					sessionStates[itemState.ItemName] = itemState;
+			}
+		}
+		List<DashboardItemState> GetKeptStates() {
+			lock(latestStates) {
+				Dictionary<string, DashboardItemState> sessionStates;
+				return latestStates.TryGetValue(SessionId, out sessionStates) ? sessionStates.Values.ToList() : new List<DashboardItemState>();
+			}
+		}
+		string SessionId {
+			get {
+				IDataSessionConsumer session = dataEventsProvider != null ? dataEventsProvider.DataSessionConsumer : null;
+				return (session != null ? session.GetDataSessionId() : null) ?? string.Empty;
+			}
 		}
 		DashboardItem FindItem(string itemName) {
 			DashboardItem item = dashboard.Items[itemName] ?? dashboard.Groups[itemName];

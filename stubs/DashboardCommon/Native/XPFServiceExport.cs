@@ -16,11 +16,18 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 	public partial class XPFService {
 		/// <summary>
 		/// The item (a group: its items) under the state, as the export document without its
-		/// header line. An unknown name throws ArgumentException.
+		/// header line. Items the state does not name, the masters among them, take the latest
+		/// state that this session's data requests gave. An unknown name throws ArgumentException.
 		/// </summary>
 		public IPrintable GetPrintableComponent(string itemName, DashboardState state) {
+			DashboardState actualState = new DashboardState();
+			if(state != null) {
+				actualState.Items.AddRange(state.Items);
+				actualState.Parameters.AddRange(state.Parameters);
+			}
+			actualState.Items.AddRange(GetKeptStates().Where(kept => !actualState.Items.Any(s => s.ItemName == kept.ItemName)));
 			ExportDocument document = new ExportDocument();
-			AddContent(document.Lines, dashboard.Title.Text, GetExportedItems(itemName), state ?? new DashboardState());
+			AddContent(document.Lines, dashboard.Title.Text, GetExportedItems(itemName), actualState);
 			return document;
 		}
 		/// <summary>
