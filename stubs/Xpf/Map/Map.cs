@@ -155,11 +155,40 @@ namespace DevExpress.Xpf.Map {
 namespace DevExpress.Xpf.Map.Native {
 	public static class ZoomToRegionHelper {
 		/// <summary>
-		/// Fitting a region into the viewport needs the map's projection, which this stand-in does
-		/// not have.
+		/// The width of the whole world in pixels at zoom level 0; each level doubles it.
+		/// </summary>
+		public const double WorldSizeAtZoomZero = 256;
+		const double MaxLatitude = 85.05112878;
+		/// <summary>
+		/// The zoom level at which the latitude/longitude box, seen around the center, fits into
+		/// the viewport less the padding on each side, in the Web Mercator projection. A box of no
+		/// extent or a viewport of no size keeps zoomLevel.
 		/// </summary>
 		public static double CalculateZoomLevel(GeoPoint topLeft, GeoPoint bottomRight, double zoomLevel, GeoPoint center, MapSizeCore viewportSize, int padding) {
-			throw new NotImplementedException();
+			double width = viewportSize.Width - 2 * padding, height = viewportSize.Height - 2 * padding;
+			double centerX = ProjectX(center.Longitude), centerY = ProjectY(center.Latitude);
+			double left = ProjectX(topLeft.Longitude), right = ProjectX(bottomRight.Longitude);
+			if(right < left)
+				right += 1;
+			double spanX = 2 * Math.Max(Math.Abs(centerX - left), Math.Abs(right - centerX));
+			double spanY = 2 * Math.Max(Math.Abs(centerY - ProjectY(topLeft.Latitude)), Math.Abs(ProjectY(bottomRight.Latitude) - centerY));
+			if(width <= 0 || height <= 0 || spanX <= 0 && spanY <= 0)
+				return zoomLevel;
+			double scale = Math.Min(spanX > 0 ? width / spanX : double.MaxValue, spanY > 0 ? height / spanY : double.MaxValue);
+			return Math.Log(scale / WorldSizeAtZoomZero, 2);
+		}
+		/// <summary>
+		/// The longitude as a share of the world's width, 0 at -180 and 1 at 180.
+		/// </summary>
+		public static double ProjectX(double longitude) {
+			return (longitude + 180) / 360;
+		}
+		/// <summary>
+		/// The latitude as a share of the world's height in Web Mercator, 0 at the top.
+		/// </summary>
+		public static double ProjectY(double latitude) {
+			double radians = Math.Max(-MaxLatitude, Math.Min(MaxLatitude, latitude)) * Math.PI / 180;
+			return (1 - Math.Log(Math.Tan(radians) + 1 / Math.Cos(radians)) / Math.PI) / 2;
 		}
 	}
 }
