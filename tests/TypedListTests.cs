@@ -71,5 +71,27 @@ namespace DashboardViewer.Tests {
 			Assert.Equal(new[] { "Color", "dRegion", "mTarget" }, columns.Cast<PropertyDescriptor>().Select(c => c.Name));
 			Assert.Equal(new object[] { "West", 13.0 }, new[] { columns[1].GetValue(source[1]), columns[2].GetValue(source[1]) });
 		}
+
+		[Fact]
+		public void GridHyperlinkColumnLinksThePatternFilledWithTheRowsValue() {
+			DashboardItemDataInfo info = TestData.Service("<Grid ComponentName=\"grid\" DataSource=\"ds\"><Dimensions><Dimension UniqueId=\"dCity\" DataMember=\"City\"/></Dimensions>" +
+				"<HyperlinkColumns><HyperlinkColumn Dimension=\"dCity\" UriPattern=\"https://example.com/city/{0}\"/></HyperlinkColumns></Grid>").GetGridData(new XpfItemState("grid", null, new List<DashboardItemState>()));
+			GridColumnViewModel column = ((GridDashboardItemViewModel)info.ViewModel).Columns.Single();
+			var source = (GridMultiDimensionalDataSource)info.Data;
+			Assert.Equal(GridColumnType.Hyperlink, column.ColumnType);
+			Assert.Equal("https://example.com/city/Boston", new XpfGridHyperlinkPD(source.Properties[column.DataId]).GetValue(source[0]));
+			Assert.Equal("Boston", source.Properties[column.DataId + GridMultiDimensionalDataSource.DisplayTextPostfix].GetValue(source[0]));
+		}
+
+		[Fact]
+		public void TreemapTilesOfDimensionValuesTakePaletteColors() {
+			DashboardItemDataInfo info = TestData.Service("<Treemap ComponentName=\"treemap\" DataSource=\"ds\"><Arguments><Dimension DataMember=\"Region\"/><Dimension DataMember=\"City\"/></Arguments>" +
+				"<Measures><Measure DataMember=\"Sales\"/></Measures></Treemap>").Load("treemap");
+			IList<DashboardTreemapNode> nodes = new DashboardTreemapNodeGeneratorXpf((TreemapDashboardItemViewModel)info.ViewModel, info.MDData, null).Generate();
+			Color[] colors = nodes.Concat(nodes.SelectMany(n => n.Children)).Select(n => n.Color).ToArray();
+			Assert.Equal(6, colors.Length);
+			Assert.DoesNotContain(Color.Empty, colors);
+			Assert.NotEqual(colors[0], colors[1]);
+		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the vendor core's grid delta and sparkline columns and column totals
+// Stand-in for the vendor core's grid delta, sparkline and hyperlink columns and column totals
 // (DashboardCommon), as the stand-in's dashboard file holds them, with their view models, their
 // reading from the file and the totals' values (DashboardCommon.Native).
 using System.Collections.Generic;
@@ -16,7 +16,9 @@ namespace DevExpress.DashboardCommon {
 		readonly Collection<GridDeltaColumn> deltaColumns = new Collection<GridDeltaColumn>();
 		readonly Collection<GridSparklineColumn> sparklineColumns = new Collection<GridSparklineColumn>();
 		readonly Collection<GridColumnTotal> totals = new Collection<GridColumnTotal>();
+		readonly Collection<GridHyperlinkColumn> hyperlinkColumns = new Collection<GridHyperlinkColumn>();
 		public Collection<GridDeltaColumn> DeltaColumns { get { return deltaColumns; } }
+		public Collection<GridHyperlinkColumn> HyperlinkColumns { get { return hyperlinkColumns; } }
 		public Collection<GridSparklineColumn> SparklineColumns { get { return sparklineColumns; } }
 		/// <summary>
 		/// The dimension whose values are the points of every sparkline; without it a sparkline
@@ -50,6 +52,15 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	/// <summary>
+	/// Makes the column of the grid's dimension with the UniqueId DimensionId a link: its text is
+	/// the dimension's, its address UriPattern with {0} replaced by the row's value.
+	/// </summary>
+	public class GridHyperlinkColumn {
+		public string DimensionId { get; set; }
+		public string UriPattern { get; set; }
+	}
+
+	/// <summary>
 	/// A total under the column whose dimension, measure or delta column has the UniqueId
 	/// ColumnId: the column's values in the grid's rows summarized by TotalType.
 	/// </summary>
@@ -75,17 +86,28 @@ namespace DevExpress.DashboardCommon.Native {
 					ViewType = GetEnum(child, "ViewType", SparklineViewType.Line),
 					ShowStartEndValues = GetBool(child, "ShowStartEndValues", false)
 				});
+			foreach(XElement child in Children(element, "HyperlinkColumns"))
+				grid.HyperlinkColumns.Add(new GridHyperlinkColumn { DimensionId = Required(child, "Dimension"), UriPattern = Required(child, "UriPattern") });
 			foreach(XElement child in Children(element, "Totals"))
 				grid.Totals.Add(new GridColumnTotal { ColumnId = Required(child, "Column"), TotalType = GetEnum(child, "Type", SummaryType.Count) });
 		}
 	}
 
 	static class GridColumnsHelper {
+		const string UriPostfix = "_Uri";
 		/// <summary>
-		/// Adds the delta and sparkline columns after the others, then the totals to the columns
-		/// shown (a column drill-down hides takes its totals with it).
+		/// Turns the dimension columns that a hyperlink column names into links (the address under
+		/// the dimension's UniqueId plus UriPostfix), adds the delta and sparkline columns after
+		/// the others, then the totals to the columns shown (a column drill-down hides takes its
+		/// totals with it).
 		/// </summary>
 		public static void AddColumns(GridDashboardItem item, GridDashboardItemViewModel viewModel) {
+			foreach(GridHyperlinkColumn hyperlink in item.HyperlinkColumns)
+				foreach(GridColumnViewModel column in viewModel.Columns.Where(c => c.ColumnType == GridColumnType.Dimension && c.DataAttributeId == hyperlink.DimensionId)) {
+					column.ColumnType = GridColumnType.Hyperlink;
+					column.DataId = hyperlink.DimensionId + UriPostfix;
+					column.UriPattern = hyperlink.UriPattern;
+				}
 			foreach(GridDeltaColumn delta in item.DeltaColumns)
 				viewModel.Columns.Add(new GridColumnViewModel { DataId = delta.UniqueId, ColumnType = GridColumnType.Delta, DisplayMode = delta.DisplayMode });
 			foreach(GridSparklineColumn sparkline in item.SparklineColumns.Where(c => c.Measure != null))

@@ -53,7 +53,10 @@
 //     DeltaColumns/<DeltaColumn UniqueId Name DisplayMode=Delta|Value><Actual/><Target/></DeltaColumn>,
 //     SparklineArgument (a dimension), SparklineColumns (measures; ViewType=Line|Area|Bar|WinLoss,
 //     ShowStartEndValues), Totals/<Total Column="a dimension's, measure's or delta column's
-//     UniqueId" Type="Count|Sum|Min|Max|Average"/>
+//     UniqueId" Type="Count|Sum|Min|Max|Average"/>,
+//     HyperlinkColumns/<HyperlinkColumn Dimension="a dimension's UniqueId"
+//     UriPattern="https://example.com/{0}"/>: that dimension's column shows its text as a link
+//     to the pattern with {0} replaced by the row's value
 //   Chart (SeriesType=Bar|Line|..., Rotated, ShowLegend): Arguments, SeriesDimensions, Measures
 //   ScatterChart: Arguments, AxisX, AxisY, Weight (measures)
 //   Pie (PieType=Pie|Donut, LabelContentType, TooltipContentType): Arguments, SeriesDimensions,

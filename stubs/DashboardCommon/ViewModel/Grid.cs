@@ -48,6 +48,10 @@ namespace DevExpress.DashboardCommon.ViewModel {
 		public bool IgnoreDeltaColor { get; set; }
 		public bool ShowStartEndValues { get; set; }
 		public SparklineOptionsViewModel SparklineOptions { get; set; }
+		/// <summary>
+		/// A hyperlink column's address pattern; {0} stands for the row's value.
+		/// </summary>
+		public string UriPattern { get; set; }
 		public IList<GridColumnTotalViewModel> Totals { get { return totals; } }
 	}
 

@@ -1,10 +1,11 @@
 // Stand-in for the vendor core's grid data source (DashboardCommon.Viewer): one row per deepest
-// point of the "Default" axis, columns for the grid's dimensions, measures, deltas and sparklines
-// with their display-text companions, and for the format rule measures. Only the members src/
+// point of the "Default" axis, columns for the grid's dimensions, measures, deltas, sparklines and
+// hyperlinks with their display-text companions, and for the format rule measures. Only the members src/
 // calls.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using DevExpress.DashboardCommon.ViewerData;
 using DevExpress.DashboardCommon.ViewModel;
@@ -87,6 +88,9 @@ namespace DevExpress.DashboardCommon.Viewer {
 				case GridColumnType.Sparkline:
 					AddSparklineColumns(column.DataId);
 					break;
+				case GridColumnType.Hyperlink:
+					AddHyperlinkColumns(column);
+					break;
 				default:
 					if(column.DataId != null && data.GetMeasureDescriptorByID(column.DataId) != null)
 						AddMeasureColumn(column.DataId);
@@ -108,6 +112,22 @@ namespace DevExpress.DashboardCommon.Viewer {
 				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
 				return point == null ? null : point.DisplayText;
 			});
+		}
+		/// <summary>
+		/// A hyperlink column's address is its pattern with {0} replaced by the row's value of its
+		/// dimension, as invariant text; its display text is the dimension's.
+		/// </summary>
+		void AddHyperlinkColumns(GridColumnViewModel column) {
+			string dimensionId = column.DataAttributeId;
+			AddColumn(column.DataId, typeof(string), row => {
+				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
+				return point == null ? null : string.Format(CultureInfo.InvariantCulture, column.UriPattern, point.Value);
+			});
+			AddColumn(column.DataId + DisplayTextPostfix, typeof(string), row => {
+				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
+				return point == null ? null : point.DisplayText;
+			});
+			AddDimensionColumn(dimensionId);
 		}
 		void AddMeasureColumn(string measureId) {
 			MeasureDescriptor measure = measureId == null ? null : data.GetMeasureDescriptorByID(measureId);

@@ -37,13 +37,14 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public AxisPoint AxisPoint { get; private set; }
 		public MeasureDescriptor Measure { get; private set; }
 		public IList<DashboardTreemapNode> Children { get { return children.AsReadOnly(); } }
-		public Color Color { get; private set; }
+		public Color Color { get; internal set; }
 	}
 
 	/// <summary>
 	/// Builds the nodes for each of the item's measures: without dimensions one colored tile per
 	/// measure; with dimensions, per measure, the tree of the "Default" axis' points, each node
-	/// valued by the measure at its point.
+	/// valued by the measure at its point and colored by the point's position among the points
+	/// of its dimension, from the custom palette the service kept or the default colors.
 	/// </summary>
 	public class DashboardTreemapNodeGenerator {
 		public const string AxisName = "Default";
@@ -81,7 +82,9 @@ namespace DevExpress.DashboardCommon.Viewer {
 		DashboardTreemapNode CreatePointNode(AxisPoint point) {
 			List<DashboardTreemapNode> children = point.ChildItems.Select(CreatePointNode).ToList();
 			MeasureValue value = data.GetSlice(point).GetValue(ValueDescriptor);
-			return CreateNode(point, value.Value, children, point.DisplayText, GetToolTip(point.DisplayText, value));
+			DashboardTreemapNode node = CreateNode(point, value.Value, children, point.DisplayText, GetToolTip(point.DisplayText, value));
+			node.Color = ViewerPalette.GetColor(data, data.GetAxisPointsByDimensionId(point.Dimension.ID).IndexOf(point));
+			return node;
 		}
 		static string GetToolTip(string label, MeasureValue value) {
 			return string.IsNullOrEmpty(value.DisplayText) ? label : string.Format("{0}: {1}", label, value.DisplayText);
