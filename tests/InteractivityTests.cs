@@ -139,6 +139,22 @@ namespace DashboardViewer.Tests {
 			Assert.Empty(behavior.GetMasterFilterValues());
 		}
 
+		[Fact]
+		public void PieElementSelectionShowsTheSelectedMeasure() {
+			XPFService service = TestData.Service("<Pie ComponentName=\"pie\" DataSource=\"ds\" ElementSelectionEnabled=\"true\"><Arguments><Dimension DataMember=\"City\"/></Arguments>" +
+				"<SeriesDimensions><Dimension DataMember=\"Region\"/></SeriesDimensions><Measures><Measure UniqueId=\"mSales\" DataMember=\"Sales\" Name=\"Sales\"/><Measure UniqueId=\"mTarget\" DataMember=\"Target\" Name=\"Target\"/></Measures></Pie>");
+			Client client = new Client();
+			DataDashboardItem item = service.Item("pie");
+			var behavior = new NonInteractivityBehavior(client, "pie", item.SelectionDimensionList, new[] { "Argument" }, item.ElementContainer);
+			Assert.True(behavior.IsSelectElementButtonVisible);
+
+			behavior.SelectElement("Target");
+			Assert.Equal(new[] { "ElementSelect" }, client.Calls);
+			DashboardItemDataInfo info = service.Load("pie", behavior.ItemState);
+			var controller = (DevExpress.DashboardCommon.Viewer.PieViewerDataControllerBase)ChartViewerDataControllerFactory.CreateInstance(info.ViewModel, info.MDData, new DevExpress.DashboardCommon.Viewer.ChartSeriesConfiguratorCache(), new Dictionary<string, System.Collections.IList>(), false);
+			Assert.Equal(new[] { "mTarget" }, controller.GetAllValueDataMembers());
+		}
+
 		static FilterElementInteractivityBehavior Create(XPFService service, string name, Client client) {
 			var item = (FilterElementDashboardItem)service.Item(name);
 			return new FilterElementInteractivityBehavior(client, name, item.SelectionDimensionList, new[] { "Default" }, item);

@@ -253,6 +253,20 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	/// <summary>
+	/// The measures of an item that shows one of them at a time, named by their display names;
+	/// the first is selected at first.
+	/// </summary>
+	public class MeasureElementContainer : IElementContainer {
+		readonly IList<Measure> measures;
+		public MeasureElementContainer(IList<Measure> measures) {
+			this.measures = measures;
+		}
+		public IList<string> ElementNames { get { return measures.Select(m => m.DisplayName).ToList(); } }
+		public int SelectedElementIndex { get { return 0; } }
+		public bool ElementSelectionEnabled { get { return true; } }
+	}
+
+	/// <summary>
 	/// Asks for the drill-down state the item's data request is built with.
 	/// </summary>
 	public class RequestDrillDownParametersEventArgs : EventArgs {

@@ -59,8 +59,9 @@
 //     to the pattern with {0} replaced by the row's value
 //   Chart (SeriesType=Bar|Line|..., Rotated, ShowLegend): Arguments, SeriesDimensions, Measures
 //   ScatterChart: Arguments, AxisX, AxisY, Weight (measures)
-//   Pie (PieType=Pie|Donut, LabelContentType, TooltipContentType): Arguments, SeriesDimensions,
-//     Measures
+//   Pie (PieType=Pie|Donut, LabelContentType, TooltipContentType, ElementSelectionEnabled: with
+//     arguments and series dimensions, one measure's pies at a time, chosen by the item's select
+//     element button): Arguments, SeriesDimensions, Measures
 //   Card (ContentArrangementMode, ContentLineCount): SeriesDimensions,
 //     Cards/<Card UniqueId Name><Actual .../><Target .../></Card>
 //   Gauge (ViewType, ShowGaugeCaptions, ContentArrangementMode, ContentLineCount):
@@ -360,6 +361,8 @@ namespace DevExpress.DashboardCommon.Native {
 				ReadDimensions(element, "Arguments", pie.Arguments);
 				ReadDimensions(element, "SeriesDimensions", pie.SeriesDimensions);
 				ReadMeasures(element, "Measures", pie.Values);
+				if(GetBool(element, "ElementSelectionEnabled", false))
+					pie.ElementContainer = new MeasureElementContainer(pie.Values);
 				return;
 			}
 			CardDashboardItem card = item as CardDashboardItem;

@@ -89,8 +89,9 @@ namespace DevExpress.DashboardCommon.Native {
 					return ChartSelectionModeViewModel.Argument;
 			}
 		}
-		static ContentDescriptionViewModel CreateContentDescription(ContentArrangementMode mode, int lineCount, ItemViewModelContext context) {
-			return new ContentDescriptionViewModel { ArrangementMode = mode, LineCount = Math.Max(1, lineCount), ElementSelectionEnabled = false, SelectedElementIndex = context.SelectedElementIndex };
+		static ContentDescriptionViewModel CreateContentDescription(ContentArrangementMode mode, int lineCount, ItemViewModelContext context, IElementContainer elementContainer = null) {
+			bool elementSelectionEnabled = elementContainer != null && elementContainer.ElementSelectionEnabled;
+			return new ContentDescriptionViewModel { ArrangementMode = mode, LineCount = Math.Max(1, lineCount), ElementSelectionEnabled = elementSelectionEnabled, SelectedElementIndex = context.SelectedElementIndex };
 		}
 
 		static GridDashboardItemViewModel CreateGrid(GridDashboardItem item, ItemViewModelContext context) {
@@ -190,7 +191,7 @@ namespace DevExpress.DashboardCommon.Native {
 				PieType = item.PieType,
 				ShowPieCaptions = true,
 				PercentFormatViewModel = new NumericFormatViewModel(NumericFormatType.Percent, 2, DataItemNumericUnit.Ones, false, false, 0, null),
-				ContentDescription = CreateContentDescription(ContentArrangementMode.Auto, 3, context)
+				ContentDescription = CreateContentDescription(ContentArrangementMode.Auto, 3, context, item.ElementContainer)
 			};
 		}
 		/// <summary>

@@ -67,16 +67,24 @@ namespace DevExpress.DashboardCommon.Viewer {
 	}
 
 	/// <summary>
-	/// Pies that show one element at a time: only the series point at the selected element index.
+	/// Pies that show one element, a measure, at a time: per series point only the pie of the
+	/// measure at the selected element index (the first when the index is out of range).
 	/// </summary>
 	public class PieViewerElementSelectionEnabledDataController : PieViewerDataControllerBase {
 		public PieViewerElementSelectionEnabledDataController(PieDashboardItemViewModel viewModel, MultiDimensionalData data, ChartSeriesConfiguratorCache configuratorCache, IDictionary<string, IList> drillDownState, bool isDesignMode)
 			: base(viewModel, data, configuratorCache, drillDownState, isDesignMode) {
 		}
-		public override IEnumerable<AxisPoint> GetSeriesAxisPoints(string seriesMember) {
-			List<AxisPoint> points = base.GetSeriesAxisPoints(seriesMember).ToList();
-			int index = ViewModel.ContentDescription != null ? ViewModel.ContentDescription.SelectedElementIndex : 0;
-			return index >= 0 && index < points.Count ? new[] { points[index] } : points.Take(1);
+		int SelectedIndex {
+			get {
+				int index = ViewModel.ContentDescription != null ? ViewModel.ContentDescription.SelectedElementIndex : 0;
+				return index >= 0 && index < ValueDataMembers.Length ? index : 0;
+			}
+		}
+		public override string[] GetAllValueDataMembers() {
+			return ValueDataMembers.Skip(SelectedIndex).Take(1).ToArray();
+		}
+		public override string[] GetValueDisplayNames(AxisPoint seriesPoint) {
+			return base.GetValueDisplayNames(seriesPoint).Skip(SelectedIndex).Take(1).ToArray();
 		}
 	}
 
