@@ -1,5 +1,6 @@
 // Stand-in for the vendor core's map shape model (Dashboard.Model): the dots and paths of a
-// map's shape file with their attributes. Only the members src/ calls.
+// map's shape file with their attributes. Only the members src/ calls, and the constructors the
+// dashboard file's reader fills them with.
 using System.Collections.Generic;
 using DevExpress.Map;
 
@@ -10,6 +11,10 @@ namespace DevExpress.Dashboard.Model {
 	}
 
 	public class MapShapeItemAttribute : IMapItemAttribute {
+		public MapShapeItemAttribute(string name, object value) {
+			Name = name;
+			Value = value;
+		}
 		public string Name { get; }
 		public object Value { get; }
 	}
@@ -42,6 +47,10 @@ namespace DevExpress.Dashboard.Model {
 	}
 
 	public class MapShapePoint {
+		public MapShapePoint(double latitude, double longitude) {
+			Latitude = latitude;
+			Longitude = longitude;
+		}
 		public double Latitude { get; }
 		public double Longitude { get; }
 	}

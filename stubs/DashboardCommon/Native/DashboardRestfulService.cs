@@ -117,8 +117,9 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 		/// <summary>
 		/// Asks the customization service for the item, builds its view model at the state's
 		/// drill-down level, filters the rows of its data source by the dashboard parameters, the
-		/// masters' states and its own drill-down, and computes the data from them. Parameter
-		/// values, when given, replace those of the dashboard's parameters of the same name.
+		/// masters' states and its own drill-down, and computes the data from them (a map's points
+		/// grouped as the state's clusterization info asks). Parameter values, when given, replace
+		/// those of the dashboard's parameters of the same name.
 		/// </summary>
 		DashboardItemDataInfo GetItemData(XpfItemState state, IList<DashboardParameterState> parameterValues = null, ISet<string> defaultingMasters = null) {
 			if(state == null)
@@ -161,7 +162,10 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			List<IDictionary<string, object>> rows = records.Rows.Where(filter.Passes).ToList();
 			ICustomizeItemDataCalculationService calculation = serviceConfigurator != null ? serviceConfigurator.CustomizeItemDataCalculationService : null;
 			bool calculateAllTotals = calculation != null && calculation.GetCalculateAllTotals(DashboardId, item.ComponentName);
-			MultiDimensionalData data = new MultiDimensionalDataBuilder(dataItem, drillDownLevel, calculateAllTotals).Build(rows);
+			MapClusters clusters = MapClusters.Create(dataItem, state.ClusterizationInfo, rows);
+			MultiDimensionalData data = new MultiDimensionalDataBuilder(dataItem, drillDownLevel, calculateAllTotals).Build(clusters != null ? clusters.Rows : rows);
+			if(clusters != null)
+				clusters.AddCounts(data);
 			info.MDData = data;
 			ItemViewModelFactory.SetArgumentType(info.ViewModel as ChartDashboardItemBaseViewModel, dataItem, records.Rows);
 			if(dataItem is ChartDashboardItemBase || dataItem is MapDashboardItem || dataItem is TreemapDashboardItem)

@@ -76,6 +76,10 @@
 //   GeoPointMap / BubbleMap / PieMap (EnableClustering, LockNavigation; PieMap IsWeighted):
 //     Latitude, Longitude (dimensions); GeoPointMap Value, BubbleMap Weight and Color
 //     (measures); PieMap Argument (a dimension) and Measures
+//   every map kind also: Shapes, the shapes drawn under the data: <Path> (its <Segment>s, each a
+//     closed, filled polygon of <Point Latitude Longitude/>s) or <Dot Latitude Longitude/>, each
+//     with <Attribute Name Value/>s (text values); a choropleth shape whose AttributeName
+//     attribute equals a value of the AttributeDimension is colored by that value's measure
 //   CustomItem (CustomItemType: its item type code): Dimensions, Measures
 // Boolean attributes are "true"/"false"; enum attributes take the member names. A file that is
 // not well-formed XML, whose root is not <Dashboard>, or that names an unknown kind, data
@@ -88,6 +92,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
+using DevExpress.Dashboard.Model;
 using DevExpress.DataProcessing;
 
 namespace DevExpress.DashboardCommon.Native {
@@ -451,6 +456,7 @@ namespace DevExpress.DashboardCommon.Native {
 			if(map != null) {
 				map.LockNavigation = GetBool(element, "LockNavigation", false);
 				map.ShapeTitleAttributeName = (string)element.Attribute("ShapeTitleAttributeName");
+				ReadMapShapes(map, element);
 				ReadMapContent(map, element);
 				return;
 			}
@@ -460,6 +466,35 @@ namespace DevExpress.DashboardCommon.Native {
 				ReadDimensions(element, "Dimensions", custom.Dimensions);
 				ReadMeasures(element, "Measures", custom.Measures);
 			}
+		}
+		static void ReadMapShapes(MapDashboardItem map, XElement element) {
+			foreach(XElement child in Children(element, "Shapes")) {
+				MapShapeItem shape;
+				switch(child.Name.LocalName) {
+					case "Path":
+						MapShapePath path = new MapShapePath();
+						foreach(XElement segmentElement in child.Elements("Segment")) {
+							MapShapeSegment segment = new MapShapeSegment { IsClosed = true, IsFilled = true };
+							segment.Points.AddRange(segmentElement.Elements("Point").Select(ReadMapPoint));
+							path.Segments.Add(segment);
+						}
+						shape = path;
+						break;
+					case "Dot":
+						MapShapePoint point = ReadMapPoint(child);
+						shape = new MapShapeDot { Latitude = point.Latitude, Longitude = point.Longitude };
+						break;
+					default:
+						throw new DashboardLoadException(string.Format("Unknown shape kind <{0}>.", child.Name.LocalName));
+				}
+				shape.Attributes.AddRange(child.Elements("Attribute").Select(a => new MapShapeItemAttribute(Required(a, "Name"), (string)a.Attribute("Value") ?? string.Empty)));
+				map.MapItems.Add(shape);
+			}
+		}
+		static MapShapePoint ReadMapPoint(XElement element) {
+			Required(element, "Latitude");
+			Required(element, "Longitude");
+			return new MapShapePoint(GetDouble(element, "Latitude").Value, GetDouble(element, "Longitude").Value);
 		}
 		static void ReadMapContent(MapDashboardItem map, XElement element) {
 			ChoroplethMapDashboardItem choropleth = map as ChoroplethMapDashboardItem;
