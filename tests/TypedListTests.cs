@@ -40,6 +40,18 @@ namespace DashboardViewer.Tests {
 		}
 
 		[Fact]
+		public void GridListCarriesTheStyleTokensAndBarValuesOfFormatRules() {
+			XPFService service = TestData.Service("<Grid ComponentName=\"grid\" DataSource=\"ds\"><Dimensions><Dimension UniqueId=\"dRegion\" DataMember=\"Region\"/></Dimensions>" +
+				"<Measures><Measure UniqueId=\"mSales\" DataMember=\"Sales\"/></Measures><FormatRules><Value DataItem=\"mSales\" Condition=\"Greater\" Value=\"20\" BackColor=\"Red\"/>" +
+				"<Bar DataItem=\"mSales\" ShowBarOnly=\"true\"/></FormatRules></Grid>");
+			GridDataTypedList list = new GridDataTypedList(service.GetGridData(new XpfItemState("grid", null, new List<DashboardItemState>())));
+			PropertyDescriptorCollection columns = list.GetItemProperties(null);
+			// East 30 meets "greater than 20", West 12 does not; both get the bar, sized by the largest value.
+			Assert.Equal(new object[] { "s0s", "s1s", 1m }, new[] { "FormatRule0", "FormatRule1", "FormatRule1_NormalizedValue" }.Select(c => columns[c].GetValue(list[0])));
+			Assert.Equal(new object[] { "", "s1s", 0.4m }, new[] { "FormatRule0", "FormatRule1", "FormatRule1_NormalizedValue" }.Select(c => columns[c].GetValue(list[1])));
+		}
+
+		[Fact]
 		public void DeltaInfoPicksTheColorInRuleOrderAndDrawsOnlyRealIndicators() {
 			GridDataTypedList list = Grid();
 			DeltaValue east = list.GetDeltaValue("delta", 0), west = list.GetDeltaValue("delta", 1);

@@ -282,7 +282,8 @@ namespace DevExpress.DashboardCommon {
 
 	/// <summary>
 	/// A grid: one row per combination of its dimensions' values, one column per dimension,
-	/// measure, delta column and sparkline column, in that order (GridColumns.cs).
+	/// measure, delta column and sparkline column, in that order (GridColumns.cs); its format
+	/// rules are in FormatRules.cs.
 	/// </summary>
 	public partial class GridDashboardItem : InteractiveDataDashboardItem {
 		readonly DimensionCollection dimensions = new DimensionCollection();
@@ -518,9 +519,10 @@ namespace DevExpress.DashboardCommon {
 	}
 
 	/// <summary>
-	/// A pivot table: column and row dimensions, values summarized at every level.
+	/// A pivot table: column and row dimensions, values summarized at every level; its format
+	/// rules are in FormatRules.cs.
 	/// </summary>
-	public class PivotDashboardItem : DataDashboardItem {
+	public partial class PivotDashboardItem : DataDashboardItem {
 		readonly FilterableDashboardItemInteractivityOptions interactivityOptions = new FilterableDashboardItemInteractivityOptions();
 		readonly DimensionCollection columns = new DimensionCollection();
 		readonly DimensionCollection rows = new DimensionCollection();

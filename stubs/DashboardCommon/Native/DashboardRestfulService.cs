@@ -167,7 +167,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			if(dataItem is ChartDashboardItemBase || dataItem is MapDashboardItem || dataItem is TreemapDashboardItem)
 				RequestPalette(item.ComponentName, data);
 			if(dataItem is GridDashboardItem || dataItem is PivotDashboardItem)
-				info.ConditionalModel = new ConditionalFormattingModel();
+				info.ConditionalModel = FormatRulesHelper.CreateModel(dataItem, data);
 			GridDashboardItemViewModel gridViewModel = info.ViewModel as GridDashboardItemViewModel;
 			if(gridViewModel != null) {
 				GridMultiDimensionalDataSource source = new GridMultiDimensionalDataSource(data, gridViewModel, info.ConditionalModel);

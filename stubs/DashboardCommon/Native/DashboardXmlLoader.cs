@@ -67,6 +67,18 @@
 //   RangeFilter (SeriesType): Argument (a dimension), SeriesDimensions, Measures
 //   Treemap (LayoutAlgorithm): Arguments, Measures
 //   Pivot: Columns, Rows, Measures
+//   Grid and Pivot also take format rules, tested in a grid's rows and in a pivot's cells of
+//   the deepest column and row values (not its totals):
+//     <FormatRules>
+//       <Value DataItem="mSales" Condition="Greater" Value="10" BackColor="#FFC7CE"
+//              ForeColor="DarkRed" FontStyle="Bold"/>     styles the cells whose value meets it
+//       <Bar DataItem="mSales" BackColor="#5F8B95" ShowBarOnly="false" DrawAxis="false"/>
+//     </FormatRules>                  a bar of each number (ShowBarOnly hides the cell's text)
+//     DataItem: the UniqueId of a measure or dimension of the item, whose value is tested;
+//     ApplyTo (default DataItem): the UniqueId of the column, or the pivot's measure, formatted.
+//     Condition (default Equal): Equal|NotEqual|Greater|GreaterOrEqual|Less|LessOrEqual, against
+//     Value (a number, else text). BackColor (a bar's color) and ForeColor: "#RRGGBB" or a color
+//     name; FontStyle: Regular|Bold|Italic|Underline|Strikeout.
 //   BoundImage (DataBindingMode=Binary|Uri, UriPattern, DefaultImageBase64, SizeMode,
 //     HorizontalAlignment, VerticalAlignment): ImageDimension (a dimension)
 //   Image (Url, ImageBase64, SizeMode, HorizontalAlignment, VerticalAlignment)
@@ -329,6 +341,7 @@ namespace DevExpress.DashboardCommon.Native {
 				ReadDimensions(element, "Dimensions", grid.Dimensions);
 				ReadMeasures(element, "Measures", grid.Measures);
 				ReadGridColumns(grid, element);
+				ReadFormatRules(element, grid.FormatRules);
 				return;
 			}
 			ScatterChartDashboardItem scatter = item as ScatterChartDashboardItem;
@@ -417,6 +430,7 @@ namespace DevExpress.DashboardCommon.Native {
 				ReadDimensions(element, "Columns", pivot.Columns);
 				ReadDimensions(element, "Rows", pivot.Rows);
 				ReadMeasures(element, "Measures", pivot.Values);
+				ReadFormatRules(element, pivot.FormatRules);
 				return;
 			}
 			BoundImageDashboardItem boundImage = item as BoundImageDashboardItem;

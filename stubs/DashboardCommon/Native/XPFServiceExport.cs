@@ -93,12 +93,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			if(measures.Count == 0 && axes.All(a => a.Dimensions.Count == 0))
 				return;
 			lines.Add(Row(axes.SelectMany(a => a.Dimensions).Select(d => d.Name).Concat(measures.Select(m => m.Name)).ToArray()));
-			IEnumerable<AxisPoint[]> cells = new[] { new AxisPoint[0] };
-			foreach(DataAxis axis in axes) {
-				IList<AxisPoint> points = axis.Dimensions.Count == 0 ? new[] { axis.RootPoint } : axis.RootPoint.GetAxisPoints();
-				cells = cells.SelectMany(prefix => points.Select(p => prefix.Concat(new[] { p }).ToArray())).ToList();
-			}
-			foreach(AxisPoint[] cell in cells) {
+			foreach(AxisPoint[] cell in MultiDimensionalData.GetDeepestCells(axes)) {
 				MultiDimensionalData slice = cell.Aggregate(data, (d, p) => d.GetSlice(p));
 				MeasureValue[] values = measures.Select(slice.GetValue).ToArray();
 				if(values.Length > 0 && values.All(v => v.Value == null && v.DisplayText == null))

@@ -52,7 +52,7 @@ namespace DevExpress.DashboardCommon.ViewModel {
 	}
 
 	public class BarConditionModel : ConditionModel {
-		public BarOptionsModel BarOptions { get; }
+		public BarOptionsModel BarOptions { get; } = new BarOptionsModel();
 	}
 
 	/// <summary>

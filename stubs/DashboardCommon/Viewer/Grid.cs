@@ -66,7 +66,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 			if(conditionalModel != null)
 				foreach(FormatRuleModelBase rule in conditionalModel.RuleModels) {
 					AddFormatConditionColumn(rule.FormatConditionMeasureId);
-					AddMeasureColumn(rule.NormalizedValueMeasureId);
+					AddMeasureColumn(data.GetFormatConditionMeasureDescriptorByID(rule.NormalizedValueMeasureId));
 				}
 		}
 		static IEnumerable<object> GetRows(MultiDimensionalData data) {
@@ -88,8 +88,9 @@ namespace DevExpress.DashboardCommon.Viewer {
 					AddSparklineColumns(column.DataId);
 					break;
 				default:
-					if(column.DataId != null && data.GetMeasureDescriptorByID(column.DataId) != null)
-						AddMeasureColumn(column.DataId);
+					MeasureDescriptor measure = data.GetMeasureDescriptorByID(column.DataId);
+					if(measure != null)
+						AddMeasureColumn(measure);
 					else
 						AddDimensionColumn(column.DataId ?? column.DataAttributeId);
 					if(column.DataAttributeId != null && column.DataAttributeId != column.DataId)
@@ -109,12 +110,11 @@ namespace DevExpress.DashboardCommon.Viewer {
 				return point == null ? null : point.DisplayText;
 			});
 		}
-		void AddMeasureColumn(string measureId) {
-			MeasureDescriptor measure = measureId == null ? null : data.GetMeasureDescriptorByID(measureId);
+		void AddMeasureColumn(MeasureDescriptor measure) {
 			if(measure == null)
 				return;
-			AddColumn(measureId, typeof(object), row => RowData(row).GetValue(measure).Value);
-			AddColumn(measureId + DisplayTextPostfix, typeof(string), row => RowData(row).GetValue(measure).DisplayText);
+			AddColumn(measure.ID, typeof(object), row => RowData(row).GetValue(measure).Value);
+			AddColumn(measure.ID + DisplayTextPostfix, typeof(string), row => RowData(row).GetValue(measure).DisplayText);
 		}
 		/// <summary>
 		/// The column of a format condition measure holds the indexes of the styles that apply as

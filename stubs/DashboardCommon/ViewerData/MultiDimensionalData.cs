@@ -310,6 +310,19 @@ namespace DevExpress.DashboardCommon.ViewerData {
 		public void AddMeasure(MeasureDescriptor measure) {
 			storage.Measures.Add(measure);
 		}
+		/// <summary>
+		/// Adds a measure of a format rule: per cell, the indexes of the rule's styles that apply,
+		/// or a bar's normalized value.
+		/// </summary>
+		public void AddFormatConditionMeasure(MeasureDescriptor measure) {
+			storage.FormatConditionMeasures.Add(measure);
+		}
+		/// <summary>
+		/// Adds a measure that holds, at the root, where zero lies on a bar rule's range.
+		/// </summary>
+		public void AddZeroPositionMeasure(MeasureDescriptor measure) {
+			storage.ZeroPositionMeasures.Add(measure);
+		}
 		public void AddDelta(DeltaDescriptor delta) {
 			storage.Deltas.Add(delta);
 		}
@@ -343,6 +356,18 @@ namespace DevExpress.DashboardCommon.ViewerData {
 		/// The axes in the order they were added.
 		/// </summary>
 		internal IList<DataAxis> Axes { get { return storage.Axes.AsReadOnly(); } }
+		/// <summary>
+		/// Every combination of one deepest point of each given axis (its root point when it has
+		/// no dimensions), in axis order.
+		/// </summary>
+		internal static IList<AxisPoint[]> GetDeepestCells(IEnumerable<DataAxis> axes) {
+			IEnumerable<AxisPoint[]> cells = new[] { new AxisPoint[0] };
+			foreach(DataAxis axis in axes) {
+				IList<AxisPoint> points = axis.Dimensions.Count == 0 ? new[] { axis.RootPoint } : axis.RootPoint.GetAxisPoints();
+				cells = cells.SelectMany(prefix => points.Select(p => prefix.Concat(new[] { p }).ToArray())).ToList();
+			}
+			return cells.ToList();
+		}
 		/// <summary>
 		/// The axis with the given name; null if the data has no such axis.
 		/// </summary>
