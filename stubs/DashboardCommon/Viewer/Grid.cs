@@ -1,7 +1,7 @@
 // Stand-in for the vendor core's grid data source (DashboardCommon.Viewer): one row per deepest
 // point of the "Default" axis, columns for the grid's dimensions, measures, deltas, sparklines and
-// hyperlinks with their display-text companions, and for the format rule measures. Only the members src/
-// calls.
+// hyperlinks with their display-text companions, and for the format rule measures. Only the
+// members src/ calls.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -67,7 +67,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 			if(conditionalModel != null)
 				foreach(FormatRuleModelBase rule in conditionalModel.RuleModels) {
 					AddFormatConditionColumn(rule.FormatConditionMeasureId);
-					AddMeasureColumn(rule.NormalizedValueMeasureId);
+					AddMeasureColumn(data.GetFormatConditionMeasureDescriptorByID(rule.NormalizedValueMeasureId));
 				}
 		}
 		static IEnumerable<object> GetRows(MultiDimensionalData data) {
@@ -92,8 +92,9 @@ namespace DevExpress.DashboardCommon.Viewer {
 					AddHyperlinkColumns(column);
 					break;
 				default:
-					if(column.DataId != null && data.GetMeasureDescriptorByID(column.DataId) != null)
-						AddMeasureColumn(column.DataId);
+					MeasureDescriptor measure = data.GetMeasureDescriptorByID(column.DataId);
+					if(measure != null)
+						AddMeasureColumn(measure);
 					else
 						AddDimensionColumn(column.DataId ?? column.DataAttributeId);
 					if(column.DataAttributeId != null && column.DataAttributeId != column.DataId)
@@ -129,12 +130,11 @@ namespace DevExpress.DashboardCommon.Viewer {
 			});
 			AddDimensionColumn(dimensionId);
 		}
-		void AddMeasureColumn(string measureId) {
-			MeasureDescriptor measure = measureId == null ? null : data.GetMeasureDescriptorByID(measureId);
+		void AddMeasureColumn(MeasureDescriptor measure) {
 			if(measure == null)
 				return;
-			AddColumn(measureId, typeof(object), row => RowData(row).GetValue(measure).Value);
-			AddColumn(measureId + DisplayTextPostfix, typeof(string), row => RowData(row).GetValue(measure).DisplayText);
+			AddColumn(measure.ID, typeof(object), row => RowData(row).GetValue(measure).Value);
+			AddColumn(measure.ID + DisplayTextPostfix, typeof(string), row => RowData(row).GetValue(measure).DisplayText);
 		}
 		/// <summary>
 		/// The column of a format condition measure holds the indexes of the styles that apply as
