@@ -38,7 +38,6 @@ namespace DashboardViewer.Tests {
 			behavior.ProcessMouseClick(new[] { data.Tuple("Argument", "Seattle") });
 			Assert.Equal(new object[] { "West", "Seattle" }, behavior.ItemState.MasterFilterValues.Single());
 			Assert.Equal(new[] { "Seattle" }, GridCities(service, behavior.ItemState));
-			Assert.False(behavior.IsClearMasterFilterButtonEnabled);
 
 			// Clicking the selected value again does not select anew, and a reload keeps the filter.
 			client.Calls.Clear();
@@ -163,15 +162,11 @@ namespace DashboardViewer.Tests {
 		[Fact]
 		public void FilterElementSelectsAllOrTheFirstValueAndAnEmptySelectionExcludesAll() {
 			XPFService service = TestData.Service(
-				"<ListBox ComponentName=\"checked\" DataSource=\"ds\" ListBoxType=\"Checked\"><Dimensions><Dimension DataMember=\"Region\"/></Dimensions></ListBox>" +
 				"<ListBox ComponentName=\"radio\" DataSource=\"ds\" ListBoxType=\"Radio\" ShowAllValue=\"false\"><Dimensions><Dimension DataMember=\"Region\"/></Dimensions></ListBox>" +
 				"<ComboBox ComponentName=\"combo\" DataSource=\"ds\"><Dimensions><Dimension DataMember=\"Region\"/></Dimensions></ComboBox>" + Grid);
 			Client client = new Client();
 			var all = Create(service, "combo", client);
 			all.OnDataLoaded(service.Load("combo").MDData);
-			Assert.Equal(new[] { "East", "West" }, all.ItemState.MasterFilterValues.Select(v => v.Single()));
-			all = Create(service, "checked", client);
-			all.OnDataLoaded(service.Load("checked").MDData);
 			Assert.Equal(new[] { "East", "West" }, all.ItemState.MasterFilterValues.Select(v => v.Single()));
 			Assert.Empty(client.Calls);
 

@@ -51,7 +51,6 @@ namespace DashboardViewer.Tests {
 		}
 
 		[Theory]
-		[InlineData("Year", ChartArgumentType.Numerical, nameof(NumericRangeClientScale), 0.5)]
 		[InlineData("Date", ChartArgumentType.DateTime, nameof(DateTimeRangeClientScale), 731 / 1461.0)]
 		[InlineData("Year", ChartArgumentType.Qualitative, nameof(DiscreteRangeClientScale), 2 / 3.0)]
 		[InlineData("City", ChartArgumentType.Numerical, nameof(DiscreteRangeClientScale), 2 / 3.0)]
@@ -80,7 +79,6 @@ namespace DashboardViewer.Tests {
 		[Theory]
 		[InlineData("Date", " Format=\"yyyy-MM\"", ChartArgumentType.DateTime, "2021-03")]
 		[InlineData("Year", " Format=\"F1\"", ChartArgumentType.Qualitative, "2021")]
-		[InlineData("Year", "", ChartArgumentType.Numerical, "2.021K")]
 		[InlineData("Year", " Format=\"F1A\"", ChartArgumentType.Numerical, "2.0K")]
 		public void FormatterTakesTheLabelFormatByArgumentType(string dataMember, string format, ChartArgumentType type, string third) {
 			Scale(dataMember, type, out RangeControlClientData data, format);

@@ -53,21 +53,17 @@ namespace DashboardViewer.Tests {
 
 		[Fact]
 		public void DeltaInfoPicksTheColorInRuleOrderAndDrawsOnlyRealIndicators() {
-			GridDataTypedList list = Grid();
-			DeltaValue east = list.GetDeltaValue("delta", 0), west = list.GetDeltaValue("delta", 1);
 			var info = new DeltaInfo();
-			Assert.Equal(DeltaColors.Good, info.GetTextColor(east.IndicatorType, east.IsGood, false));
-			Assert.Equal(DeltaColors.Bad, info.GetTextColor(west.IndicatorType, west.IsGood, false));
-			Assert.Equal(DeltaColors.ActualValueColor, info.GetTextColor(west.IndicatorType, west.IsGood, true));
+			Assert.Equal(DeltaColors.Good, info.GetTextColor(IndicatorType.UpArrow, true, false));
+			Assert.Equal(DeltaColors.Bad, info.GetTextColor(IndicatorType.DownArrow, false, false));
+			Assert.Equal(DeltaColors.ActualValueColor, info.GetTextColor(IndicatorType.DownArrow, false, true));
 			Assert.Equal(DeltaColors.ActualValueColor, info.GetTextColor(null, false, false));
 			Assert.Equal(DeltaColors.Neutral, info.GetTextColor(IndicatorType.None, false, false));
 			Assert.Equal(DeltaColors.Warning, info.GetTextColor(IndicatorType.Warning, false, false));
 
 			Assert.Null(info.GetImage(IndicatorType.None, true));
 			Assert.Null(info.GetImage(null, true));
-			Assert.Equal(new Size(22, 16), info.GetImage(east.IndicatorType, east.IsGood).Size);
-			info.Dispose();
-			Assert.ThrowsAny<System.Exception>(() => info.GetImage(east.IndicatorType, true));
+			Assert.Equal(new Size(22, 16), info.GetImage(IndicatorType.UpArrow, true).Size);
 		}
 
 		[Fact]

@@ -77,7 +77,7 @@ namespace DevExpress.DashboardCommon.ServerModeCore {
 		Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cells;
 		public PivotTableData GetClientData() {
 			Build();
-			return new PivotTableData(columnItems.Where(i => i.Parent == null).ToList(), rowItems.Where(i => i.Parent == null).ToList(), cells);
+			return new PivotTableData(cells);
 		}
 		/// <summary>
 		/// Cells keyed by their (column item, row item) pair; a null item stands for the point the

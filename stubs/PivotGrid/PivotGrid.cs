@@ -41,16 +41,9 @@ namespace DevExpress.PivotGrid.PivotTable {
 	/// </summary>
 	public class PivotTableData {
 		readonly Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cells;
-		internal PivotTableData(IList<AxisItem> columnItems, IList<AxisItem> rowItems, Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cells) {
-			ColumnItems = columnItems;
-			RowItems = rowItems;
+		internal PivotTableData(Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cells) {
 			this.cells = cells;
 		}
-		/// <summary>
-		/// The outermost column values; deeper ones are their Children.
-		/// </summary>
-		public IList<AxisItem> ColumnItems { get; private set; }
-		public IList<AxisItem> RowItems { get; private set; }
 		/// <summary>
 		/// The value of the data field at dataIndex in the cell of the two items (null for the
 		/// grand total); null for an empty cell.
@@ -91,19 +84,17 @@ namespace DevExpress.PivotGrid.Internal.ThinClientDataSource {
 	}
 	/// <summary>
 	/// Raised when a value is expanded or collapsed; the handler adds the data the new state needs.
+	/// Merging that data is the pivot engine's work (ProcessExpandValue), so the stand-in keeps
+	/// none of it.
 	/// </summary>
 	public class ChangeValueExpandStateRequestedEventArgs : EventArgs {
-		readonly List<object> expandHierarchy = new List<object>();
-		readonly List<Tuple<object, object[], int, PivotTableValue>> dataItems = new List<Tuple<object, object[], int, PivotTableValue>>();
 		public bool IsColumn { get; }
 		public object[] Values { get; }
 		public bool Expand { get; }
 		public bool IsDataRequired { get; }
 		public void AddExpandHierarchyItem(object item) {
-			expandHierarchy.Add(item);
 		}
 		public void AddDataItem(object item, object[] crossItemValues, int index, PivotTableValue value) {
-			dataItems.Add(Tuple.Create(item, crossItemValues, index, value));
 		}
 	}
 }

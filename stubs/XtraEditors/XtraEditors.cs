@@ -2,19 +2,17 @@
 namespace DevExpress.XtraEditors {
 	/// <summary>
 	/// A selected range in normalized units (0 is the scale's start, 1 its end), with how it is to
-	/// be validated and which bound changed.
+	/// be validated.
 	/// </summary>
 	public class NormalizedRangeInfo {
 		public NormalizedRangeInfo(double start, double end, RangeControlValidationType type, ChangedBoundType changedBound) {
 			Start = start;
 			End = end;
 			Type = type;
-			ChangedBound = changedBound;
 		}
 		public double Start { get; set; }
 		public double End { get; set; }
 		public RangeControlValidationType Type { get; private set; }
-		public ChangedBoundType ChangedBound { get; private set; }
 	}
 	public enum RangeControlValidationType {
 		None,

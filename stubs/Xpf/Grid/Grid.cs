@@ -61,10 +61,8 @@ namespace DevExpress.Xpf.Grid {
 	public struct GridColumnWidth {
 		public GridColumnWidth(double value, GridColumnUnitType unitType) {
 			Value = value;
-			UnitType = unitType;
 		}
 		public double Value { get; }
-		public GridColumnUnitType UnitType { get; }
 	}
 	public enum GridColumnUnitType {
 		Star
