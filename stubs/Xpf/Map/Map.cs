@@ -1,4 +1,5 @@
-// Stand-in for the vendor map control (Xpf.Map, Xpf.Map.Native): only the members src/ calls.
+// Stand-in for the vendor map control (Xpf.Map, Xpf.Map.Native): only the members src/ calls, plus
+// the Web Mercator projection that the core stand-in's map clustering shares with the zoom maths.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
