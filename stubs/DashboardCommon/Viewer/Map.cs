@@ -270,19 +270,17 @@ namespace DevExpress.DashboardCommon.Viewer {
 	}
 
 	/// <summary>
-	/// One point of a geo point map.
+	/// What every point, bubble and pie segment of a map has: its location (values and unique
+	/// values), the number of locations it stands for when clustered, and its tooltip's
+	/// dimension texts and measures.
 	/// </summary>
-	public class GeoPointData {
-		public GeoPointData(GeoPointMapDashboardItemViewModel viewModel, GeoPointMapMultiDimensionalDataSource data, int index) {
+	public abstract class MapLocationData {
+		protected MapLocationData(GeoPointMapMultiDimensionalDataSource data, int index) {
 			Latitude = data.GetLatitude(index);
 			Longitude = data.GetLongitude(index);
 			LatitudeSelection = data.GetLatitudeSelection(index);
 			LongitudeSelection = data.GetLongitudeSelection(index);
 			ClusteredCount = data.GetClusteredCount(index);
-			MeasureValue value = data.GetLocationMeasureValue(index, viewModel.ValueId);
-			Value = value == null ? null : value.Value;
-			DisplayText = value == null ? null : value.DisplayText;
-			MainTooltip = DisplayText == null ? new List<string>() : new List<string> { DisplayText };
 			TooltipDimensions = data.GetTooltipDimensions(index);
 			TooltipMeasures = data.GetTooltipMeasures(index);
 		}
@@ -291,42 +289,40 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public object LatitudeSelection { get; private set; }
 		public object LongitudeSelection { get; private set; }
 		public int ClusteredCount { get; private set; }
+		public IList<string> TooltipDimensions { get; private set; }
+		public IList<object> TooltipMeasures { get; private set; }
+	}
+
+	/// <summary>
+	/// One point of a geo point map.
+	/// </summary>
+	public class GeoPointData : MapLocationData {
+		public GeoPointData(GeoPointMapDashboardItemViewModel viewModel, GeoPointMapMultiDimensionalDataSource data, int index) : base(data, index) {
+			MeasureValue value = data.GetLocationMeasureValue(index, viewModel.ValueId);
+			Value = value == null ? null : value.Value;
+			DisplayText = value == null ? null : value.DisplayText;
+			MainTooltip = DisplayText == null ? new List<string>() : new List<string> { DisplayText };
+		}
 		public object Value { get; private set; }
 		public string DisplayText { get; private set; }
 		public IList<string> MainTooltip { get; private set; }
-		public IList<string> TooltipDimensions { get; private set; }
-		public IList<object> TooltipMeasures { get; private set; }
 	}
 
 	/// <summary>
 	/// One bubble of a bubble map; Weight and Color are the numeric values of the weight and color
 	/// measures (0 without them).
 	/// </summary>
-	public class DashboardMapBubble {
-		public DashboardMapBubble(BubbleMapDashboardItemViewModel viewModel, BubbleMapMultiDimensionalDataSource data, int index) {
-			Latitude = data.GetLatitude(index);
-			Longitude = data.GetLongitude(index);
-			LatitudeSelection = data.GetLatitudeSelection(index);
-			LongitudeSelection = data.GetLongitudeSelection(index);
-			ClusteredCount = data.GetClusteredCount(index);
+	public class DashboardMapBubble : MapLocationData {
+		public DashboardMapBubble(BubbleMapDashboardItemViewModel viewModel, BubbleMapMultiDimensionalDataSource data, int index) : base(data, index) {
 			MeasureValue weight = data.GetLocationMeasureValue(index, viewModel.WeightId);
 			MeasureValue color = data.GetLocationMeasureValue(index, viewModel.ColorId);
 			Weight = weight == null ? 0 : MultiDimensionalDataSourceBase.ToDouble(weight.Value);
 			Color = color == null ? 0 : MultiDimensionalDataSourceBase.ToDouble(color.Value);
 			MainTooltip = new[] { weight, color }.Where(v => v != null && v.DisplayText != null).Select(v => v.DisplayText).ToList();
-			TooltipDimensions = data.GetTooltipDimensions(index);
-			TooltipMeasures = data.GetTooltipMeasures(index);
 		}
-		public object Latitude { get; private set; }
-		public object Longitude { get; private set; }
-		public object LatitudeSelection { get; private set; }
-		public object LongitudeSelection { get; private set; }
-		public int ClusteredCount { get; private set; }
 		public double Weight { get; private set; }
 		public double Color { get; private set; }
 		public IList<string> MainTooltip { get; private set; }
-		public IList<string> TooltipDimensions { get; private set; }
-		public IList<object> TooltipMeasures { get; private set; }
 	}
 
 	/// <summary>
@@ -355,23 +351,11 @@ namespace DevExpress.DashboardCommon.Viewer {
 	/// <summary>
 	/// One segment of a map pie; segments with equal PieItemDataMember (the location) form one pie.
 	/// </summary>
-	public class DashboardMapPieSegment {
-		public DashboardMapPieSegment(PieMapDashboardItemViewModel viewModel, PieMapMultiDimensionalDataSource data, int index) {
-			Latitude = data.GetLatitude(index);
-			Longitude = data.GetLongitude(index);
-			LatitudeSelection = data.GetLatitudeSelection(index);
-			LongitudeSelection = data.GetLongitudeSelection(index);
-			ClusteredCount = data.GetClusteredCount(index);
+	public class DashboardMapPieSegment : MapLocationData {
+		public DashboardMapPieSegment(PieMapDashboardItemViewModel viewModel, PieMapMultiDimensionalDataSource data, int index) : base(data, index) {
 			PieItemDataMember = data.GetLocationPoint(index);
-			TooltipDimensions = data.GetTooltipDimensions(index);
-			TooltipMeasures = data.GetTooltipMeasures(index);
 			MainTooltip = new List<string>();
 		}
-		public object Latitude { get; private set; }
-		public object Longitude { get; private set; }
-		public object LatitudeSelection { get; private set; }
-		public object LongitudeSelection { get; private set; }
-		public int ClusteredCount { get; private set; }
 		/// <summary>
 		/// Identifies the pie the segment belongs to.
 		/// </summary>
@@ -379,8 +363,6 @@ namespace DevExpress.DashboardCommon.Viewer {
 		public DashboardMapPieArgument Argument { get; private set; }
 		public double Value { get; private set; }
 		public IList<string> MainTooltip { get; private set; }
-		public IList<string> TooltipDimensions { get; private set; }
-		public IList<object> TooltipMeasures { get; private set; }
 		/// <summary>
 		/// Fills a segment of a pie with arguments: the row's argument point, valued by the first
 		/// measure.
