@@ -102,12 +102,7 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 				return latestStates.TryGetValue(SessionId, out sessionStates) ? sessionStates.Values.ToList() : new List<DashboardItemState>();
 			}
 		}
-		string SessionId {
-			get {
-				IDataSessionConsumer session = dataEventsProvider != null ? dataEventsProvider.DataSessionConsumer : null;
-				return (session != null ? session.GetDataSessionId() : null) ?? string.Empty;
-			}
-		}
+		string SessionId { get { return DataSourceRecordCache.GetSessionId(dataEventsProvider); } }
 		DashboardItem FindItem(string itemName) {
 			DashboardItem item = dashboard.Items[itemName] ?? dashboard.Groups[itemName];
 			if(item == null)
@@ -272,10 +267,15 @@ namespace DevExpress.DashboardCommon.Native.DashboardRestfulService {
 			this.dataEventsProvider = dataEventsProvider;
 			this.defaultRefreshTimeout = defaultRefreshTimeout;
 		}
-		public DataRecordSet GetRecords(string dashboardId, IDashboardDataSource dataSource) {
+		/// <summary>
+		/// The viewer's data session id; empty without one.
+		/// </summary>
+		public static string GetSessionId(IDataEventsProvider dataEventsProvider) {
 			IDataSessionConsumer session = dataEventsProvider != null ? dataEventsProvider.DataSessionConsumer : null;
-			string sessionId = session != null ? session.GetDataSessionId() : null;
-			string key = (sessionId ?? string.Empty) + "\n" + dataSource.ComponentName;
+			return (session != null ? session.GetDataSessionId() : null) ?? string.Empty;
+		}
+		public DataRecordSet GetRecords(string dashboardId, IDashboardDataSource dataSource) {
+			string key = GetSessionId(dataEventsProvider) + "\n" + dataSource.ComponentName;
 			IDataSourceLifeCycleConfigurator lifeCycle = dataEventsProvider != null ? dataEventsProvider.LifeCycleConfigurator : null;
 			TimeSpan refreshTimeout = lifeCycle != null ? lifeCycle.GetRefreshTimeout(dashboardId, dataSource.ComponentName, null, defaultRefreshTimeout) : defaultRefreshTimeout;
 			IServiceDataConnectionParametersProvider provider = dataEventsProvider != null ? dataEventsProvider.DataConnectionParametersProvider : null;
