@@ -62,9 +62,14 @@ namespace DevExpress.Mvvm.POCO {
 		static bool IsPropertyChangedAccessor(MethodInfo method) {
 			return method.DeclaringType == typeof(INotifyPropertyChanged);
 		}
+		static readonly ConcurrentDictionary<MethodInfo, PropertyInfo> accessorProperties = new ConcurrentDictionary<MethodInfo, PropertyInfo>();
+		/// <summary>
+		/// The property whose getter or setter the method is; null for another method. Kept per
+		/// method, as every intercepted call asks.
+		/// </summary>
 		static PropertyInfo FindProperty(MethodInfo method) {
-			return method.DeclaringType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(p => p.GetSetMethod(true) == method || p.GetGetMethod(true) == method);
+			return accessorProperties.GetOrAdd(method, m => m.DeclaringType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(p => p.GetSetMethod(true) == m || p.GetGetMethod(true) == m));
 		}
 		static bool IsBindableSetter(PropertyInfo property, MethodInfo method) {
 			MethodInfo getter = property.GetGetMethod(true);
