@@ -109,7 +109,13 @@ namespace DevExpress.DashboardCommon.Viewer {
 				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
 				return point == null ? null : point.Value;
 			});
-			AddColumn(dimensionId + DisplayTextPostfix, typeof(string), row => {
+			AddDimensionTextColumn(dimensionId + DisplayTextPostfix, dimensionId);
+		}
+		/// <summary>
+		/// The column of the display texts of the row's point of the dimension.
+		/// </summary>
+		void AddDimensionTextColumn(string name, string dimensionId) {
+			AddColumn(name, typeof(string), row => {
 				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
 				return point == null ? null : point.DisplayText;
 			});
@@ -124,10 +130,7 @@ namespace DevExpress.DashboardCommon.Viewer {
 				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
 				return point == null ? null : string.Format(CultureInfo.InvariantCulture, column.UriPattern, point.Value);
 			});
-			AddColumn(column.DataId + DisplayTextPostfix, typeof(string), row => {
-				AxisPoint point = AxisPoint.GetParent((AxisPoint)row, dimensionId);
-				return point == null ? null : point.DisplayText;
-			});
+			AddDimensionTextColumn(column.DataId + DisplayTextPostfix, dimensionId);
 			AddDimensionColumn(dimensionId);
 		}
 		void AddMeasureColumn(MeasureDescriptor measure) {
