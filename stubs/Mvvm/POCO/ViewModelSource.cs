@@ -69,14 +69,21 @@ namespace DevExpress.Mvvm.POCO {
 		/// </summary>
 		static PropertyInfo FindProperty(MethodInfo method) {
 			return accessorProperties.GetOrAdd(method, m => m.DeclaringType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(p => p.GetSetMethod(true) == m || p.GetGetMethod(true) == m));
+				.FirstOrDefault(p => IsSameMethod(p.GetSetMethod(true), m) || IsSameMethod(p.GetGetMethod(true), m)));
+		}
+		/// <summary>
+		/// Whether two accessors are the same method, whatever type each was reflected from (the proxy
+		/// generator reflects inherited accessors from the created class, GetProperties from the base).
+		/// </summary>
+		static bool IsSameMethod(MethodInfo accessor, MethodInfo method) {
+			return accessor != null && accessor.MethodHandle == method.MethodHandle;
 		}
 		static bool IsBindableSetter(PropertyInfo property, MethodInfo method) {
 			MethodInfo getter = property.GetGetMethod(true);
-			return method == property.GetSetMethod(true) && getter != null && getter.IsPublic && (method.IsPublic || method.IsFamily || method.IsFamilyOrAssembly);
+			return IsSameMethod(property.GetSetMethod(true), method) && getter != null && getter.IsPublic && (method.IsPublic || method.IsFamily || method.IsFamilyOrAssembly);
 		}
 		static bool IsServiceGetter(Type type, PropertyInfo property, MethodInfo method) {
-			return method == property.GetGetMethod(true) && property.GetSetMethod(true) == null && property.PropertyType.IsInterface
+			return IsSameMethod(property.GetGetMethod(true), method) && property.GetSetMethod(true) == null && property.PropertyType.IsInterface
 				&& typeof(ISupportServices).IsAssignableFrom(type);
 		}
 
