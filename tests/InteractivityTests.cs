@@ -56,7 +56,8 @@ namespace DashboardViewer.Tests {
 			behavior.OnDataLoaded(data);
 			Assert.Empty(client.Calls);
 
-			behavior.ProcessMouseClick(new[] { data.Tuple("Argument", "Boston") });
+			behavior.ProcessMouseClick(new[] { data.Tuple("Argument", "Boston"), data.Tuple("Argument", "NewYork") });
+			Assert.Equal(new[] { "Boston", "NewYork" }, GridCities(service, behavior.ItemState));
 			behavior.ProcessMouseClick(new[] { data.Tuple("Argument", "Denver") });
 			Assert.Equal(new[] { "Denver" }, GridCities(service, behavior.ItemState));
 
@@ -178,6 +179,29 @@ namespace DashboardViewer.Tests {
 			single.OnDataLoaded(service.Load("radio").MDData);
 			Assert.Equal(new object[] { "East" }, single.ItemState.MasterFilterValues.Single());
 			Assert.Equal(new[] { "Boston", "NewYork" }, GridCities(service, single.ItemState));
+		}
+
+		[Fact]
+		public void TreeParentCheckedAgainChecksTheChildrenUncheckedBefore() {
+			XPFService service = TestData.Service("<TreeView ComponentName=\"tree\" DataSource=\"ds\"><Dimensions><Dimension DataMember=\"Region\"/><Dimension DataMember=\"City\"/></Dimensions></TreeView>");
+			// The nodes as TreeViewDashboardItemViewModelXpf builds them.
+			var locker = new DevExpress.DashboardWpf.Internal.TreeViewLocker();
+			var nodes = new List<TreeViewData>();
+			foreach(AxisPoint point in service.Load("tree").MDData.GetAxisRoot("Default").GetAllAxisPoints(true)) {
+				nodes.Add(new TreeViewData(point, locker));
+				locker.FillHash(point, nodes.Last());
+			}
+			int changes = 0;
+			nodes.ForEach(n => n.CheckedChanged += (s, e) => changes++);
+			TreeViewData east = nodes.Single(n => n.Caption == "East"), boston = nodes.Single(n => n.Caption == "Boston"), newYork = nodes.Single(n => n.Caption == "NewYork");
+			boston.IsChecked = false;
+			newYork.IsChecked = false;
+			Assert.False(east.IsChecked);
+
+			east.IsChecked = true;
+			Assert.True(boston.IsChecked == true && newYork.IsChecked == true);
+			Assert.Equal(3, changes);
+			Assert.Equal(new[] { "Boston", "NewYork", "Denver", "Seattle" }, nodes.SelectMany(n => n.GetSelection()).Select(t => t.AxisPoints[0].DisplayText));
 		}
 
 		class GridController : IGridInteractivityController {

@@ -237,6 +237,7 @@ namespace DevExpress.DashboardXpf {
             axesYList.Clear();
             panesVisibility.Clear();
             mdData = result.MDData;
+            formatter = null;
             if (mdData != null) {
                 // The cast assumes the factory returns an axes controller for chart items.
                 // Returning early on empty data leaves every collection cleared and skips
@@ -406,6 +407,7 @@ namespace DevExpress.DashboardXpf {
                     }
                 }
                 DefaultPane = Panes.FirstOrDefault();
+                AxisXVisualRangeMaxValue = null;
                 if (ChartViewModel.AxisX.LimitVisiblePoints && seriesList.Count > 0) {
                     ChartMultiDimensionalDataSourceBase seriesData = seriesList[0].SeriesData;
                     if (seriesData.Count > ChartViewModel.AxisX.VisiblePointsCount) {
@@ -494,8 +496,8 @@ namespace DevExpress.DashboardXpf {
         protected MultiDimensionalData MdData { get { return this.mdData; } }
         protected internal FormatterBase Formatter {
             get {
-                // The formatter is created lazily from the argument type and cached, so a later
-                // change of argument type does not rebuild it unless the setter is called.
+                // The formatter is created lazily from the argument type and cached until the next
+                // load.
                 if (formatter == null)
                     formatter = FormatterBase.CreateFormatter(CreateValueFormatViewModel(ArgumentType));
                 return formatter;

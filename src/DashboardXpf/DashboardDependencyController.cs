@@ -75,7 +75,12 @@ namespace DevExpress.DashboardXpf {
             });
         }
         protected virtual void LoadData(Dictionary<string, IList<string>> itemToMasterGraph, Dictionary<string, IEnumerable<DashboardItemState>> initialStates) {
-            // A new token source is made on each load; earlier tokens are never cancelled here.
+            // Each load cancels the one before it, so a late result of that load can't overwrite
+            // newer data.
+            if(cancellationTokenSource != null) {
+                cancellationTokenSource.Cancel();
+                cancellationTokenSource.Dispose();
+            }
             cancellationTokenSource = new CancellationTokenSource();
             Func<string, IDashboardInteractivityItem> getItem = itemName => viewModels[itemName];
             new AsyncLoader().Load(itemToMasterGraph, initialStates, getItem, cancellationTokenSource.Token);
@@ -154,6 +159,9 @@ namespace DevExpress.DashboardXpf {
             // The map is swapped before loading so that changes made during the load gather in a
             // fresh map.
             this.ItemToMaster = new Dictionary<string, IList<string>>();
+            // Items that the load cancelled below has not finished load again with this one.
+            foreach(string itemName in viewModels.Keys.Where(n => viewModels[n].IsLoading && !itemToMaster.ContainsKey(n)))
+                itemToMaster[itemName] = new List<string>();
 
             LoadData(itemToMaster, GetInitialStates(itemToMaster));
         }

@@ -220,9 +220,9 @@ namespace DevExpress.DashboardXpf {
                         return false;
             }
             set {
-                // This compares the stored field, which for a parent can differ from the derived
-                // value the getter returns.
-                if(this.isChecked == value)
+                // This compares the value the getter returns, which for a parent is derived from
+                // its children and can differ from the stored field.
+                if(this.IsChecked == value)
                     return;
                 this.isChecked = value;
                 // Only the outermost set takes the lock, in Up mode. The nested sets made by the

@@ -28,16 +28,15 @@ namespace DevExpress.DashboardXpf {
 					format.Background = new SolidColorBrush(ColorHelper.FromARGB(style.Color.Value));
 				if(style.FontSize > 0)
 					format.FontSize = style.FontSize;
-				// Only a single exact style is mapped; combined flags such as Bold and Italic
-				// match none and give normal text.
+				// Each flag is mapped on its own, so Bold and Italic together give bold italic text.
 				if(style.FontStyle != null) {
 					var fontStyle = (System.Drawing.FontStyle)style.FontStyle.Value;
-					format.FontStyle = fontStyle == System.Drawing.FontStyle.Italic ? System.Windows.FontStyles.Italic : System.Windows.FontStyles.Normal;
-					format.FontWeight = fontStyle == System.Drawing.FontStyle.Bold ? System.Windows.FontWeights.Bold : System.Windows.FontWeights.Normal;
-					if(fontStyle == System.Drawing.FontStyle.Underline)
+					format.FontStyle = fontStyle.HasFlag(System.Drawing.FontStyle.Italic) ? System.Windows.FontStyles.Italic : System.Windows.FontStyles.Normal;
+					format.FontWeight = fontStyle.HasFlag(System.Drawing.FontStyle.Bold) ? System.Windows.FontWeights.Bold : System.Windows.FontWeights.Normal;
+					if(fontStyle.HasFlag(System.Drawing.FontStyle.Underline))
 						format.TextDecorations = System.Windows.TextDecorations.Underline;
 					// Strikeout is checked last, so it would override an underline set above.
-					if(fontStyle == System.Drawing.FontStyle.Strikeout)
+					if(fontStyle.HasFlag(System.Drawing.FontStyle.Strikeout))
 						format.TextDecorations = System.Windows.TextDecorations.Strikethrough;
 				}
 				if(!String.IsNullOrEmpty(style.FontFamily))

@@ -106,9 +106,9 @@ namespace DevExpress.DashboardXpf {
 		}
 		string GetValueLabelFormat() {
 			// Chooses the pattern for the current thread culture from the magnitude of the range
-			// bounds.
+			// bounds and the width of the range.
 			var numericFormatter = NumericFormatter.CreateInstance(System.Threading.Thread.CurrentThread.CurrentCulture, GaugeRangeModel.MinRangeValue, GaugeRangeModel.MaxRangeValue);
-			return string.Format("{{0:{0}}}", numericFormatter.GetFormatPattern(GaugeRangeModel.MinRangeValue - GaugeRangeModel.MinRangeValue));
+			return string.Format("{{0:{0}}}", numericFormatter.GetFormatPattern(GaugeRangeModel.MaxRangeValue - GaugeRangeModel.MinRangeValue));
 		}
 		public double EndAngle { get { return GetEndAngle(); } }
 		public GaugeModel GaugeModel { get; set; }

@@ -137,12 +137,12 @@ namespace DevExpress.DashboardXpf {
 		}
 		protected void SetMultipleMasterFilter(IList<AxisPointTuple> axisPointTuples) {
 			bool isMultiSelect = allowMultiSelect || KeyboardHelper.IsControlPressed || KeyboardHelper.IsShiftPressed;
-			// A plain click replaces the selection, while a modifier or multi-select mode toggles
-			// into it.
+			// A plain click replaces the selection with the clicked tuples, while a modifier or
+			// multi-select mode toggles them into it. After the clear, toggling adds each tuple.
 			if(!isMultiSelect)
 				masterFilterValues.Clear();                  
 			foreach(AxisPointTuple axisPointTuple in axisPointTuples)
-				SetMasterFilterValue(axisPointTuple, isMultiSelect);
+				SetMasterFilterValue(axisPointTuple, true);
 			PerformMasterFilter();
 		}
 		public void SetFilterElementsTuples(IList<AxisPointTuple> axisPointTuples, bool notify = true) {
@@ -157,7 +157,8 @@ namespace DevExpress.DashboardXpf {
 				PerformMasterFilter();
 		}
 		protected void DrillDown(AxisPointTuple axisPointTuple) {
-			if(CanDrillDown(axisPointTuple))
+			// Like drill-up, no drill-down while a modifier key is held.
+			if(!lockInteractivity && CanDrillDown(axisPointTuple))
 				PerformDrillDown();
 		}
 		void SetMasterFilterValue(AxisPointTuple axisPointTuple, bool isMultiSelect) {

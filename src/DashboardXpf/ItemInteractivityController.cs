@@ -15,15 +15,15 @@ namespace DevExpress.DashboardXpf {
 		protected ItemInteractivityController(string[] targetAxis, DataDashboardItem dataDashboardItem) {
 			this.targetAxis = targetAxis;
 			IInteractivitySession session = InteractivityManager.CreateSession(dataDashboardItem);
-			// With no session the controller is null, and both the handlers below and the methods
-			// here then hand out or use null.
+			// With no session the controller is null: the handlers below hand out null, and the
+			// methods here report no drill-down values and store none.
 			drillDownController = session != null ? session.DrillDownController : null;
 			dataDashboardItem.RequestDrillDownParameters += (s, e) => { e.Parameters = drillDownController; };
 			dataDashboardItem.RequestDrillDownController += (s, e) => { e.Controller = drillDownController; };
 		}
 		public override Dictionary<string, IList> GetDrillDownState() {
 			Dictionary<string, IList> drillDownState = new Dictionary<string, IList>();
-			IList<object> uniqueDrillDownValues = drillDownController.DrillDownUniqueValues;
+			IList<object> uniqueDrillDownValues = drillDownController != null ? drillDownController.DrillDownUniqueValues : null;
 			// Only the first target axis is reported, and only when at least one drill-down value
 			// exists.
 			if(uniqueDrillDownValues != null && uniqueDrillDownValues.Count > 0)
@@ -32,7 +32,8 @@ namespace DevExpress.DashboardXpf {
 		}
 		protected void SetDrillDownState(DrillDownPerformedEventArgs e) {
 			// A null value list is stored as an empty one, which means the top level.
-			drillDownController.SetDrillDownState(new DashboardItemStateInternal() { DrillDownState = new List<object>(e.DrillDownValues ?? new object[0]) });
+			if(drillDownController != null)
+				drillDownController.SetDrillDownState(new DashboardItemStateInternal() { DrillDownState = new List<object>(e.DrillDownValues ?? new object[0]) });
 		}
 	}
 }

@@ -181,8 +181,10 @@ namespace DevExpress.DashboardXpf {
 			if(this.mapControl == null ||  this.mapControl != args.Sender) {
 				this.mapControl = (MapControl)args.Sender;
 				this.viewportChangedTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
+				this.viewportChangedTimer.Tick -= OnViewportChangedTimerTick;
 				this.viewportChangedTimer.Tick += OnViewportChangedTimerTick;
 				this.sizeChangedTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
+				this.sizeChangedTimer.Tick -= OnSizeChangedTimerTick;
 				this.sizeChangedTimer.Tick += OnSizeChangedTimerTick;
 				SetInitialViewport();
 				return;

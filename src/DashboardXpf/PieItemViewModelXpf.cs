@@ -379,7 +379,7 @@ namespace DevExpress.DashboardXpf {
 
         public bool HasLabels {
             get {
-                return ViewModel.LabelContentType == PieValueType.None;
+                return ViewModel.LabelContentType != PieValueType.None;
             }
         }
     }

@@ -254,7 +254,7 @@ namespace DevExpress.DashboardXpf {
             PivotAreaExpandCollapseState pcws = new PivotAreaExpandCollapseState();
             pcws.Values = new List<object[]>();
             // Flattens the collapsed-state values of all levels into one list.
-            for(int i = 0; i < stateLevelList.AllRowsCount; i++)
+            for(int i = 0; i < stateLevelList.Count; i++)
                 foreach(var item in stateLevelList[i].Select(r => (object[])r.Values).ToArray())
                     pcws.Values.Add(item);
             return pcws;

@@ -19,10 +19,9 @@ namespace DevExpress.PivotGrid.CollapseState {
 		public CollapsedStateLevelList Rows { get { return rows; } }
 	}
 	/// <summary>
-	/// Collapsed rows grouped by level; AllRowsCount is the number of levels held.
+	/// Collapsed rows grouped by level.
 	/// </summary>
 	public class CollapsedStateLevelList : List<List<CollapsedStateRow>> {
-		public int AllRowsCount { get { return Count; } }
 	}
 	public class CollapsedStateRow {
 		public object[] Values { get; }

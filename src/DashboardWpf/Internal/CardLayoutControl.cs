@@ -215,11 +215,10 @@ namespace DevExpress.DashboardWpf.Internal {
 				if (model.FontFamily != null) {
 					x.FontFamily = new FontFamily(model.FontFamily);
 				}
-				// Style flags are compared as whole values, so combined bold and italic matches
-				// neither and gives normal text.
+				// Each style flag is mapped on its own, so combined bold and italic gives both.
 				var style = GetFontStyle(model.FontStyle);
-				x.FontStyle = style == System.Drawing.FontStyle.Italic ? System.Windows.FontStyles.Italic : FontStyles.Normal;
-				x.FontWeight = style == System.Drawing.FontStyle.Bold ? System.Windows.FontWeights.Bold : FontWeights.Normal;
+				x.FontStyle = style.HasFlag(System.Drawing.FontStyle.Italic) ? System.Windows.FontStyles.Italic : FontStyles.Normal;
+				x.FontWeight = style.HasFlag(System.Drawing.FontStyle.Bold) ? System.Windows.FontWeights.Bold : FontWeights.Normal;
 				var tuple = Data.GetCardElementTuple(model.Id);
 				x.Foreground = GetForeground(model, tuple.IndicatorType, tuple.IsGood);
 			});
