@@ -69,10 +69,10 @@ namespace DevExpress.DashboardXpf {
 		MapControl mapControl;
 		MultiDimensionalData multiData;
 		double clientWidth;
-		double clientHeigth;
+		double clientHeight;
 		GeoPoint
-			TempTopLeft,
-			TempBottomRight;
+			pendingTopLeft,
+			pendingBottomRight;
 		MapShapeItem[] geometry;
 		MapInteractivityController interactivityController;
 		public override bool IsInitialExtentButtonVisible { get { return !ViewModel.LockNavigation; } }
@@ -177,7 +177,7 @@ namespace DevExpress.DashboardXpf {
 		public void OnSizeChanged(EventToCommandEventArgs args) {
 			SizeChangedEventArgs sizeArgs = args.Cast<SizeChangedEventArgs>();
 			this.clientWidth = sizeArgs.NewSize.Width;
-			this.clientHeigth = sizeArgs.NewSize.Height;
+			this.clientHeight = sizeArgs.NewSize.Height;
 			if(this.mapControl == null ||  this.mapControl != args.Sender) {
 				this.mapControl = (MapControl)args.Sender;
 				this.viewportChangedTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
@@ -193,7 +193,7 @@ namespace DevExpress.DashboardXpf {
 				this.mapControl.CenterPoint = this.clientViewport.Center;
 				this.mapControl.ZoomLevel = ZoomToRegionHelper.CalculateZoomLevel(this.clientViewport.TopLeft,
 					this.clientViewport.BottomRight, mapControl.ZoomLevel, this.clientViewport.Center,
-					new MapSizeCore(this.clientWidth, this.clientHeigth), 0);
+					new MapSizeCore(this.clientWidth, this.clientHeight), 0);
 			}
 			else
 				SetInitialViewport();
@@ -260,8 +260,8 @@ namespace DevExpress.DashboardXpf {
 		public void OnViewportChanged(ViewportChangedEventArgs args) {
 			if(this.sizeChangedTimer.IsEnabled)
 				return;
-			this.TempBottomRight = args.BottomRight;
-			this.TempTopLeft = args.TopLeft;
+			this.pendingBottomRight = args.BottomRight;
+			this.pendingTopLeft = args.TopLeft;
 			this.viewportChangedTimer.Stop();
 			this.viewportChangedTimer.Start();
 		}
@@ -320,7 +320,7 @@ namespace DevExpress.DashboardXpf {
 			return new DoubleCollection { 0, 10, 100, 1000 };
 		}
 		protected System.Collections.Generic.IList<DashboardMapBubble> GetBubbleData(BubbleMapDashboardItemViewModel viewModel, BubbleMapMultiDimensionalDataSource data) {
-			System.Collections.Generic.IList<DashboardMapBubble> result = new List<DashboardMapBubble>();;
+			System.Collections.Generic.IList<DashboardMapBubble> result = new List<DashboardMapBubble>();
 			for(int i = 0; i < data.Count; i ++) {
 				result.Add(new DashboardMapBubble(viewModel, data, i));
 			}
@@ -544,16 +544,16 @@ namespace DevExpress.DashboardXpf {
 				var clusteredPoints = ClusteredGeoPointLayerViewModel.ClusteredGeoPoints == null ? new GeoPointDataXpf[0] : ClusteredGeoPointLayerViewModel.ClusteredGeoPoints.Where(geoPoint => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, geoPoint.LongitudeSelection) && Equals(axisPoint.Parent.UniqueValue, geoPoint.LatitudeSelection)));
 				foreach (var geoPoint in clusteredPoints)
 					this.ClusteredGeoPointLayerViewModel.GeoPointClusteredSelection.Add(geoPoint);
-				var bubbles = BubbleLayerViewModel.Bubbles == null ? new DashboardMapBubble[0] : BubbleLayerViewModel.Bubbles.Where(geoPoint => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, geoPoint.LongitudeSelection) && Equals(axisPoint.Parent.UniqueValue, geoPoint.LatitudeSelection)));
+				var bubbles = BubbleLayerViewModel.Bubbles == null ? new DashboardMapBubble[0] : BubbleLayerViewModel.Bubbles.Where(bubble => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, bubble.LongitudeSelection) && Equals(axisPoint.Parent.UniqueValue, bubble.LatitudeSelection)));
 				foreach(var bubble in bubbles)
 					BubbleLayerViewModel.BubblesSelection.Add(bubble);
-				var pies = PieLayerViewModel.PieSegmentData == null ? new DashboardMapPieSegment[0] : PieLayerViewModel.PieSegmentData.Where(geoPoint => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, geoPoint.LongitudeSelection) && Equals(axisPoint.Parent.UniqueValue, geoPoint.LatitudeSelection)));
-				foreach(var segment in pies)
+				var pieSegments = PieLayerViewModel.PieSegmentData == null ? new DashboardMapPieSegment[0] : PieLayerViewModel.PieSegmentData.Where(segment => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, segment.LongitudeSelection) && Equals(axisPoint.Parent.UniqueValue, segment.LatitudeSelection)));
+				foreach(var segment in pieSegments)
 					PieLayerViewModel.PieSelection.Add(segment);
 				// Unweighted pies store their selection values as one-element arrays.
-				var clusteredPies = PieData == null ? new MapPie[0] : PieData.Where(geoPoint => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, ((IList)geoPoint.Attributes["LongitudeSelection"].Value)[0]) && Equals(axisPoint.Parent.UniqueValue, ((IList)geoPoint.Attributes["LatitudeSelection"].Value)[0])));
-				foreach (var segment in clusteredPies)
-					PieLayerViewModel.PieSelection.Add(segment);
+				var unweightedPies = PieData == null ? new MapPie[0] : PieData.Where(pie => values.Select(tuple => tuple.AxisPoints[0]).Any(axisPoint => Equals(axisPoint.UniqueValue, ((IList)pie.Attributes["LongitudeSelection"].Value)[0]) && Equals(axisPoint.Parent.UniqueValue, ((IList)pie.Attributes["LatitudeSelection"].Value)[0])));
+				foreach (var pie in unweightedPies)
+					PieLayerViewModel.PieSelection.Add(pie);
 			}
 		}
 		/// <summary>
@@ -597,7 +597,7 @@ namespace DevExpress.DashboardXpf {
 			var center = new GeoPoint(viewport.CenterPointLatitude, viewport.CenterPointLongitude);
 			this.mapControl.CenterPoint = center;
 			this.mapControl.ZoomLevel = ZoomToRegionHelper.CalculateZoomLevel(new GeoPoint(viewport.TopLatitude, viewport.LeftLongitude), new GeoPoint(viewport.BottomLatitude, viewport.RightLongitude),
-				this.mapControl.ZoomLevel, center, new MapSizeCore(this.clientWidth, this.clientHeigth), 0);
+				this.mapControl.ZoomLevel, center, new MapSizeCore(this.clientWidth, this.clientHeight), 0);
 			if(viewport.CreateViewerPaddings)
 				this.mapControl.ZoomLevel -= ZoomPadding;
 			this.UseSprings = true;
@@ -620,9 +620,8 @@ namespace DevExpress.DashboardXpf {
 			var mapPoint = mapControl.CoordPointToScreenPoint(newCenter);
 			var prevCenter = new GeoPoint(this.ViewModel.Viewport.CenterPointLatitude, this.ViewModel.Viewport.CenterPointLongitude);
 			var vmPoint = mapControl.CoordPointToScreenPoint(prevCenter);
-			bool result = Math.Abs(mapPoint.X - vmPoint.X) > CenterPointAvailableOffset ||
+			return Math.Abs(mapPoint.X - vmPoint.X) > CenterPointAvailableOffset ||
 				Math.Abs(mapPoint.Y - vmPoint.Y) > CenterPointAvailableOffset;
-			return result;
 		}
 		/// <summary>
 		/// Any position not listed, including TopLeft, maps to TopLeft.
@@ -855,7 +854,7 @@ namespace DevExpress.DashboardXpf {
 			var geoPointModel = ViewModel as GeoPointMapDashboardItemViewModelBase;
 			if(geoPointModel != null && geoPointModel.EnableClustering) {
 				requestInfo = new MapClusterizationRequestInfo() {
-					ClientSize = new System.Drawing.Size(Convert.ToInt32(this.clientWidth), Convert.ToInt32(this.clientHeigth))
+					ClientSize = new System.Drawing.Size(Convert.ToInt32(this.clientWidth), Convert.ToInt32(this.clientHeight))
 				};
 				if(this.clientViewport != null)
 					requestInfo.Viewport = new MapViewportState() {
@@ -987,16 +986,16 @@ namespace DevExpress.DashboardXpf {
 		/// <summary>
 		/// The color stops are fixed at 0, 10, 100, 1000, with one color each, by clustered count.
 		/// </summary>
-		void PrepareClusteredGeoPointData(List<GeoPointDataXpf> clusteredBubbles) {
-			this.ClusteredGeoPointLayerViewModel.ClusteredGeoPoints = clusteredBubbles;
+		void PrepareClusteredGeoPointData(List<GeoPointDataXpf> clusteredGeoPoints) {
+			this.ClusteredGeoPointLayerViewModel.ClusteredGeoPoints = clusteredGeoPoints;
 			this.ClusteredGeoPointLayerViewModel.ClusteredGeoPointMaxSize = MaxClusteredBubbleSize;
-			if (clusteredBubbles.Count > 0) {
+			if (clusteredGeoPoints.Count > 0) {
 				// Both thresholds below come from GetWeightClusterRangeStops, so the first four
 				// weight stops always equal the color stops. Each extra decade of weight adds 10
 				// to the maximum marker size. Example: a largest cluster of 5000 gives weight
 				// stops 0, 10, 100, 1000, 10000, one more than the color stops, so the maximum
 				// size becomes 60 + 10 = 70.
-				DoubleCollection weightRangeStops = GetWeightClusterRangeStops(clusteredBubbles.Max(bubble => bubble.ClusteredCount));
+				DoubleCollection weightRangeStops = GetWeightClusterRangeStops(clusteredGeoPoints.Max(geoPoint => geoPoint.ClusteredCount));
 				DoubleCollection colorRangeStops = GetColorClusterRangeStops();
 				for(int i = 0; i < weightRangeStops.Count - colorRangeStops.Count; i++){
 					this.ClusteredGeoPointLayerViewModel.ClusteredGeoPointMaxSize += 10;
@@ -1034,19 +1033,16 @@ namespace DevExpress.DashboardXpf {
 			foreach(Color color in colors)
 				colorCollection.Add(color);
 			var rangeStopsCollection = new DoubleCollection();
-			foreach(double item in rangeStops) {
-				double newItem = item;
-				rangeStopsCollection.Add(newItem);
-			}
+			foreach(double rangeStop in rangeStops)
+				rangeStopsCollection.Add(rangeStop);
 			this.Colorizer.Colors = colorCollection;
 			this.Colorizer.RangeStops = rangeStopsCollection;
 			this.Colorizer.AttributeName = attributeName;
 		}
 		MapDot PrepareMapDot(MapShapeDot shapeDot) {
-			var dot = new MapDot {
+			return new MapDot {
 				Location = new GeoPoint(shapeDot.Latitude, shapeDot.Longitude),
 			};
-			return dot;
 		}
 		/// <summary>
 		/// Each segment and each of its boundaries becomes a separate figure that starts at its
@@ -1105,10 +1101,10 @@ namespace DevExpress.DashboardXpf {
 					MapPie pieData = new MapPie() {
 						Location = new GeoPoint(CorrectLatitude(sample.Latitude), Helper.ConvertToDouble(sample.Longitude))
 					};
-					foreach(DashboardMapPieSegment claster in group)
+					foreach(DashboardMapPieSegment segment in group)
 						pieData.Segments.Add(new PieSegment() {
-							SegmentId = claster.Argument,
-							Value = claster.Value
+							SegmentId = segment.Argument,
+							Value = segment.Value
 						});
 					pieData.Attributes.Add(new MapItemAttribute() {
 						Name = "ClusteredCount",
@@ -1192,8 +1188,8 @@ namespace DevExpress.DashboardXpf {
 			if(CheckCenterPointOffset(newCenter)) {
 				this.clientViewport = new XpfMapViewport() {
 					Center = newCenter,
-					BottomRight = this.TempBottomRight,
-					TopLeft = this.TempTopLeft
+					BottomRight = this.pendingBottomRight,
+					TopLeft = this.pendingTopLeft
 				};
 				this.ProcessDataRequest();
 			}
@@ -1226,12 +1222,12 @@ namespace DevExpress.DashboardXpf {
 				// The method assumes every shape has that attribute when the list is not empty.
 				DataController.UpdateResolver(mapItems.Count > 0 ? mapItems.First().Attributes[bindingAttributeName].Value.GetType() : null);
 				foreach(MapItem mapItem in mapItems) {
-					MapItemAttribute bindingValue = mapItem.Attributes[bindingAttributeName];
-					if(bindingValue != null) {
-						object uniqueValue = DataController.GetUniqueValue(bindingValue.Value);
+					MapItemAttribute bindingAttribute = mapItem.Attributes[bindingAttributeName];
+					if(bindingAttribute != null) {
+						object uniqueValue = DataController.GetUniqueValue(bindingAttribute.Value);
 						if(uniqueValue != null) {
-							mapItem.Attributes.Add(new MapItemAttribute() { Name = SelectionAttributeName, Value = DataController.GetUniqueValue(bindingValue.Value) });
-							DeltaValue deltaValue = DataController.GetDeltaValue(bindingValue.Value, colorizerModel.DeltaValueId);
+							mapItem.Attributes.Add(new MapItemAttribute() { Name = SelectionAttributeName, Value = DataController.GetUniqueValue(bindingAttribute.Value) });
+							DeltaValue deltaValue = DataController.GetDeltaValue(bindingAttribute.Value, colorizerModel.DeltaValueId);
 							DeltaColorType deltaColorType = GetDeltaColorType(deltaValue.IndicatorType, deltaValue.IsGood);
 							if(deltaColorType != DeltaColorType.None)
 								mapItem.Attributes.Add(new MapItemAttribute() { Name = DeltaColorAttributeName, Value = (int)deltaColorType });
@@ -1273,13 +1269,13 @@ namespace DevExpress.DashboardXpf {
 			if(bindingAttributeName != null) {
 				DataController.UpdateResolver(mapItems.Count > 0 ? mapItems.First().Attributes[bindingAttributeName].Value.GetType() : null);
 				foreach(MapItem mapItem in mapItems) {
-					MapItemAttribute bindingValue = mapItem.Attributes[bindingAttributeName];
-					if(bindingValue != null) {
-						object uniqueValue = DataController.GetUniqueValue(bindingValue.Value);
+					MapItemAttribute bindingAttribute = mapItem.Attributes[bindingAttributeName];
+					if(bindingAttribute != null) {
+						object uniqueValue = DataController.GetUniqueValue(bindingAttribute.Value);
 						if(uniqueValue != null) {
 							mapItem.Attributes.Add(new MapItemAttribute() { Name = SelectionAttributeName, Value = uniqueValue });
-							mapItem.Attributes.Add(new MapItemAttribute() { Name = colorizerModel.ValueName, Value = DataController.GetValue(bindingValue.Value, colorizerModel.ValueId) });
-							string valueToDisplay = DataController.GetDisplayText(bindingValue.Value, colorizerModel.ValueId);
+							mapItem.Attributes.Add(new MapItemAttribute() { Name = colorizerModel.ValueName, Value = DataController.GetValue(bindingAttribute.Value, colorizerModel.ValueId) });
+							string valueToDisplay = DataController.GetDisplayText(bindingAttribute.Value, colorizerModel.ValueId);
 							UpdateLabelAttribute(viewModel, valueToDisplay, mapItem);
 						}
 					}
