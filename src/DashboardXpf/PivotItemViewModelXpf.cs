@@ -73,7 +73,7 @@ namespace DevExpress.DashboardXpf {
         PivotDashboardItemViewModel DataViewModel { get; set; }
         protected override string[] TargetAxis { get { return new string[] { "Column", "Row" }; } }
         ConditionalFormattingModel ConditionalModel{ get; set; }
-        IList<string> formatCondtionMeasures = new List<string>();
+        IList<string> formatConditionMeasures = new List<string>();
         IList<string> normalizedValueMeasures = new List<string>();
         readonly Dictionary<string, PivotColumnViewModel> columnViewModels = new Dictionary<string, PivotColumnViewModel>();
         Dictionary<string, object> showBarOnlyComponentNames = new Dictionary<string, object>();
@@ -159,37 +159,37 @@ namespace DevExpress.DashboardXpf {
             UpdatePivotFields(viewModel);
             UpdateConditionFormatModel(mdData);
             var measures = GetMeasures(result);
-            PivotGridThinClientDataBuilder pbb = new PivotGridThinClientDataBuilder(mdData, measures, ConditionalModel, viewModel.ValuesPosition == PivotValuesPosition.Rows);
+            PivotGridThinClientDataBuilder dataBuilder = new PivotGridThinClientDataBuilder(mdData, measures, ConditionalModel, viewModel.ValuesPosition == PivotValuesPosition.Rows);
             DataViewModel = viewModel;
-            Data = pbb.GetClientData();
+            Data = dataBuilder.GetClientData();
             Fields = FieldsInternal;
         }
         string[] GetMeasures(DashboardItemDataInfo info) {
             var viewModel = (PivotDashboardItemViewModel)(info.ViewModel);
             var measures = viewModel.MeasureIds.ToList();
-            measures.AddRange(formatCondtionMeasures);
+            measures.AddRange(formatConditionMeasures);
             measures.AddRange(normalizedValueMeasures);
             // Format-condition measures hold sets of style-settings indexes. The converter turns a
             // set such as {2, 5} into the string "s2s5s", and a non-sequence value into an empty
             // string. Each index sits between 's' marks, so the Contains expressions built in
             // UpdateConditionFormatModel can look for "s2s" without also matching 12 or 21.
-            formatCondtionMeasures.ToList().ForEach(x => {
+            formatConditionMeasures.ToList().ForEach(x => {
                 info.MDData.GetFormatConditionMeasureDescriptorByID(x).Converter = o => MayBe.Return(o as IEnumerable<int>, a => a.Aggregate("s", (s, i) => string.Format("{0}{1}s", s, i)), () => string.Empty);
             });
             return measures.ToArray();
         }
         void UpdateConditionFormatModel(MultiDimensionalData mdData) {
-            // ToList runs the lazy iterator now. That refills formatCondtionMeasures,
+            // ToList runs the lazy iterator now. That refills formatConditionMeasures,
             // normalizedValueMeasures and showBarOnlyComponentNames before they are read below,
             // and before GetMeasures reads them afterwards.
-            var conditionFormatInfo = CreateFormatConditionDataFields(formatCondtionMeasures, normalizedValueMeasures, mdData).ToList();
-            var formatConditionMeasures = formatCondtionMeasures.Select(x => new PivotColumnViewModel { DataId = x, ShowValues = true })
+            var conditionFormatInfo = CreateFormatConditionDataFields(formatConditionMeasures, normalizedValueMeasures, mdData).ToList();
+            var formatConditionColumns = formatConditionMeasures.Select(x => new PivotColumnViewModel { DataId = x, ShowValues = true })
                 .Union(normalizedValueMeasures
                 .Select(y => new PivotColumnViewModel() { DataId = y, ShowValues = true }));
             // The hidden FCValue fields are added to FieldsInternal here, before the expressions
             // below need their component names. GetComponentNameByDataId throws if no field has
             // the id.
-            CreatePivotFields(formatConditionMeasures.ToList(), PivotDashboardItemArea.Values, false, true);
+            CreatePivotFields(formatConditionColumns.ToList(), PivotDashboardItemArea.Values, false, true);
             conditionFormatInfo.ForEach(x => {
                 // A bar is sized by the normalized value measure. The selective expression limits
                 // the bar to cells whose condition string contains this style-settings index.
@@ -209,15 +209,15 @@ namespace DevExpress.DashboardXpf {
             // The current collapsed state of both axes is sent to the service together with the
             // value being expanded, so the response covers every group that is already open plus
             // the new one.
-            var collapse = ((IPivotGridDataSource)_dataSource).Table.SaveCollapsedState(false);
-            PivotDashboardItemExpandCollapseState pdiecs = new PivotDashboardItemExpandCollapseState();
-            pdiecs.ColumnState = GetAreaCollapseState(collapse.ColumnCollapsedState.Rows);
-            pdiecs.RowState = GetAreaCollapseState(collapse.RowCollapsedState.Rows);
+            var collapsedState = ((IPivotGridDataSource)_dataSource).Table.SaveCollapsedState(false);
+            PivotDashboardItemExpandCollapseState expandCollapseState = new PivotDashboardItemExpandCollapseState();
+            expandCollapseState.ColumnState = GetAreaCollapseState(collapsedState.ColumnCollapsedState.Rows);
+            expandCollapseState.RowState = GetAreaCollapseState(collapsedState.RowCollapsedState.Rows);
             if(e.IsColumn)
-                pdiecs.ColumnState.Values.Add((object[])e.Values);
+                expandCollapseState.ColumnState.Values.Add((object[])e.Values);
             else
-                pdiecs.RowState.Values.Add((object[])e.Values);
-            state.Expand = new ExpandingModel { PivotExpandCollapseState = pdiecs };
+                expandCollapseState.RowState.Values.Add((object[])e.Values);
+            state.Expand = new ExpandingModel { PivotExpandCollapseState = expandCollapseState };
             var itemData = XpfDataService.GetDashboardItemData(state);
             MultiDimensionalData data = itemData.MDData;
             PivotDashboardItemViewModel viewModel = (PivotDashboardItemViewModel)itemData.ViewModel;
@@ -231,12 +231,12 @@ namespace DevExpress.DashboardXpf {
                 return;
             var measures = GetMeasures(itemData);
             PivotGridThinClientDataBuilder thinClientDataBuilder = new PivotGridThinClientDataBuilder(data, columnItem, rowItem, measures, ConditionalModel, viewModel.ValuesPosition == PivotValuesPosition.Rows);
-            Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> data2 = thinClientDataBuilder.GetData();
+            Dictionary<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> cellData = thinClientDataBuilder.GetData();
             List<AxisItem> expandHierarchy = thinClientDataBuilder.GetExpandHierarchy(e.IsColumn);
             Dictionary<AxisItem, object[]> values = thinClientDataBuilder.GetValues(e.IsColumn);
             expandHierarchy.ForEach(expand => e.AddExpandHierarchyItem(expand));
-            foreach(KeyValuePair<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> pair in data2)
-                foreach(KeyValuePair<int, PivotTableValue> i in pair.Value.Data) {
+            foreach(KeyValuePair<PairRefKey<AxisItem>, PivotGridThinClientDataCollection> pair in cellData)
+                foreach(KeyValuePair<int, PivotTableValue> cell in pair.Value.Data) {
                     // Cells are keyed by a pair of axis items. The item on the expanded axis is
                     // what gets added, and the other axis item is passed as its unique values.
                     // Pairs with no item on the expanded axis are skipped.
@@ -245,34 +245,34 @@ namespace DevExpress.DashboardXpf {
                         continue;
                     AxisItem secondItem = e.IsColumn ? pair.Key.Second : pair.Key.First;
                     object[] secondItemValues = secondItem != null && values.ContainsKey(secondItem) ? values[secondItem] : null;
-                    e.AddDataItem(firstItem, secondItemValues, i.Key, i.Value);
+                    e.AddDataItem(firstItem, secondItemValues, cell.Key, cell.Value);
                 }
             // Called after every hierarchy and data item has been added to the event args.
             _dataSource.ProcessExpandValue(e);
         }
         PivotAreaExpandCollapseState GetAreaCollapseState(CollapsedStateLevelList stateLevelList) {
-            PivotAreaExpandCollapseState pcws = new PivotAreaExpandCollapseState();
-            pcws.Values = new List<object[]>();
+            PivotAreaExpandCollapseState areaState = new PivotAreaExpandCollapseState();
+            areaState.Values = new List<object[]>();
             // Flattens the collapsed-state values of all levels into one list.
             for(int i = 0; i < stateLevelList.Count; i++)
                 foreach(var item in stateLevelList[i].Select(r => (object[])r.Values).ToArray())
-                    pcws.Values.Add(item);
-            return pcws;
+                    areaState.Values.Add(item);
+            return areaState;
         }
-        IEnumerable<PivotFormatConditionInfo> CreateFormatConditionDataFields(IList<string> formatCondtionMeasures, IList<string> normalizedValueMeasures, MultiDimensionalData mdData) {
+        IEnumerable<PivotFormatConditionInfo> CreateFormatConditionDataFields(IList<string> formatConditionMeasures, IList<string> normalizedValueMeasures, MultiDimensionalData mdData) {
             bool isBlackTheme = ThemeHelper.IsBlackTheme(this.GetParentViewModel<BaseDashboardViewModelXpf>().DashboardControl);
             Color defaultColor = Color.White;
             // These lists and the dictionary are cleared and refilled while the sequence is
             // enumerated, so they are only valid after the result has been fully enumerated.
-            formatCondtionMeasures.Clear();
+            formatConditionMeasures.Clear();
             normalizedValueMeasures.Clear();
             showBarOnlyComponentNames.Clear();
             for(int valueIndex = 0; valueIndex < ConditionalModel.FormatConditionStyleSettings.Count; valueIndex++) {
                 var styleSettings = ConditionalModel.FormatConditionStyleSettings[valueIndex];
                 var rule = (PivotFormatRuleModel)ConditionalModel.RuleModels[styleSettings.RuleIndex];
                 var formatConditionMeasureId = rule.FormatConditionMeasureId;
-                if(!formatCondtionMeasures.Contains(formatConditionMeasureId))
-                    formatCondtionMeasures.Add(formatConditionMeasureId);
+                if(!formatConditionMeasures.Contains(formatConditionMeasureId))
+                    formatConditionMeasures.Add(formatConditionMeasureId);
                 if(rule.ConditionModel is BarConditionModel) {
                     // For a bar rule, only the style settings that are bar styles produce a
                     // condition.
