@@ -65,12 +65,11 @@ namespace DevExpress.DashboardXpf {
             foreach (CrosshairElementGroup cGroup in e.CrosshairElementGroups) {
                 foreach (CrosshairElement cElement in cGroup.CrosshairElements) {
                     AxisPoint ap = (AxisPoint)cElement.SeriesPoint.Tag;
-                    SeriesPoint sp = cElement.SeriesPoint;
                     Series series = cElement.Series;
                     // The series slice uses the holder's axis point, then the point slice uses the
                     // point's tag. Both tags must be set when the series are built in
                     // OnDataLoaded, otherwise these casts throw.
-                    MultiDimensionalData slice = mdData.GetSlice(((ChartSeriesItem)series.Tag).Holder.Point).GetSlice((AxisPoint)sp.Tag);
+                    MultiDimensionalData slice = mdData.GetSlice(((ChartSeriesItem)series.Tag).Holder.Point).GetSlice(ap);
                     ChartSeriesTemplateViewModel vm = ((ChartSeriesItem)cElement.Series.Tag).Holder.ViewModel;
                     string[] displayTexts = new string[vm.DataMembers.Length];
                     for (int column = 0; column < vm.DataMembers.Length; column++) {
@@ -175,8 +174,7 @@ namespace DevExpress.DashboardXpf {
                     configurator.SetValueString(values, displayValues, firstStrings, secondStrings);
                     SetPercentString(args.PercentValue, firstStrings, secondStrings);
 
-                    PointLabelContentTypeEx info = seriesViewModel.PointLabel.ContentType;
-                    string pattern = ChartLabelsConfigurator.ConstructPattern(info, configurator);
+                    string pattern = ChartLabelsConfigurator.ConstructPattern(seriesViewModel.PointLabel.ContentType, configurator);
                     if (!string.IsNullOrEmpty(pattern)) {
                         // Pattern placeholders map in order {0} argument, {1} series, {2} value,
                         // {3} percent. The second text is filled only when the chart supplies two
@@ -251,8 +249,8 @@ namespace DevExpress.DashboardXpf {
                 string argumentMember = ChartViewModel.Argument.SummaryArgumentMember ?? "Argument";
                 foreach (ChartPaneViewModel paneVM in ChartViewModel.Panes) {
                     string name = !string.IsNullOrEmpty(paneVM.Name) ? paneVM.Name : "Pane";
-                    PaneViewModelXpf pv = new PaneViewModelXpf() { Name = name, Alignment = this.ChartViewModel.Rotated ? ScrollBarAlignment.Far : ScrollBarAlignment.Near };
-                    panesList.Add(pv);
+                    PaneViewModelXpf pane = new PaneViewModelXpf() { Name = name, Alignment = this.ChartViewModel.Rotated ? ScrollBarAlignment.Far : ScrollBarAlignment.Near };
+                    panesList.Add(pane);
 
                     AxisYViewModelXpf axisY = new AxisYViewModelXpf();
                     axisY.ViewModel = paneVM.PrimaryAxisY;
@@ -328,66 +326,66 @@ namespace DevExpress.DashboardXpf {
                             // Each template is crossed with every series axis point, so 2
                             // templates and 3 series points give 6 chart series. Templates marked
                             // for the secondary axis fall back to null when the pane has none.
-                            ChartSeriesItem sv = new ChartSeriesItem(pv, seriesTemplate.PlotOnSecondaryAxis ? secondaryAxisY : axisY, seriesTemplate.SeriesType);
-                            sv.ArgumentDataMember = argumentMember;
-                            sv.ColorDataMember = "XPFColor";
-                            sv.ValueDataMembers.AddRange(seriesTemplate.DataMembers);
-                            sv.Name = seriesName;
-                            sv.MarkerVisible = seriesTemplate.ShowPointMarkers;
+                            ChartSeriesItem seriesItem = new ChartSeriesItem(pane, seriesTemplate.PlotOnSecondaryAxis ? secondaryAxisY : axisY, seriesTemplate.SeriesType);
+                            seriesItem.ArgumentDataMember = argumentMember;
+                            seriesItem.ColorDataMember = ChartColorXPFPropertyDescriptor.ColorMember;
+                            seriesItem.ValueDataMembers.AddRange(seriesTemplate.DataMembers);
+                            seriesItem.Name = seriesName;
+                            seriesItem.MarkerVisible = seriesTemplate.ShowPointMarkers;
                             // The filter value is a fixed marker string compared against the
                             // argument column; points whose argument equals it are dropped. It is
                             // applied only when IgnoreEmptyArgument holds, that is, when a summary
                             // argument member exists and the argument is not categorical.
-                            if (IgnoreEmptyArgument) sv.DataFilters.Add(new DataFilter() { Condition = DataFilterCondition.NotEqual, ColumnName = sv.ArgumentDataMember, DataType = typeof(string), Value = "D86D8A6C-0D87-4CA4-9C15-3356A83699B5" });
+                            if (IgnoreEmptyArgument) seriesItem.DataFilters.Add(new DataFilter() { Condition = DataFilterCondition.NotEqual, ColumnName = seriesItem.ArgumentDataMember, DataType = typeof(string), Value = "D86D8A6C-0D87-4CA4-9C15-3356A83699B5" });
                             // Null values in the first data member are filtered out when empty
                             // points should be ignored.
-                            if (seriesTemplate.IgnoreEmptyPoints && !string.IsNullOrEmpty(seriesTemplate.DataMembers[0])) sv.DataFilters.Add(new DataFilter() { Condition = DataFilterCondition.NotEqual, ColumnName = seriesTemplate.DataMembers[0], DataType = typeof(object), Value = null });
+                            if (seriesTemplate.IgnoreEmptyPoints && !string.IsNullOrEmpty(seriesTemplate.DataMembers[0])) seriesItem.DataFilters.Add(new DataFilter() { Condition = DataFilterCondition.NotEqual, ColumnName = seriesTemplate.DataMembers[0], DataType = typeof(object), Value = null });
                             // Only the financial series types show in the built-in legend; the
                             // others rely on the separate legend items built from the data
                             // controller.
-                            sv.ShowInLegend = seriesTemplate.SeriesType == ChartSeriesViewModelType.CandleStick || seriesTemplate.SeriesType == ChartSeriesViewModelType.HighLowClose || seriesTemplate.SeriesType == ChartSeriesViewModelType.Stock;
-                            sv.LabelsVisibility = seriesTemplate.PointLabel != null && (seriesTemplate.PointLabel.ShowPointLabels || seriesTemplate.PointLabel.ContentType != PointLabelContentTypeEx.None);
-                            if (sv.LabelsVisibility) {
-                                if (sv.SeriesType == ChartSeriesViewModelType.Bar) {
-                                    sv.BarLabelPosition = seriesTemplate.PointLabel.Position == PointLabelPosition.Inside ? Bar2DLabelPosition.Center : Bar2DLabelPosition.Outside;
+                            seriesItem.ShowInLegend = seriesTemplate.SeriesType == ChartSeriesViewModelType.CandleStick || seriesTemplate.SeriesType == ChartSeriesViewModelType.HighLowClose || seriesTemplate.SeriesType == ChartSeriesViewModelType.Stock;
+                            seriesItem.LabelsVisibility = seriesTemplate.PointLabel != null && (seriesTemplate.PointLabel.ShowPointLabels || seriesTemplate.PointLabel.ContentType != PointLabelContentTypeEx.None);
+                            if (seriesItem.LabelsVisibility) {
+                                if (seriesItem.SeriesType == ChartSeriesViewModelType.Bar) {
+                                    seriesItem.BarLabelPosition = seriesTemplate.PointLabel.Position == PointLabelPosition.Inside ? Bar2DLabelPosition.Center : Bar2DLabelPosition.Outside;
                                 }
-                                if (sv.SeriesType == ChartSeriesViewModelType.Bubble) {
-                                    sv.BubbleLabelPosition = seriesTemplate.PointLabel.Position == PointLabelPosition.Inside ? Bubble2DLabelPosition.Center : Bubble2DLabelPosition.Outside;
+                                if (seriesItem.SeriesType == ChartSeriesViewModelType.Bubble) {
+                                    seriesItem.BubbleLabelPosition = seriesTemplate.PointLabel.Position == PointLabelPosition.Inside ? Bubble2DLabelPosition.Center : Bubble2DLabelPosition.Outside;
                                 }
                                 switch (seriesTemplate.PointLabel.OverlappingMode) {
                                     case PointLabelOverlappingMode.Hide:
-                                        sv.LabelsResolveOverlappingMode = ResolveOverlappingMode.HideOverlapped;
+                                        seriesItem.LabelsResolveOverlappingMode = ResolveOverlappingMode.HideOverlapped;
                                         break;
                                     case PointLabelOverlappingMode.None:
-                                        sv.LabelsResolveOverlappingMode = ResolveOverlappingMode.None;
+                                        seriesItem.LabelsResolveOverlappingMode = ResolveOverlappingMode.None;
                                         break;
                                     default:
-                                        sv.LabelsResolveOverlappingMode = ResolveOverlappingMode.Default;
+                                        seriesItem.LabelsResolveOverlappingMode = ResolveOverlappingMode.Default;
                                         break;
                                 }
                             }
                             // The holder is the key into configuratorCache and is later read back
                             // through the series tag in the draw and crosshair handlers.
-                            XPFSeriesHolder seriesHolder = new XPFSeriesHolder() { Point = ap, AxisY = null, ValueDataMember = sv.ValueDataMembers[0], ViewModel = seriesTemplate, SeriesName = sv.Name };
-                            sv.Holder = seriesHolder;
+                            XPFSeriesHolder seriesHolder = new XPFSeriesHolder() { Point = ap, AxisY = null, ValueDataMember = seriesItem.ValueDataMembers[0], ViewModel = seriesTemplate, SeriesName = seriesItem.Name };
+                            seriesItem.Holder = seriesHolder;
                             configuratorCache.Add(seriesHolder, configurator);
                             ChartMultiDimensionalDataSourceBase seriesData = dataController.GetDataSourceXPF(seriesHolder, seriesTemplate);
                             // The color descriptor provides the "XPFColor" column bound above as
                             // ColorDataMember.
                             seriesData.Properties.Add(new ChartColorXPFPropertyDescriptor(seriesData));
-                            sv.SeriesData = seriesData;
-                            bool isLegendSeriesType = (sv.SeriesType == ChartSeriesViewModelType.HighLowClose || sv.SeriesType == ChartSeriesViewModelType.CandleStick || sv.SeriesType == ChartSeriesViewModelType.Stock);
+                            seriesItem.SeriesData = seriesData;
+                            bool isLegendSeriesType = (seriesItem.SeriesType == ChartSeriesViewModelType.HighLowClose || seriesItem.SeriesType == ChartSeriesViewModelType.CandleStick || seriesItem.SeriesType == ChartSeriesViewModelType.Stock);
                             if (!isLegendSeriesType) {
                                 System.Drawing.Color firstArgumentColor = seriesData.GetFirstArgumentColor();
                                 // Area-like and bubble series use a lightened color; GetPointColor
                                 // applies the same rule so the crosshair markers match.
-                                bool shouldLighten = sv.SeriesType == ChartSeriesViewModelType.Area || sv.SeriesType == ChartSeriesViewModelType.StepArea ||
-                                    sv.SeriesType == ChartSeriesViewModelType.SplineArea || sv.SeriesType == ChartSeriesViewModelType.RangeArea || sv.SeriesType == ChartSeriesViewModelType.Bubble;
+                                bool shouldLighten = seriesItem.SeriesType == ChartSeriesViewModelType.Area || seriesItem.SeriesType == ChartSeriesViewModelType.StepArea ||
+                                    seriesItem.SeriesType == ChartSeriesViewModelType.SplineArea || seriesItem.SeriesType == ChartSeriesViewModelType.RangeArea || seriesItem.SeriesType == ChartSeriesViewModelType.Bubble;
                                 SolidColorBrush solidBrush = new SolidColorBrush(ColorHelper.FromColor(firstArgumentColor, shouldLighten));
                                 solidBrush.Freeze();
-                                sv.Color = solidBrush;
+                                seriesItem.Color = solidBrush;
                             }
-                            seriesList.Add(sv);
+                            seriesList.Add(seriesItem);
                         }
                     }
                     if (onlyPercentValues) {
@@ -647,14 +645,14 @@ namespace DevExpress.DashboardXpf {
             // Without an argument color dimension, the whole series uses the color of its first
             // argument. Otherwise each point's color is looked up by its axis point.
             if (ChartViewModel.ArgumentColorDimension == null) {
-                System.Drawing.Color c = ((ChartMultiDimensionalDataSourceBase)series.DataSource).GetFirstArgumentColor();
+                System.Drawing.Color firstArgumentColor = ((ChartMultiDimensionalDataSourceBase)series.DataSource).GetFirstArgumentColor();
                 ChartSeriesViewModelType seriesType = ((ChartSeriesItem)series.Tag).Holder.ViewModel.SeriesType;
                 bool shouldLighten = seriesType == ChartSeriesViewModelType.Area ||
                     seriesType == ChartSeriesViewModelType.StepArea ||
                     seriesType == ChartSeriesViewModelType.SplineArea ||
                     seriesType == ChartSeriesViewModelType.RangeArea ||
                     seriesType == ChartSeriesViewModelType.Bubble;
-                return ColorHelper.FromColor(c, shouldLighten);
+                return ColorHelper.FromColor(firstArgumentColor, shouldLighten);
             }
             return ColorHelper.FromColor(dataController.GetColor(((ChartSeriesItem)series.Tag).Holder, (AxisPoint)seriesPoint.Tag, seriesPoint.Tag));
         }

@@ -87,7 +87,7 @@ namespace DevExpress.DashboardXpf {
 		public void RemoveAt(int index) {
 			throw new System.NotImplementedException();
 		}
-		public void SetPropertyValue(int value, int index, object val) {
+		public void SetPropertyValue(int rowIndex, int columnIndex, object val) {
 			throw new System.NotImplementedException();
 		}
 		#endregion
@@ -112,14 +112,14 @@ namespace DevExpress.DashboardXpf {
 		/// Bound components are either cached point items, read through their Argument tuple, or
 		/// raw source tuples read directly.
 		/// </summary>
-		public object GetPropertyValue(object value, int index) {
+		public object GetPropertyValue(object component, int columnIndex) {
 			var propertyRepository = _dataSource.Properties;
-			var pie = value as PiePointItem;
-			if (pie != null) {
-				return propertyRepository[index].GetValue(pie.Argument);
+			var pointItem = component as PiePointItem;
+			if (pointItem != null) {
+				return propertyRepository[columnIndex].GetValue(pointItem.Argument);
 			}
 			else {
-				return propertyRepository[index].GetValue(value);
+				return propertyRepository[columnIndex].GetValue(component);
 			}
 		}
 	}

@@ -63,8 +63,8 @@ namespace DevExpress.DashboardXpf {
             get { return targetAxis; }
         }
 
-        public void ChangeHighlighting(PiePointItem axisPointWrapper, bool value) {
-            axisPointWrapper.IsHighlighted = value;
+        public void ChangeHighlighting(PiePointItem pointItem, bool value) {
+            pointItem.IsHighlighted = value;
         }
 
         public override DashboardLayoutItem CreateLayoutItem() {
@@ -78,9 +78,7 @@ namespace DevExpress.DashboardXpf {
         }
 
         public virtual void OnBoundDataChanged(EventToCommandEventArgs args) {
-            object sender = args.Sender;
-
-            SeriesCollection allSeries = ((ChartControl)sender).Diagram.Series;
+            SeriesCollection allSeries = ((ChartControl)args.Sender).Diagram.Series;
             foreach(Series series in allSeries) {
                 // The total skips NaN points so that a single missing value does not turn the
                 // whole sum, and with it every percent label of that series, into NaN.
@@ -178,10 +176,10 @@ namespace DevExpress.DashboardXpf {
                     series.DataSource = new PieDataTypedList(pie, axisDimensionItems) { Owner = this };
 
                     for(int j = 0; j < axisDimensionItems.Count; j++) {
-                        object obj = axisDimensionItems[j];
+                        object dataItem = axisDimensionItems[j];
                         // Points are keyed by the data object itself; a later pie holding an equal
                         // object replaces the earlier entry.
-                        pointCache[obj] = CreatePiePointItem(pie, obj, axisPoint);
+                        pointCache[dataItem] = CreatePiePointItem(pie, dataItem, axisPoint);
                     }
 
                     result.Add(pie);
@@ -194,8 +192,8 @@ namespace DevExpress.DashboardXpf {
             return result;
         }
 
-        protected IEnumerable<AxisPoint> GetSeriesAxisPoints(string id) {
-            return DataController.GetSeriesAxisPoints(id);
+        protected IEnumerable<AxisPoint> GetSeriesAxisPoints(string seriesMember) {
+            return DataController.GetSeriesAxisPoints(seriesMember);
         }
 
         protected override DashboardItemDataInfo LoadDataCore(XpfItemState state) {
@@ -237,10 +235,10 @@ namespace DevExpress.DashboardXpf {
                 case ChartSelectionModeViewModel.Argument:
                     foreach(AxisPointTuple tuple in values) {
                         foreach(AxisPoint axisPoint in tuple.AxisPoints) {
-                            PiePointItem ppi = null;
-                            if(pointCache.TryGetValue(axisPoint, out ppi)) {
-                                ppi.IsSelected = true;
-                                selected.Add(ppi);
+                            PiePointItem pointItem = null;
+                            if(pointCache.TryGetValue(axisPoint, out pointItem)) {
+                                pointItem.IsSelected = true;
+                                selected.Add(pointItem);
                             }
                         }
                     }
@@ -262,10 +260,10 @@ namespace DevExpress.DashboardXpf {
                         // length are skipped.
                         if(tuple.AxisPoints.Count == 2) {
                             PieItem pi = pieCache[tuple.AxisPoints[0]];
-                            PiePointItem ppi = null;
-                            if(pointCache.TryGetValue(tuple.AxisPoints[1], out ppi)) {
-                                ppi.IsSelected = true;
-                                selected.Add(ppi);
+                            PiePointItem pointItem = null;
+                            if(pointCache.TryGetValue(tuple.AxisPoints[1], out pointItem)) {
+                                pointItem.IsSelected = true;
+                                selected.Add(pointItem);
                             }
                         }
                     }
@@ -289,28 +287,28 @@ namespace DevExpress.DashboardXpf {
         }
 
 
-        PiePointItem CreatePiePointItem(PieItem pie, object obj, AxisPoint seriesPoint) {
+        PiePointItem CreatePiePointItem(PieItem pie, object dataItem, AxisPoint seriesAxisPoint) {
             // A data object that is not itself an axis point falls back to the pie's series axis
             // point, so every cached point has an axis point to match on.
-            AxisPoint point = obj as AxisPoint;
+            AxisPoint point = dataItem as AxisPoint;
             if(point == null)
-                point = seriesPoint;
+                point = seriesAxisPoint;
 
-            return ViewModelSource.Create(() => new PiePointItem(this, point) {Pie = pie, Argument = obj});
+            return ViewModelSource.Create(() => new PiePointItem(this, point) {Pie = pie, Argument = dataItem});
         }
 
         string GetFormattedLabel(Series series, SeriesPoint seriesPoint, PieValueType valueType) {
             PieLabelControllerBase controller = CreateLabelController();
 
-            PieDashboardItemViewModel piViewModel = ViewModel;
+            PieDashboardItemViewModel pieViewModel = ViewModel;
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            double seriesValue;
+            double seriesTotal;
             string valueText = string.Empty;
-            string argumentValue = string.Empty;
-            string resultAsString = string.Empty;
+            string argumentText = string.Empty;
+            string percentText = string.Empty;
             // A series without a recorded total gets an empty label rather than a percent computed
             // against a missing sum.
-            if(!seriesCache.TryGetValue(series, out seriesValue))
+            if(!seriesCache.TryGetValue(series, out seriesTotal))
                 return string.Empty;
 
             switch(valueType) {
@@ -319,29 +317,28 @@ namespace DevExpress.DashboardXpf {
                 case PieValueType.Percent:
                     // The percent is the point's share of its series total; a point of 25 in a
                     // series summing to 100 is formatted from 0.25.
-                    valueText = NumericFormatter.CreateInstance(culture, piViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesValue);
-                    return valueText;
+                    return NumericFormatter.CreateInstance(culture, pieViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesTotal);
                 case PieValueType.Value:
                     return controller.GetSeriesPointDisplayTexts(series, seriesPoint)[0];
                 case PieValueType.ValueAndPercent:
                     valueText = controller.GetSeriesPointDisplayTexts(series, seriesPoint)[0];
-                    resultAsString = NumericFormatter.CreateInstance(culture, piViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesValue);
+                    percentText = NumericFormatter.CreateInstance(culture, pieViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesTotal);
                     // For example, a value text of "25" and a percent text of "25%" become "25
                     // (25%)".
-                    return string.Format(GetToolTipPattern(valueType), valueText, resultAsString);
+                    return string.Format(GetToolTipPattern(valueType), valueText, percentText);
                 case PieValueType.ArgumentAndPercent:
-                    argumentValue = controller.GetSeriesPointArgumentText(seriesPoint.Tag, ", ");
-                    resultAsString = NumericFormatter.CreateInstance(culture, piViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesValue);
-                    return string.Format(GetToolTipPattern(valueType), argumentValue, resultAsString);
+                    argumentText = controller.GetSeriesPointArgumentText(seriesPoint.Tag, ", ");
+                    percentText = NumericFormatter.CreateInstance(culture, pieViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesTotal);
+                    return string.Format(GetToolTipPattern(valueType), argumentText, percentText);
                 case PieValueType.ArgumentAndValue:
-                    argumentValue = controller.GetSeriesPointArgumentText(seriesPoint.Tag, ", ");
+                    argumentText = controller.GetSeriesPointArgumentText(seriesPoint.Tag, ", ");
                     valueText = controller.GetSeriesPointDisplayTexts(series, seriesPoint)[0];
-                    return string.Format(GetToolTipPattern(valueType), argumentValue, valueText);
+                    return string.Format(GetToolTipPattern(valueType), argumentText, valueText);
                 case PieValueType.ArgumentValueAndPercent:
-                    argumentValue = controller.GetSeriesPointArgumentText(seriesPoint.Tag, ", ");
+                    argumentText = controller.GetSeriesPointArgumentText(seriesPoint.Tag, ", ");
                     valueText = controller.GetSeriesPointDisplayTexts(series, seriesPoint)[0];
-                    resultAsString = NumericFormatter.CreateInstance(culture, piViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesValue);
-                    return string.Format(GetToolTipPattern(valueType), argumentValue, valueText, resultAsString);
+                    percentText = NumericFormatter.CreateInstance(culture, pieViewModel.PercentFormatViewModel).Format(seriesPoint.Value/seriesTotal);
+                    return string.Format(GetToolTipPattern(valueType), argumentText, valueText, percentText);
                 default:
                     return string.Empty;
             }
@@ -366,7 +363,7 @@ namespace DevExpress.DashboardXpf {
         }
 
         PieSeriesItem PrepareSeries(IList selectionValues, AxisPoint axisPoint, string valueDataMember, string seriesName) {
-            PieSeriesItem series = new PieSeriesItem(selectionValues, valueDataMember) {
+            return new PieSeriesItem(selectionValues, valueDataMember) {
                 Tag = axisPoint,
                 Name = seriesName,
                 PieType = ViewModel.PieType,
@@ -374,7 +371,6 @@ namespace DevExpress.DashboardXpf {
                 ArgumentDataMember = ViewModel.Argument.SummaryArgumentMember ?? "Argument",
                 ColorDataMember = "Color"
             };
-            return series;
         }
 
         public bool HasLabels {

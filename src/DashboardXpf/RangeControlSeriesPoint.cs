@@ -12,9 +12,8 @@ namespace DevExpress.DashboardXpf {
             set;
         }
         public string ColorDataMember {
-            // Names the colour column that ChartColorXPFPropertyDescriptor adds to the data table,
-            // so the two names must stay in step.
-            get { return "XPFColor"; }
+            // Names the colour column that ChartColorXPFPropertyDescriptor adds to the data table.
+            get { return ChartColorXPFPropertyDescriptor.ColorMember; }
         }
         public object DataSource {
             get;
