@@ -9,7 +9,7 @@ namespace DevExpress.DashboardXpf {
     /// Treemap node that also knows its parent, so the view can tell root nodes from nested ones.
     /// </summary>
     public class DashboardTreemapNodeXpf : DashboardTreemapNode, IDashboardTreemapNode {
-        public DashboardTreemapNodeXpf(string label, object value, string toolTip, AxisPoint axisPoint, IList<DashboardTreemapNode> _children, MeasureDescriptor measure) : base(label, value, toolTip, axisPoint, _children, measure) {
+        public DashboardTreemapNodeXpf(string label, object value, string toolTip, AxisPoint axisPoint, IList<DashboardTreemapNode> children, MeasureDescriptor measure) : base(label, value, toolTip, axisPoint, children, measure) {
             // Only children of this same type get their Parent set; others are skipped by the
             // null-safe Do.
             foreach(DashboardTreemapNode node in Children) {

@@ -155,8 +155,7 @@ namespace DevExpress.DashboardXpf {
         public string FormatText(object value) {
             if(_scale == null)
                 return string.Empty;
-            var actualValue = _scale.GetNormalizedValue(value);
-            return _scale.ValueToString(actualValue);
+            return _scale.ValueToString(_scale.GetNormalizedValue(value));
         }
         public double GetComparableValue(object realValue) {
             return _scale == null ? 0 : _scale.GetNormalizedValue(realValue);
@@ -177,16 +176,16 @@ namespace DevExpress.DashboardXpf {
             string argumentDataMember = ViewModel.Argument.SummaryArgumentMember ?? "Argument";
             // Produces one point per series template for each series axis point, so 2 templates
             // and 3 series give 6 points.
-            IEnumerable<AxisPoint> topAxisPoints = _dataController.GetSeriesAxisPoints(ViewModel.SummarySeriesMember);
+            IEnumerable<AxisPoint> seriesAxisPoints = _dataController.GetSeriesAxisPoints(ViewModel.SummarySeriesMember);
             foreach(ChartSeriesTemplateViewModel seriesTemplate in ViewModel.SeriesTemplates) {
                 ChartSeriesConfigurator configurator = ChartSeriesConfigurator.CreateInstance(seriesTemplate, argumentDataMember, IgnoreEmptyArgument);
-                foreach(AxisPoint leftAxisPoint in topAxisPoints) {
+                foreach(AxisPoint seriesAxisPoint in seriesAxisPoints) {
                     var seriesPoint = new RangeControlSeriesPoint();
                     seriesPoint.SeriesType = seriesTemplate.SeriesType.ToChartSeriesType();
-                    seriesPoint.Tag = leftAxisPoint;
+                    seriesPoint.Tag = seriesAxisPoint;
                     seriesPoint.ValueDataMember = seriesTemplate.DataMembers[0];
 
-                    var seriesData = new RangeSeries(leftAxisPoint, axisY, seriesTemplate.DataMembers[0]);
+                    var seriesData = new RangeSeries(seriesAxisPoint, axisY, seriesTemplate.DataMembers[0]);
                     // Caches the configurator per series so the data controller can find it when
                     // it builds the data source.
                     configuratorCache.Add(seriesData, configurator);
@@ -252,8 +251,8 @@ namespace DevExpress.DashboardXpf {
             // The controller, formatter and range data are rebuilt together on every load, and
             // Data is set last so that IsReady only becomes true once they exist.
             _dataController = new RangeFilterViewerDataController(ViewModel, result.MDData, configuratorCache, new Dictionary<string, IList>(), false);
-            var format = new RangeFilterFormatter(_dataController, ViewModel);
-            _rangeData = RangeFilterDataHelper.CreateRangeData(result.MDData, ViewModel, format);
+            var formatter = new RangeFilterFormatter(_dataController, ViewModel);
+            _rangeData = RangeFilterDataHelper.CreateRangeData(result.MDData, ViewModel, formatter);
             Data = result;
         }
         protected bool ValidateRangeInfo(NormalizedRangeInfo rangeInfo) {

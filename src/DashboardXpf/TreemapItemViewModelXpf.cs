@@ -68,10 +68,10 @@ namespace DevExpress.DashboardXpf {
 				TreeMapControl control = ((TreeMapControl)args.Sender);
 				// Only the first tuple under the cursor is used for a double-click; a click on a
 				// group yields its first leaf.
-				AxisPointTuple maxInnerItem = GetAxisPointTuples(control, args.OriginalEvent.GetPosition(control)).FirstOrDefault();
+				AxisPointTuple clickedTuple = GetAxisPointTuples(control, args.OriginalEvent.GetPosition(control)).FirstOrDefault();
 				// Clicks on empty space give no tuple and are ignored.
-				if(maxInnerItem != null) {
-					ProcessMouseDoubleClick(baseArgs, maxInnerItem);
+				if(clickedTuple != null) {
+					ProcessMouseDoubleClick(baseArgs, clickedTuple);
 				}
 			}
 		}
