@@ -44,8 +44,8 @@ namespace DevExpress.DashboardXpf {
 			}
 			if(style.IconType != FormatConditionIconType.None) {
 				// Resource name of the icon built from the skin, Dark or Light, and the icon type.
-				string iconNameTemplate = String.Format(iconPathTemplate, isDarkSkin ? "Dark" : "Light", style.IconType);
-				format.Icon = ImageHelper.CreateImageFromEmbeddedResource(typeof(FormatConditionIconType).GetAssembly(), iconNameTemplate);
+				string iconResourceName = String.Format(iconPathTemplate, isDarkSkin ? "Dark" : "Light", style.IconType);
+				format.Icon = ImageHelper.CreateImageFromEmbeddedResource(typeof(FormatConditionIconType).GetAssembly(), iconResourceName);
 			}
 			return format;
 		}

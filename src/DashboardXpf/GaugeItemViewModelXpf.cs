@@ -79,8 +79,7 @@ namespace DevExpress.DashboardXpf {
 				}
 			}
 			string[] valueLabel = new string[] { valueText };
-			GaugeModel gaugeModel = new GaugeModel(valueLabel, labelCaption, value, target, rangeModel, selectionValues, deltaIndicatorType, isGood, Color.Transparent, gaugeViewModel.ID);
-			return gaugeModel;
+			return new GaugeModel(valueLabel, labelCaption, value, target, rangeModel, selectionValues, deltaIndicatorType, isGood, Color.Transparent, gaugeViewModel.ID);
 		}
 	}
 }

@@ -67,15 +67,15 @@ namespace DevExpress.DashboardXpf {
 		/// <summary>
 		/// Returns null when the indicator has no image, so the cell shows nothing.
 		/// </summary>
-		public ImageSource CreateDeltaImage(int value) {
-			var deltaValue = Data.GetDeltaValue(DataId, value);
+		public ImageSource CreateDeltaImage(int rowIndex) {
+			var deltaValue = Data.GetDeltaValue(DataId, rowIndex);
 			System.Drawing.Image image = deltaInfo.GetImage(deltaValue.IndicatorType, deltaValue.IsGood);
 			if(image == null)
 				return null;
 			return ImageHelper.CreateImageSource(image);
 		}
-		public System.Windows.Media.Brush CreateDeltaBrush(int value) {
-			var deltaValue = Data.GetDeltaValue(DataId, value);
+		public System.Windows.Media.Brush CreateDeltaBrush(int rowIndex) {
+			var deltaValue = Data.GetDeltaValue(DataId, rowIndex);
 			System.Drawing.Color color = deltaInfo.GetTextColor(deltaValue.IndicatorType, deltaValue.IsGood, ColumnViewModel.IgnoreDeltaColor);
 			// Converts the System.Drawing color to a WPF color, keeping alpha.
 			return new SolidColorBrush(System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B));
@@ -132,8 +132,8 @@ namespace DevExpress.DashboardXpf {
 			} 
 			return null;
 		}
-		public string GetSparklineTextValue(int value, bool isStartValue) {
-			return Data.GetSparklineTextValue(DataId, value, isStartValue);
+		public string GetSparklineTextValue(int rowIndex, bool isStartValue) {
+			return Data.GetSparklineTextValue(DataId, rowIndex, isStartValue);
 		}
 		public Rectangle CalculateBounds(Rectangle targetBounds, decimal normalizedValue, decimal zeroValue, bool allowNegativeAxis) {
 			return BarBoundsCalculator.CalculateBounds(targetBounds, normalizedValue, zeroValue, allowNegativeAxis);

@@ -93,12 +93,12 @@ namespace DevExpress.DashboardXpf {
 			return null;
 		}
 		/// <summary>
-		/// value is the row index and index is the column position, e.g. (3, 0) reads the first
-		/// column of row 4.
+		/// Reads one cell by row index and column position, e.g. (3, 0) reads the first column of
+		/// row 4.
 		/// </summary>
-		public object GetPropertyValue(int value, int index) {
-			var column = _columns[index];
-			return _dataSource.Properties[column].GetValue(_dataSource[value]);
+		public object GetPropertyValue(int rowIndex, int columnIndex) {
+			var column = _columns[columnIndex];
+			return _dataSource.Properties[column].GetValue(_dataSource[rowIndex]);
 		}
 		public int IndexOf(object value) {
 			throw new NotImplementedException();
@@ -112,7 +112,7 @@ namespace DevExpress.DashboardXpf {
 		public void RemoveAt(int index) {
 			throw new NotImplementedException();
 		}
-		public void SetPropertyValue(int value, int index, object val) {
+		public void SetPropertyValue(int rowIndex, int columnIndex, object val) {
 			throw new NotImplementedException();
 		}
 		#endregion

@@ -78,10 +78,10 @@ namespace DevExpress.DashboardXpf {
 					// showBarOnlyColumns is filled only when the grid enumerates FormatConditions,
 					// not here.
 					FormatConditions = GetFormatConditions();
-					foreach(FormatRuleModelBase conditionViewModel in ConditionalModel.RuleModels) {
+					foreach(FormatRuleModelBase ruleModel in ConditionalModel.RuleModels) {
 						// A hidden column per rule carries its measure, so expressions such as
 						// Contains([measure], 's0s') can refer to it by field name.
-						GridColumnViewModelXpf columnViewModel = new GridColumnViewModelXpf(this, new GridColumnViewModel() { DataId = conditionViewModel.FormatConditionMeasureId });
+						GridColumnViewModelXpf columnViewModel = new GridColumnViewModelXpf(this, new GridColumnViewModel() { DataId = ruleModel.FormatConditionMeasureId });
 						columnViewModel.IsHiddenColumn = true;
 						columns.Add(columnViewModel);
 					}
@@ -163,8 +163,8 @@ namespace DevExpress.DashboardXpf {
 			return showBarOnlyColumns.ContainsKey(fieldName);
 		}
 		public virtual IEnumerable<object> GetFormatConditions() {
-			bool isBlackTheme = ThemeHelper.IsBlackTheme((DependencyObject)this.GetParentViewModel<BaseDashboardViewModelXpf>().DashboardControl);
-			Color fontColor = Color.White;
+			bool isBlackTheme = ThemeHelper.IsBlackTheme(this.GetParentViewModel<BaseDashboardViewModelXpf>().DashboardControl);
+			Color defaultBackColor = Color.White;
 			// Cleared and refilled during enumeration, so the set is complete only after
 			// FormatConditions has been fully enumerated.
 			showBarOnlyColumns.Clear();
@@ -184,14 +184,14 @@ namespace DevExpress.DashboardXpf {
 						StyleSettingsModel = styleModel,
 						Expression = String.Format("[{0}]", rule.NormalizedValueMeasureId),
 						SelectiveExpression = String.Format("Contains([{0}], 's{1}s')", rule.FormatConditionMeasureId, styleIndex),
-						Format = FormatConditionHelper.GetBarConditionFormat(rule.ConditionModel, styleModel, isBlackTheme, fontColor),
+						Format = FormatConditionHelper.GetBarConditionFormat(rule.ConditionModel, styleModel, isBlackTheme, defaultBackColor),
 					};
 				} else
 					yield return new GridFormatConditionInfo() {
 						Rule = rule,
 						StyleSettingsModel = styleModel,
 						Expression = String.Format("Contains([{0}], 's{1}s')", rule.FormatConditionMeasureId, styleIndex),
-						Format = FormatConditionHelper.GetConditionFormat(rule.ConditionModel, styleModel, isBlackTheme, fontColor),
+						Format = FormatConditionHelper.GetConditionFormat(rule.ConditionModel, styleModel, isBlackTheme, defaultBackColor),
 					};
 			}
 		}
@@ -235,8 +235,7 @@ namespace DevExpress.DashboardXpf {
 				GridSummaryItem customSummary = (GridSummaryItem)args.Item;
 				// The summary item's Tag holds the id of the total value in the multidimensional
 				// data; the text is used as is, already formatted.
-				string customTotalValue = mdData.GetValue(customSummary.Tag.ToString()).DisplayText;
-				args.TotalValue = customTotalValue;
+				args.TotalValue = mdData.GetValue(customSummary.Tag.ToString()).DisplayText;
 				args.TotalValueReady = true;
 			}
 		}
@@ -305,8 +304,8 @@ namespace DevExpress.DashboardXpf {
 		public void OnNavigate(HyperlinkEditRequestNavigationEventArgs args, int rowIndex) {
 			EditGridCellData cellData = (EditGridCellData)((HyperlinkEdit)args.OriginalSource).DataContext;
 			GridColumnViewModelXpf viewModel = (GridColumnViewModelXpf)cellData.Column.DataContext;
-			PropertyDescriptor hyperlinkProperties = dataSource.Properties[viewModel.HyperlinkUrlDataId];
-			args.NavigationUrl = hyperlinkProperties.GetValue(dataSource[rowIndex]).ToString();
+			PropertyDescriptor hyperlinkUrlProperty = dataSource.Properties[viewModel.HyperlinkUrlDataId];
+			args.NavigationUrl = hyperlinkUrlProperty.GetValue(dataSource[rowIndex]).ToString();
 		}
 		MultiSelectMode GetDefaultSelectMode() {
 			// Only multiple master filter mode allows row multi-selection.

@@ -8,8 +8,8 @@ namespace DevExpress.DashboardXpf.Internal {
 		readonly DashboardCommon.Viewer.CardContentArranger arranger = new DashboardCommon.Viewer.CardContentArranger();
         public Rectangle CalcCardBounds(int index) { return arranger.CalcCardBounds(index); }
 		public Size GetVirtualSize(Size size) { return arranger.GetVirtualSize(size); }
-		public void Update(Size size, int itemsCount, ContentArrangementMode arrangementMode, int lineCount, bool caption) {
-			arranger.Update(size, itemsCount, arrangementMode, lineCount, caption);
+		public void Update(Size size, int itemsCount, ContentArrangementMode arrangementMode, int lineCount, bool showCaption) {
+			arranger.Update(size, itemsCount, arrangementMode, lineCount, showCaption);
 		}
 		public int GetHitCellIndex(Point point) { return arranger.GetHitCellIndex(point); }
 		/// <summary>
