@@ -44,14 +44,14 @@ namespace DevExpress.DashboardXpf {
             return itemNames.First(n => itemToMasterGraph[n].All(createdTasks.ContainsKey));
         }
 
-        protected virtual Task<DashboardItemState> CreateTask(IDashboardInteractivityItem controller, IEnumerable<DashboardItemState> initialStates, IEnumerable<Task<DashboardItemState>> masterTasks, CancellationToken token) {
+        protected virtual Task<DashboardItemState> CreateTask(IDashboardInteractivityItem item, IEnumerable<DashboardItemState> initialStates, IEnumerable<Task<DashboardItemState>> masterTasks, CancellationToken token) {
             Func<IEnumerable<DashboardItemState>, DashboardItemDataInfo> loadData = states => {
                 // Cancellation is checked before and after the call, so a load that finishes after
                 // cancellation returns null instead of stale data.
                 if(token.IsCancellationRequested)
                     return null;
                 // Master states come first, followed by the item's initial states.
-                DashboardItemDataInfo result = controller.LoadData(states.Concat(initialStates).ToList());                
+                DashboardItemDataInfo result = item.LoadData(states.Concat(initialStates).ToList());                
                 if (token.IsCancellationRequested)
                     return null;
                 return result;
@@ -59,7 +59,7 @@ namespace DevExpress.DashboardXpf {
             Task<DashboardItemDataInfo> dataTask = masterTasks.Any() ? CreateAffectedTask(masterTasks, loadData) : CreateMasterTask(loadData);
             // OnLoadData also runs on cancellation and receives null then. If the load threw,
             // reading Result rethrows the exception inside this continuation.
-            return dataTask.ContinueWith(_ => controller.OnLoadData(_.Result));
+            return dataTask.ContinueWith(task => item.OnLoadData(task.Result));
         }
 
         Task<DashboardItemDataInfo> CreateMasterTask(Func<IEnumerable<DashboardItemState>, DashboardItemDataInfo> loadData) {

@@ -80,8 +80,8 @@ namespace DevExpress.DashboardXpf {
                 width = (int)DashboardControl.ActualWidth;
                 height = (int)DashboardControl.ActualHeight;
             }
-            foreach(IDashboardInteractivityItem k in viewModels.Values)
-                FillDashboardItemState(dashboardState, k);
+            foreach(IDashboardInteractivityItem item in viewModels.Values)
+                FillDashboardItemState(dashboardState, item);
             XpfDataService.PerformExport(stream, itemName, DashboardExport.ExportHelper.ConvertToExportFormat(format), exportMode, dashboardState, options, width, height);
         }
         public void PerformExport(string filePath, string itemName, DashboardExportFormat format, DashboardExportMode exportMode, IDashboardExportOptions options, int width, int height) {
@@ -194,7 +194,7 @@ namespace DevExpress.DashboardXpf {
             // filters or IsLoaded. Registering before Initialize means the item is already present
             // if initialization leads back into this class; a repeated name replaces the earlier
             // entry.
-            if(itemModel.ItemType != "GROUP") viewModels[itemName] = (IDashboardInteractivityItem)viewModel;
+            if(itemModel.ItemType != "GROUP") viewModels[itemName] = viewModel;
             viewModel.Initialize(itemModel);
             return viewModel;
         }

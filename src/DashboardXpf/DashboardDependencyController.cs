@@ -64,9 +64,9 @@ namespace DevExpress.DashboardXpf {
 
                 ItemToMaster[itemName] = masterItems;
             }
-            InvalidateDashbordControl();
+            InvalidateDashboardControl();
         }
-        void InvalidateDashbordControl() {
+        void InvalidateDashboardControl() {
             ViewModel.With(x => x.DashboardControl).Do(x => {
                 x.InvalidateVisual();
                 // The reload is queued on the dashboard control rather than run here, so repeated
@@ -122,14 +122,14 @@ namespace DevExpress.DashboardXpf {
             List<string> componentNames = dashboard.Items.Select(i => i.ComponentName).ToList();
             // Breaks a tie by dashboard order: true when the item comes after the master in
             // dashboard.Items.
-            Func<List<string>, bool> predicat = (List<string> itemNames) => { return itemNames.IndexOf(itemName) > itemNames.IndexOf(masterItemName); };
+            Func<List<string>, bool> isItemAfterMaster = (List<string> itemNames) => { return itemNames.IndexOf(itemName) > itemNames.IndexOf(masterItemName); };
             // A master that has a selection keeps its role unless the item also has one and comes
             // earlier; an item with a selection beats a master without one.
             if(viewModels[masterItemName].HasSelection)
-                return !viewModels[itemName].HasSelection || predicat(componentNames);
+                return !viewModels[itemName].HasSelection || isItemAfterMaster(componentNames);
             else if(viewModels[itemName].HasSelection)
                 return false;
-            return predicat(componentNames);
+            return isItemAfterMaster(componentNames);
         }
         void OnItemChanged(object sender, ViewModelChangeEventArgs e) {
             string itemName = e.ItemName;
@@ -185,7 +185,7 @@ namespace DevExpress.DashboardXpf {
             if(selectAffectedItems)
                 foreach(string affectedItemName in masterToItemGraph[itemName])
                     ItemToMaster[affectedItemName] = new List<string>();
-            InvalidateDashbordControl();
+            InvalidateDashboardControl();
         }
     }
 }

@@ -60,12 +60,11 @@ namespace DevExpress.DashboardXpf {
                     throw new NotSupportedException("sizeMode");
             }
         }
-        public static System.Windows.Media.Typeface ToTypeface(this System.Drawing.Font f) {
-            FontFamily fontFamily = new FontFamily(f.Name);
+        public static System.Windows.Media.Typeface ToTypeface(this System.Drawing.Font font) {
+            FontFamily fontFamily = new FontFamily(font.Name);
             // Only italic and bold carry over; underline and strikeout are dropped and the stretch
             // is always Normal.
-            System.Windows.Media.Typeface tf = new System.Windows.Media.Typeface(fontFamily, f.Italic ? FontStyles.Italic : FontStyles.Normal, f.Bold ? FontWeights.Bold : FontWeights.Normal, FontStretches.Normal);
-            return tf;
+            return new System.Windows.Media.Typeface(fontFamily, font.Italic ? FontStyles.Italic : FontStyles.Normal, font.Bold ? FontWeights.Bold : FontWeights.Normal, FontStretches.Normal);
         }
         public static double ToFontSize(this System.Drawing.Font font) {
             // Converts points to WPF device-independent units at 96 per inch: a 12pt font gives 12

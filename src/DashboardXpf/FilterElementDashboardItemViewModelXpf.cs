@@ -155,7 +155,7 @@ namespace DevExpress.DashboardXpf {
         }
         protected void RaisePropertyChanged(string propertyName) {
             // The event is raised only when a handler is attached.
-            PropertyChanged.With(x => x).Do(x => x(this, new PropertyChangedEventArgs(propertyName)));
+            PropertyChanged.Do(x => x(this, new PropertyChangedEventArgs(propertyName)));
         }
     }
     /// <summary>
@@ -200,21 +200,21 @@ namespace DevExpress.DashboardXpf {
             get {
                 if(this.AxisPoint.ChildItems.Count == 0)
                     return this.isChecked;
-                int conditionCount = 0;
+                int checkedCount = 0;
                 bool hasNull = false;
                 foreach(AxisPoint point in this.AxisPoint.ChildItems) {
                     // Every child must be in the locker's map, or the Dictionary lookup throws.
                     TreeViewData item = locker.GetHashItem(point);
                     if(item.IsChecked == true) {
-                        conditionCount++;
+                        checkedCount++;
                     }
                     if(item.IsChecked == null)
                         hasNull = true;
                 }
-                if(conditionCount == this.AxisPoint.ChildItems.Count)
+                if(checkedCount == this.AxisPoint.ChildItems.Count)
                     return true;
                 else
-                    if(hasNull || conditionCount > 0)
+                    if(hasNull || checkedCount > 0)
                         return null;
                     else
                         return false;

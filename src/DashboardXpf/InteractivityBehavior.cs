@@ -37,7 +37,7 @@ namespace DevExpress.DashboardXpf {
 		/// <summary>
 		/// Returns the index of the first equal tuple, or -1.
 		/// </summary>
-		static int Contains(IList<AxisPointTuple> tupleList, AxisPointTuple tuple) {
+		static int IndexOf(IList<AxisPointTuple> tupleList, AxisPointTuple tuple) {
 			for(int i = 0; i < tupleList.Count; i++) {
 				if(tupleList[i].Equals(tuple))
 					return i;
@@ -162,7 +162,7 @@ namespace DevExpress.DashboardXpf {
 				PerformDrillDown();
 		}
 		void SetMasterFilterValue(AxisPointTuple axisPointTuple, bool isMultiSelect) {
-			int index = Contains(masterFilterValues, axisPointTuple);
+			int index = IndexOf(masterFilterValues, axisPointTuple);
 			if(isMultiSelect) {
 				if(index == -1)
 					masterFilterValues.Add(axisPointTuple);
@@ -212,7 +212,7 @@ namespace DevExpress.DashboardXpf {
 			// A tuple already drilled into does not drill again; the state is updated before the
 			// client is told.
 			if(drillDownLevel < interactivityDimensions.Count - 1) {
-				int index = Contains(drillDownValues, axisPointTuple);
+				int index = IndexOf(drillDownValues, axisPointTuple);
 				if(index == -1) {
 					ClearMasterFilterValues();
 					drillDownValues.Add(axisPointTuple);
