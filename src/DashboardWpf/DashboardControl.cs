@@ -73,14 +73,14 @@ namespace DevExpress.DashboardWpf {
 			Loaded += OnDashboardControlLoaded;
 			LayoutUpdated += OnDashboardControlLayoutUpdated;
 		}
-		List<Action> list = new List<Action>();
+		List<Action> pendingLayoutActions = new List<Action>();
 		void OnDashboardControlLayoutUpdated(object sender, EventArgs e) {
 			// Actions run in the order they were queued, one per pass. Each one is taken off the
 			// list before it runs, so an action that queues another (or throws) never reruns
 			// itself, and an action added during the drain still runs in this same pass.
-			while (0 < list.Count) {
-				Action action = list[0];
-				list.RemoveAt(0);
+			while (0 < pendingLayoutActions.Count) {
+				Action action = pendingLayoutActions[0];
+				pendingLayoutActions.RemoveAt(0);
 				action();
 			}
 		}
@@ -89,7 +89,7 @@ namespace DevExpress.DashboardWpf {
 		/// runs until a LayoutUpdated occurs.
 		/// </summary>
 		internal void Add(Action action) {
-			list.Add(action);
+			pendingLayoutActions.Add(action);
 		}
 #pragma warning disable DX0025
 		public event BeforeExportDocumentEventHandler BeforeExportDocument;
@@ -324,15 +324,14 @@ namespace DevExpress.DashboardWpf {
 			}
 		}
 		object IServiceDataConnectionParametersProvider.RaiseDataLoading(string dashboardId, string dataSourceComponentName, string dataSourceName) {
-			var data = default(object);
 			if (DataLoading != null) {
 				// Data starts as null, so a handler that sets nothing yields null, the same as
 				// having no handler.
-				var args = new DataLoadingEventArgs(dataSourceComponentName, dataSourceName) { Data = data };
+				var args = new DataLoadingEventArgs(dataSourceComponentName, dataSourceName) { Data = null };
 				DataLoading(this, args);
 				return args.Data;
 			}
-			return data;
+			return null;
 		}
 		DataConnectionParametersBase IServiceDataConnectionParametersProvider.RaiseConfigureDataConnection(string dashboardId, string connectionName, string dataSourceName, DataConnectionParametersBase parameters) {
 			if (ConfigureDataConnection != null) {

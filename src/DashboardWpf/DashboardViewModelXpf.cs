@@ -78,13 +78,12 @@ namespace DevExpress.DashboardWpf {
 					viewModel = new CustomItemViewModelXpf(this, itemName);
 					break;
 			}
-			// Group items are never registered for interactivity; every other view model is cast
-			// to IDashboardInteractivityItem here, so a new type that lacks that interface throws
-			// at this cast.
+			// Group items are never registered for interactivity; every other view model is
+			// registered here.
 			if(itemModel.ItemType != "GROUP") {
 				// Indexer assignment, so a repeated item name replaces the earlier entry instead
 				// of throwing.
-				viewModels[itemName] = (IDashboardInteractivityItem)viewModel;
+				viewModels[itemName] = viewModel;
 			}
 			// Initialization runs after registration, so the view model is already findable by
 			// name while it initializes.

@@ -25,7 +25,7 @@ namespace DevExpress.DashboardWpf.Internal {
         public void AddChild(DashboardItemWrapper child) {
             children.Add(child);
         }
-        public void CreateLayout(LayoutGroup group, DockLayoutManagerDashboardBehavior control) {
+        public void CreateLayout(LayoutGroup group, DockLayoutManagerDashboardBehavior behavior) {
             IDashboardLayoutNode current = DashboardLayoutNode;
             // Weight sizes along the parent's orientation: width in a horizontal group, height in
             // a vertical one. Siblings weighted 1 and 3 get a quarter and three quarters.
@@ -43,7 +43,7 @@ namespace DevExpress.DashboardWpf.Internal {
                 groupItem.SetValue(sizeProperty, new GridLength(current.Weight, GridUnitType.Star));
                 // Children are added in order before groupItem joins its parent.
                 foreach(var child in Children)
-                    child.CreateLayout(groupItem, control);
+                    child.CreateLayout(groupItem, behavior);
                 group.Add(groupItem);
             }
             else {
@@ -51,7 +51,7 @@ namespace DevExpress.DashboardWpf.Internal {
                 item.Name = current.DashboardItemName;
                 item.Content = viewModel;
                 item.Tag = this;
-                item.Style = control.SelectStyle(viewModel, item);
+                item.Style = behavior.SelectStyle(viewModel, item);
                 // Fixed elements in a vertical group take their natural height, ignore weight and
                 // cannot be resized.
                 if(viewModel is IFixedElementViewModel && group.Orientation == Orientation.Vertical) {

@@ -5,6 +5,6 @@ namespace DevExpress.DashboardWpf.Internal {
 	/// Root of the dashboard's layout tree; it builds its docking groups and items into a group.
 	/// </summary>
 	public interface IDashboardItemWrapper {
-		void CreateLayout(LayoutGroup group, DockLayoutManagerDashboardBehavior control);
+		void CreateLayout(LayoutGroup group, DockLayoutManagerDashboardBehavior behavior);
 	}
 }
