@@ -139,13 +139,12 @@ namespace DevExpress.DashboardWpf.Internal {
 			}
 		}
 		FrameworkElement CreateContainer(RowElementViewModel element) {
-			var layoutContol = new ContentControl()
+			return new ContentControl()
 			{
 				Focusable = false,
 				HorizontalAlignment = HorizontalAlignment.Stretch,
 				HorizontalContentAlignment = HorizontalAlignment.Stretch
 			};
-			return layoutContol;
 		}
 		/// <summary>
 		/// An indicator whose type is None yields null, so nothing is drawn for it.
